@@ -7,6 +7,8 @@ public enum playerRunning
 	PR_ELLY,
 	PR_PATO,
 	PR_KEY,
+	PR_BOTH,
+	PR_NONE,
 }
 
 public class MovementCharacterRunning : MonoBehaviour {

@@ -38,7 +38,7 @@ public class STranslation : MonoBehaviour
 	private void initTranslate()
 	{
 		Text text = GetComponent<Text>() ; 
-		SUtils.GetInstance().getStringFromXml(text, m_NameProperty.ToLower());  
+		Translation.GetInstance().getString(text, m_NameProperty.ToLower());  
 	}
 
 	/// <summary>
@@ -52,7 +52,7 @@ public class STranslation : MonoBehaviour
     public void setTranslate(string name)
     {
 		Text text = GetComponent<Text>() ; 
-		SUtils.GetInstance().getStringFromXml(text, name.ToLower());
+		Translation.GetInstance().getString(text, name.ToLower());
 	}
 
 }

@@ -166,7 +166,7 @@ public class STweenManager : MonoBehaviour
 		iTween.MoveTo(gmo, param);
 	}
 	
-	public void iTweenScaleTo(GameObject gmo, Vector3 scale, float time, float delay, GameObject parent = null, string method = null, object[] parameters = null) 
+	public void iTweenScaleTo(GameObject gmo, Vector3 scale, float time, float delay = 0, GameObject parent = null, string method = null, object[] parameters = null) 
 	{
 		if (parent && !m_ObjParent.ContainsKey(gmo.GetInstanceID())) 
 		{

@@ -9,6 +9,7 @@ public class TutorialData : TrScriptableObject
     /// </summary>
     public enum TutorialFlag
     {
+        None = 0,
         SALTO = 2,
         COLISION = 4,
         CHARCO = 8,

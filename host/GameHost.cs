@@ -1,0 +1,120 @@
+// Runs the game as the engine would: registers the scenes built in code, loads the first one and
+// steps the frame loop; Run takes one command line and returns what it prints.
+using System;
+using System.Collections;
+using System.Collections.Generic;
+using System.Globalization;
+using System.Linq;
+using System.Reflection;
+using System.Text;
+using UnityEngine;
+using UnityEngine.SceneManagement;
+using UnityEngine.UI;
+
+public class GameHost
+{
+    public const float FrameTime = 1f / 30f;
+
+    public GameHost(bool tvOS = false)
+    {
+        if (tvOS) Application.platform = RuntimePlatform.tvOS;
+        SceneManager.Register("Start", StartScene.Build);
+        SceneManager.Register("SN_INTRO", tvOS ? (Action)TvMenuScene.Build : MenuScene.Build);
+        SceneManager.Register("SN_LOADING", LoadingScene.Build);
+        SceneManager.Register("SN_PLAYSCREEN", PlayScene.Build);
+        SceneManager.Register("SN_SCORE", ScoreScene.Build);
+        SceneManager.Register("SN_WORKSHOP", tvOS ? (Action)TvWorkshopScene.Build : WorkshopScene.Build);
+        SceneManager.Register("SN_MARKET", MarketScene.Build);
+        SceneManager.Register("SN_CHEST", ChestScene.Build);
+        SceneManager.Register("SN_CREDITS", CreditsScene.Build);
+        SceneManager.Register("Test", TestScene.Build);
+    }
+
+    // Loads the first scene and runs until the menu has opened and started.
+    public void Start()
+    {
+        SceneManager.Load("Start");
+        Wait(0.2f);
+    }
+
+    public void Wait(float seconds)
+    {
+        for (float t = 0; t < seconds - 1e-4f; t += FrameTime) Loop.Frame(FrameTime);
+    }
+
+    public string Run(string line)
+    {
+        string[] w = line.Trim().Split(new[] { ' ' }, StringSplitOptions.RemoveEmptyEntries);
+        if (w.Length == 0 || w[0].StartsWith("#")) return "";
+        switch (w[0])
+        {
+            case "key":
+                Input.PressKey(Key(w[1])); Loop.Frame(FrameTime);
+                Input.ReleaseKey(Key(w[1])); Loop.Frame(FrameTime);
+                return "";
+            case "hold": Input.PressKey(Key(w[1])); Loop.Frame(FrameTime); return "";
+            case "release": Input.ReleaseKey(Key(w[1])); Loop.Frame(FrameTime); return "";
+            case "touch":
+                var phase = (TouchPhase)Enum.Parse(typeof(TouchPhase), w[1], true);
+                Input.AddTouch(phase, new Vector2(Num(w[2]), Num(w[3])));
+                Loop.Frame(FrameTime);
+                return "";
+            case "wait": Wait(Num(w[1])); return "";
+            case "call":
+                string result = Call(w[1], w.Skip(2).ToArray());
+                Loop.Frame(FrameTime);
+                return result;
+            case "texts": return Texts();
+            case "scene": return "scene: " + SceneManager.GetActiveScene().name;
+            default: return "unknown command: " + w[0];
+        }
+    }
+
+    static float Num(string s) => float.Parse(s, CultureInfo.InvariantCulture);
+    static KeyCode Key(string s) => (KeyCode)Enum.Parse(typeof(KeyCode), s, true);
+
+    // Every visible Text, with its path.
+    public static string Texts()
+    {
+        var sb = new StringBuilder();
+        foreach (var go in Loop.AllObjects())
+        {
+            var text = go.GetComponent<Text>();
+            if (go.activeInHierarchy && text != null && text.enabled)
+                sb.AppendLine(Path(go.transform) + ": " + text.text);
+        }
+        return sb.ToString().TrimEnd();
+    }
+
+    public static string Path(Transform t) => t.parent == null ? t.name : Path(t.parent) + "/" + t.name;
+
+    // What a button wired to Component.method does; a returned value is printed.
+    public static string Call(string target, string[] args)
+    {
+        int dot = target.LastIndexOf('.');
+        string typeName = target.Substring(0, dot), method = target.Substring(dot + 1);
+        var component = Loop.AllObjects().Where(g => g.activeInHierarchy)
+            .SelectMany(g => g.GetComponents<MonoBehaviour>())
+            .FirstOrDefault(c => c.GetType().Name == typeName);
+        if (component == null) return "call: no active " + typeName;
+        var m = component.GetType().GetMethods(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic)
+            .FirstOrDefault(x => x.Name == method && x.GetParameters().Length == args.Length);
+        if (m == null) return "call: " + typeName + " has no " + method + " with " + args.Length + " arguments";
+        var values = m.GetParameters().Select((p, i) => Parse(args[i], p.ParameterType)).ToArray();
+        object r;
+        try { r = m.Invoke(component, values); }
+        catch (TargetInvocationException e) { Loop.Report(e.InnerException); return "call: exception " + e.InnerException.Message; }
+        if (r is IEnumerator routine) component.StartCoroutine(routine);
+        else if (m.ReturnType != typeof(void)) return typeName + "." + method + " = " + r;
+        return "";
+    }
+
+    static object Parse(string s, Type type)
+    {
+        if (type == typeof(string)) return s;
+        if (type.IsEnum) return Enum.Parse(type, s, true);
+        if (type == typeof(GameObject)) return GameObject.Find(s);
+        if (typeof(Component).IsAssignableFrom(type)) return GameObject.Find(s)?.GetComponent(type);
+        return Convert.ChangeType(s, type, CultureInfo.InvariantCulture);
+    }
+}

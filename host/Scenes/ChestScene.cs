@@ -1,0 +1,11 @@
+// The Chest scene, built as the editor's scene would hold it.
+using UnityEngine;
+using UnityEngine.UI;
+using static Kit;
+
+public static class ChestScene
+{
+    public static void Build()
+    {
+    }
+}

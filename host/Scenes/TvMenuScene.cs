@@ -1,0 +1,11 @@
+// The TvMenu scene, built as the editor's scene would hold it.
+using UnityEngine;
+using UnityEngine.UI;
+using static Kit;
+
+public static class TvMenuScene
+{
+    public static void Build()
+    {
+    }
+}

@@ -1,0 +1,38 @@
+// Runs the host as a user does, `dotnet host.dll`, with commands on standard input and the save
+// folder pointed at a test folder; returns what it printed.
+using System;
+using System.Diagnostics;
+using System.IO;
+using Xunit;
+
+[assembly: CollectionBehavior(DisableTestParallelization = true)]
+
+public static class HostRun
+{
+    public static string NewData()
+    {
+        string dir = Path.Combine(Path.GetTempPath(), "game-test-" + Guid.NewGuid().ToString("N"));
+        Directory.CreateDirectory(dir);
+        return dir;
+    }
+
+    public static string Run(string commands, string data = null, string options = "")
+    {
+        var psi = new ProcessStartInfo("dotnet", "host.dll " + options)
+        {
+            WorkingDirectory = AppContext.BaseDirectory,
+            RedirectStandardInput = true,
+            RedirectStandardOutput = true,
+            RedirectStandardError = true,
+        };
+        psi.Environment["PERSISTENT_DATA_PATH"] = data ?? NewData();
+        using var p = Process.Start(psi);
+        var err = p.StandardError.ReadToEndAsync();
+        p.StandardInput.Write(commands.Replace("; ", "\n") + "\nquit\n");
+        p.StandardInput.Close();
+        string output = p.StandardOutput.ReadToEnd();
+        p.WaitForExit();
+        Assert.DoesNotContain("Exception", err.Result);
+        return output;
+    }
+}
