@@ -177,7 +177,8 @@ namespace UnityEngine
             Vector3 d = direction.normalized;
             foreach (var c in Colliders())
             {
-                if (c.isTrigger || (layerMask & (1 << c.gameObject.layer)) == 0) continue;
+                // As in Unity, a ray that starts inside a collider does not hit it.
+                if (c.isTrigger || (layerMask & (1 << c.gameObject.layer)) == 0 || c.bounds.Contains(origin)) continue;
                 if (Slab(origin, d, c.bounds, out float dist, out Vector3 normal) && dist <= best)
                 {
                     best = dist; found = true;
