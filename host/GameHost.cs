@@ -30,10 +30,10 @@ public class GameHost
         SceneManager.Register("Test", TestScene.Build);
     }
 
-    // Loads the first scene and runs until the menu has opened and started.
-    public void Start()
+    // Loads the first scene (or the one given) and runs until the menu (or that scene) has started.
+    public void Start(string scene = "Start")
     {
-        SceneManager.Load("Start");
+        SceneManager.Load(scene);
         Wait(0.2f);
     }
 
@@ -64,6 +64,12 @@ public class GameHost
                 string result = Call(w[1], w.Skip(2).ToArray());
                 Loop.Frame(FrameTime);
                 return result;
+            case "press":
+                // A tap on the Button at that path: it is selected, and only an active, interactable one answers.
+                var button = GameObject.Find(w[1])?.GetComponent<Button>();
+                if (button == null) return "press: no active button " + w[1];
+                button.Select(); button.Press(); Loop.Frame(FrameTime);
+                return "";
             case "texts": return Texts();
             case "scene": return "scene: " + SceneManager.GetActiveScene().name;
             default: return "unknown command: " + w[0];

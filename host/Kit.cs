@@ -79,16 +79,18 @@ public static class Kit
     public static T Data<T>(string path) where T : ScriptableObject => (T)Resources.Load(path, typeof(T));
 
     // Fills each serialized reference of the game's scripts under root that the scene left null with
-    // a new child object, named as the field, that holds the needed component; structs and arrays
-    // of structs are filled field by field.
+    // a new child object, named as the field, that holds the needed engine component; structs and
+    // arrays of structs are filled field by field. References to the game's own scripts are left
+    // to the scene.
     public static void Fill(GameObject root)
     {
         foreach (var mb in root.GetComponentsInChildren<MonoBehaviour>(true))
             if (mb.GetType().Assembly.GetName().Name == "Game")
-                FillObject(mb, mb.gameObject);
+                FillObject(mb, () => mb.gameObject);
     }
 
-    static void FillObject(object target, GameObject owner)
+    // A struct's references go into a child named after the struct field, made when first needed.
+    static void FillObject(object target, Func<GameObject> owner)
     {
         for (Type t = target.GetType(); t != null && t.Assembly.GetName().Name == "Game"; t = t.BaseType)
             foreach (var f in t.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
@@ -96,33 +98,34 @@ public static class Kit
                 if (!f.IsPublic && !f.IsDefined(typeof(SerializeField), false)) continue;
                 Type ft = f.FieldType;
                 object v = f.GetValue(target);
-                if (ft == typeof(GameObject) || typeof(Component).IsAssignableFrom(ft))
-                {
-                    if ((v as UnityEngine.Object) == null && !ft.IsAbstract) f.SetValue(target, NewChild(owner, f.Name, ft));
-                }
+                if (Needs(ft, v)) f.SetValue(target, NewChild(owner(), f.Name, ft));
                 else if (ft.IsArray && v is Array arr)
-                {
-                    Type et = ft.GetElementType();
                     for (int i = 0; i < arr.Length; i++)
                     {
-                        if (et == typeof(GameObject) || typeof(Component).IsAssignableFrom(et))
-                        {
-                            if ((arr.GetValue(i) as UnityEngine.Object) == null && !et.IsAbstract) arr.SetValue(NewChild(owner, f.Name + i, et), i);
-                        }
-                        else if (et.IsValueType && !et.IsPrimitive && !et.IsEnum && et.Assembly.GetName().Name == "Game")
+                        string name = f.Name + i;
+                        if (Needs(ft.GetElementType(), arr.GetValue(i))) arr.SetValue(NewChild(owner(), name, ft.GetElementType()), i);
+                        else if (IsGameStruct(ft.GetElementType()))
                         {
                             object item = arr.GetValue(i);
-                            FillObject(item, owner);
+                            FillObject(item, Lazy(owner, name));
                             arr.SetValue(item, i);
                         }
                     }
-                }
-                else if (ft.IsValueType && !ft.IsPrimitive && !ft.IsEnum && ft.Assembly.GetName().Name == "Game")
+                else if (IsGameStruct(ft))
                 {
-                    FillObject(v, owner);
+                    FillObject(v, Lazy(owner, f.Name));
                     f.SetValue(target, v);
                 }
             }
+    }
+
+    static bool Needs(Type t, object v) =>
+        (t == typeof(GameObject) || typeof(Component).IsAssignableFrom(t)) && t.Assembly == typeof(GameObject).Assembly && (v as UnityEngine.Object) == null && !t.IsAbstract;
+    static bool IsGameStruct(Type t) => t.IsValueType && !t.IsPrimitive && !t.IsEnum && t.Assembly.GetName().Name == "Game";
+    static Func<GameObject> Lazy(Func<GameObject> owner, string name)
+    {
+        GameObject made = null;
+        return () => made ?? (made = owner().transform is RectTransform ? UI(name, owner()) : Obj(name, owner()));
     }
 
     static object NewChild(GameObject owner, string name, Type type)

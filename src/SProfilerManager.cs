@@ -132,6 +132,10 @@ public class SProfilerManager : MonoBehaviour
 			// latest delta. At a steady 0.02 s per frame it settles near 0.02, shown as 50 FPS.
 			m_Fps += (dt - m_Fps) * 0.1f;
 			m_FpsResult = 1f / m_Fps;
+			if (m_IsTimeInit)
+				m_Time += dt;
+			if (m_FpsResult < m_MinFPS)
+				writeLog();
 
 			GUI.Box(new Rect(10, 10, Screen.width * 0.5f, Screen.height * 0.5f), "Profiler", m_BoxStyle);
 			GUI.Label(new Rect(10, 60, Screen.width * 0.5f, Screen.height * 0.5f), "FPS " + m_FpsResult.ToString("F2"), m_LabelStyle);

@@ -156,7 +156,8 @@ public class UIVariables : MonoBehaviour
             SGamePackageSaveNew.QuestProgress questProgress = SGamePackageSaveNew.GetInstance().questProgress[i];
             int index = questProgress.index;
 
-            Quests[i].trash.gameObject.SetActive(( DateTime.Parse(questProgress.startTime) - System.DateTime.Now ).TotalHours > 72.0f);
+            // The trash button shows once the quest is older than 72 hours (its age is now - start).
+            Quests[i].trash.gameObject.SetActive((System.DateTime.Now - DateTime.Parse(questProgress.startTime)).TotalHours > 72);
 
             switch (_questData.quests[index].questType)
             {

@@ -1,11 +1,132 @@
+// The menu jobs (1-7), each run from the host's start through the menu scene as the host builds it.
+using System;
+using System.IO;
+using System.Text.RegularExpressions;
 using Xunit;
 
 public class MenuTests
 {
+    static readonly string Old = "\"" + DateTime.Now.AddHours(-73).ToString("s") + "\"";
+
+    // A data folder whose save, written by the game itself, has these fields changed (name, JSON value).
+    static string DataWith(params string[] pairs)
+    {
+        string data = HostRun.NewData();
+        HostRun.Run("press UI/Canvas/Buttons/Credits", data);
+        string file = Path.Combine(data, "save.json"), json = File.ReadAllText(file);
+        for (int i = 0; i < pairs.Length; i += 2)
+            json = Regex.Replace(json, "\"" + pairs[i] + "\":(\"[^\"]*\"|-?[0-9.]+)", "\"" + pairs[i] + "\":" + pairs[i + 1]);
+        File.WriteAllText(file, json);
+        return data;
+    }
+
+    static string Save(string data) => File.ReadAllText(Path.Combine(data, "save.json"));
+
     [Fact]
     public void MenuShowsThreeQuestsOfANewSave()
     {
-        string output = HostRun.Run("texts");
-        Assert.Contains("scene", HostRun.Run("scene"));
+        string texts = HostRun.Run("texts");
+        Assert.Contains("UI/Canvas/Quests/Quest0/Description: Run 500 meters", texts);
+        Assert.Contains("UI/Canvas/Quests/Quest1/Description: Collect 50 nuts in a run", texts);
+        Assert.Contains("UI/Canvas/Quests/Quest2/Description: Strike 3 poses", texts);
+        Assert.Contains("UI/Canvas/Quests/Quest2/Nuts: 100", texts);
+        Assert.Contains("UI/Canvas/Nuts: 0", texts);
+        Assert.Contains("UI/Canvas/Keys: 5", texts);
+        Assert.DoesNotContain("Upgrade available!", texts);
+        Assert.DoesNotContain("Chest ready!", texts);
+    }
+
+    [Fact]
+    public void StartShowsUpgradeAndChestNotifications()
+    {
+        string data = DataWith("player_nuts", "300", "openingChestIndex", "0", "openingChestStartDateTime", Old);
+        string texts = HostRun.Run("texts", data);
+        Assert.Contains("UI/Canvas/NotificationPanel/Text: Upgrade available!", texts);
+        Assert.Contains("UI/Canvas/ChestNotification/Text: Chest ready!", texts);
+    }
+
+    [Fact]
+    public void SfxSliderSetsSoundVolumeAndSave()
+    {
+        string data = HostRun.NewData();
+        string output = HostRun.Run("call Slider.set_value 0.25; call SSoundManager.getVolumeFX; press UI/Canvas/Buttons/Credits", data);
+        Assert.Contains("SSoundManager.getVolumeFX = 0.25", output);
+        Assert.Contains("\"sfxVolumen\":0.25", Save(data));
+    }
+
+    [Fact]
+    public void LanguageToggleSwitchesTextsAndIsSaved()
+    {
+        string data = HostRun.NewData();
+        string texts = HostRun.Run("call Toggle.set_isOn True; texts", data);
+        Assert.Contains("Quest0/Description: Recorre 500 metros", texts);
+        Assert.Contains("Quests/Title: Misiones", texts);
+        Assert.Contains("\"languageSystem\":1", Save(data));
+        texts = HostRun.Run("texts; call UIVariables.toggleLanguage; texts", data);
+        Assert.Contains("Quests/Title: Misiones", texts);
+        Assert.Contains("Quests/Title: Quests", texts);
+        Assert.Contains("\"languageSystem\":2", Save(data));
+    }
+
+    [Fact]
+    public void RemovingAnOldQuestReplacesItAndTakesThePrice()
+    {
+        string data = DataWith("startTime", Old, "player_nuts", "200");
+        string output = HostRun.Run("press UI/Canvas/Quests/Quest0/Trash; texts; press UI/Canvas/MessageBox/Buttons/Ok; wait 1; texts", data);
+        Assert.Contains("Message: Do you want to remove this quest for 50 eggs?", output);
+        Assert.Contains("Quest0/Description: Collect 50 nuts in a run", output);
+        Assert.Contains("Quest2/Description: Do 2 flips", output);
+        Assert.Contains("UI/Canvas/Nuts: 150", output);
+        Assert.Matches("\"index\":1.*\"index\":2.*\"index\":3", Save(data));
+        Assert.Contains("\"player_nuts\":150", Save(data));
+    }
+
+    [Fact]
+    public void CancelOnTheMessageBoxKeepsTheQuest()
+    {
+        string data = DataWith("startTime", Old, "player_nuts", "200");
+        string texts = HostRun.Run("press UI/Canvas/Quests/Quest0/Trash; press UI/Canvas/MessageBox/Buttons/Cancel; wait 1; texts", data);
+        Assert.DoesNotContain("MessageBox", texts);
+        Assert.Contains("Quest0/Description: Run 500 meters", texts);
+        Assert.Contains("UI/Canvas/Nuts: 200", texts);
+    }
+
+    [Fact]
+    public void QuestYoungerThan72HoursHasNoTrash()
+    {
+        string data = DataWith("startTime", "\"" + DateTime.Now.AddHours(-71).ToString("s") + "\"");
+        Assert.DoesNotContain("Remove Quest?", HostRun.Run("press UI/Canvas/Quests/Quest1/Trash; texts", data));
+    }
+
+    [Fact]
+    public void LinksAskThePlatformForTheirUrls()
+    {
+        string output = HostRun.Run("press UI/Canvas/Links/Terms; press UI/Canvas/Links/Privacy; press UI/Canvas/Links/Facebook; press UI/Canvas/Links/Twitter; press UI/Canvas/Links/Web; press UI/Canvas/Links/MoreApps");
+        Assert.Contains("OpenURL: http://www.kidsbrand.example/en/term-use", output);
+        Assert.Contains("OpenURL: http://www.kidsbrand.example/en/privacy-policy", output);
+        Assert.Contains("OpenURL: https://www.facebook.com/", output);
+        Assert.Contains("OpenURL: https://twitter.com/", output);
+        Assert.Contains("OpenURL: http://www.kidsbrand.example/apps", output);
+        // More apps has a store only on iPhone and Android, not on this desktop platform.
+        Assert.Equal(5, Regex.Matches(output, "OpenURL").Count);
+    }
+
+    [Fact]
+    public void CreditsGoBackToTheMenuByButtonAndByEscape()
+    {
+        string output = HostRun.Run("press UI/Canvas/Buttons/Credits; scene; wait 0.1; texts; press UI/Canvas/Back; scene; press UI/Canvas/Buttons/Credits; key Escape; scene");
+        Assert.Contains("UI/Canvas/Title: Credits", output);
+        Assert.Equal("scene: SN_CREDITS scene: SN_INTRO scene: SN_INTRO", string.Join(" ", Regex.Matches(output, "scene: \\w+")));
+    }
+
+    // The popup's parent here is the sound slider and the method its value setter, so the answer
+    // (no 0, yes 1) becomes the sound volume.
+    [Fact]
+    public void PopupSendsTheAnswerToItsParentOnceShown()
+    {
+        string show = "call SPopups.showPopup UI/Canvas/Options/SfxVolumen set_value; ";
+        string output = HostRun.Run(show + "call SPopups.exitPopup 0; call SSoundManager.getVolumeFX; wait 1; call SPopups.exitPopup 0; call SSoundManager.getVolumeFX; "
+            + show + "wait 1; call SPopups.exitPopup 1; call SSoundManager.getVolumeFX");
+        Assert.Equal("= 1 = 0 = 1", string.Join(" ", Regex.Matches(output, "= [\\d.]+")));
     }
 }

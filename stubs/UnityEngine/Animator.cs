@@ -99,7 +99,8 @@ namespace UnityEngine
 
         public void EngineUpdate(float dt)
         {
-            if (current == null || !enabled) return;
+            // A clip held at its end (no loop, no next state) has passed all its events.
+            if (current == null || !enabled || (elapsed >= current.length && !current.loop && current.next == null)) return;
             float step = (updateMode == AnimatorUpdateMode.UnscaledTime ? dt : dt * Time.timeScale) * speed;
             if (step <= 0) return;
             State s = current;

@@ -247,8 +247,10 @@ namespace UnityEngine
         }
         public void Pause() { playing = false; }
         public void Clear() { }
-        public void Simulate(float t) { }
-        public void Simulate(float t, bool withChildren, bool restart) { }
+        // Playback position; Simulate fast-forwards it by t (from 0 on restart), then pauses.
+        public float time { get; set; }
+        public void Simulate(float t) => Simulate(t, true, true);
+        public void Simulate(float t, bool withChildren, bool restart) { time = (restart ? 0 : time) + t; playing = false; }
         public void Emit(int count) { }
         public int GetParticles(Particle[] particles) => 0;
         public void SetParticles(Particle[] particles, int size) { }

@@ -220,14 +220,15 @@ namespace UnityEngine
             foreach (var rb in Loop.AllObjects().Where(g => g.activeInHierarchy).SelectMany(g => g.GetComponents<Rigidbody>()).ToList())
                 if (!rb.destroyed) rb.Integrate(dt, statics);
             all = Colliders();
+            var boxes = all.ToDictionary(c => c, c => c.bounds);
+            var bodies = all.ToDictionary(c => c, c => c.attachedRigidbody);
             var now = new HashSet<(Collider, Collider)>();
-            for (int i = 0; i < all.Count; i++)
-                for (int j = i + 1; j < all.Count; j++)
+            foreach (var a in all.Where(c => bodies[c] != null))
+                foreach (var b in all)
                 {
-                    Collider a = all[i], b = all[j];
-                    if (!(a.isTrigger || b.isTrigger) || (a.attachedRigidbody == null && b.attachedRigidbody == null)) continue;
-                    if (a.attachedRigidbody != null && a.attachedRigidbody == b.attachedRigidbody) continue;
-                    if (a.bounds.Intersects(b.bounds)) now.Add((a, b));
+                    if (a == b || !(a.isTrigger || b.isTrigger) || bodies[a] == bodies[b]) continue;
+                    if (bodies[b] != null && a.GetInstanceID() > b.GetInstanceID()) continue;
+                    if (boxes[a].Intersects(boxes[b])) now.Add((a, b));
                 }
             foreach (var pair in now.Where(p => !touching.Contains(p)).ToList()) Send(pair, "OnTriggerEnter");
             foreach (var pair in touching.Where(p => !now.Contains(p)).ToList()) Send(pair, "OnTriggerExit");

@@ -1,0 +1,66 @@
+// The score scene, opened in-process as a run's end opens it: a new save whose first quest (500 m)
+// is done, and a run of 1200 m, 80 nuts and a total of 250.
+using System.IO;
+using System.Linq;
+using UnityEngine;
+using UnityEngine.SceneManagement;
+using UnityEngine.UI;
+using Xunit;
+
+public class ScoreTests
+{
+    static GameHost host;
+    // The scenes are registered once for all in-process tests; the scene is built as a load does.
+    internal static void Load(string scene)
+    {
+        host ??= new GameHost();
+        SceneManager.Load(scene);
+        host.Wait(0.1f);
+    }
+
+    static UIScore Open()
+    {
+        Application.persistentDataPath = HostRun.NewData();
+        SGamePackageSaveNew.GetInstance().setSave(new SGamePackageSaveNew { player_nuts = 500 });
+        Achieve.GetInstance().incrementCounter("distance", 600);
+        var run = permanentVariables.GetInstance();
+        run.distance = 1200; run.nuts = 80; run.total = 250;
+        Load("SN_SCORE");
+        return Object.FindObjectOfType<UIScore>();
+    }
+
+    static string Text(string path) => GameObject.Find("Canvas/ScorePanel/" + path).GetComponent<Text>().text;
+    static Button Button(string name) => GameObject.Find("Canvas/ScorePanel/" + name).GetComponent<Button>();
+    static int[] Quests() => SGamePackageSaveNew.GetInstance().questProgress.Select(q => q.index).ToArray();
+    static int SavedNuts() => JsonUtility.FromJson<SGamePackageSaveNew>(File.ReadAllText(Path.Combine(Application.persistentDataPath, "save.json"))).player_nuts;
+
+    [Fact]
+    public void ShowsTheRunAndItsAnimationPaysTheDoneQuestOnce()
+    {
+        Open();
+        Assert.Equal(new[] { "250", "1200", "80", "500" }, new[] { Text("ResumePopup/Run"), Text("ResumePopup/Distancia"), Text("ResumePopup/Tuercas"), Text("ResumePopup/Total") });
+        Assert.False(Button("MenuButton").interactable);
+
+        host.Wait(4f);
+        Assert.Equal(new[] { "350", "600" }, new[] { Text("ResumePopup/Run"), Text("ResumePopup/Total") });
+        Assert.Equal(new[] { 1, 2, 3 }, Quests());
+        Assert.Equal(Translation.GetInstance().getString("QuestData3"), Text("Quest2/Description"));
+        Assert.Equal(600, SavedNuts());
+        Assert.True(Button("MenuButton").interactable);
+
+        Button("MenuButton").Press();
+        host.Wait(0.1f);
+        Assert.Equal("SN_INTRO", SceneManager.GetActiveScene().name);
+        Assert.Equal(600, SGamePackageSaveNew.GetInstance().player_nuts);
+    }
+
+    [Fact]
+    public void LeavingBeforeTheAnimationPaysAndReplacesTheDoneQuest()
+    {
+        Open().GotoWorkshop();
+        host.Wait(0.1f);
+        Assert.Equal("SN_WORKSHOP", SceneManager.GetActiveScene().name);
+        Assert.Equal(new[] { 1, 2, 3 }, Quests());
+        Assert.Equal(600, SavedNuts());
+    }
+}
