@@ -67,7 +67,7 @@ public class GameHost
             case "press":
                 // A tap on the Button at that path: it is selected, and only an active, interactable one answers.
                 var button = GameObject.Find(w[1])?.GetComponent<Button>();
-                if (button == null) return "press: no active button " + w[1];
+                if (button == null || !button.gameObject.activeInHierarchy) return "press: no active button " + w[1];
                 button.Select(); button.Press(); Loop.Frame(FrameTime);
                 return "";
             case "texts": return Texts();

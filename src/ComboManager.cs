@@ -317,13 +317,13 @@ public class ComboManager : MonoBehaviour {
 
 	// Combo final
 	private void comboFinal(){
+		// get combo final string; the lookup also sets the score read below
+		string final = Translation.GetInstance().getString(getNameComboFinal());
 		// Get current playing Score
 		float coins = data.getCurrentScore() * pointsMultiplier;
 		// Set nuts to player
 		nuts.addCoins((int)coins);
 		Debug.Log ("Nuts COMBOFINAL " + coins);
-		// get combo final string
-		string final = Translation.GetInstance().getString(getNameComboFinal());
 		// Set combo text and show on the screen
 		combosName[currentTextShowing].setFinalTextCombo (final, coins.ToString());
 	}

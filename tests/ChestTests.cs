@@ -80,13 +80,13 @@ public class ChestTests
         {
             var host = new GameHost();
             host.Start();
-            foreach (string c in (ToChest + "; call UIChestCtrl.UseKeyWithChest 1").Split("; ")) host.Run(c);
-            string end = SGamePackageSaveNew.GetInstance().openingChestStartDateTime;
-            var video = GameObject.Find("Canvas/Scroll View/Viewport/Content/Chest2/Open/Video").GetComponent<Button>();
-            Assert.True(video.interactable);
+            foreach (string c in (ToChest + "; call UIChestCtrl.toggleChest 1").Split("; ")) host.Run(c);
             // Opening the chest's panel scrolls it to the centre.
-            host.Run("call UIChestCtrl.toggleChest 1");
-            Assert.Equal(400f, ((RectTransform)GameObject.Find("Canvas/Scroll View/Viewport/Content").transform).anchoredPosition.x);
+            Assert.Equal(400f, ((RectTransform)GameObject.Find("Canvas/Scroll/Viewport/Content").transform).anchoredPosition.x);
+            host.Run("call UIChestCtrl.UseKeyWithChest 1");
+            string end = SGamePackageSaveNew.GetInstance().openingChestStartDateTime;
+            var video = GameObject.Find("Canvas/Scroll/Viewport/Content/Chest2/Open/Video").GetComponent<Button>();
+            Assert.True(video.interactable);
             host.Run("call UIChestCtrl.Accelerate30Minutes");
             host.Run("wait 0.1");
             Assert.Equal(end, SGamePackageSaveNew.GetInstance().openingChestStartDateTime);

@@ -61,6 +61,7 @@ public class MenuTests
         string texts = HostRun.Run("call Toggle.set_isOn True; texts", data);
         Assert.Contains("Quest0/Description: Recorre 500 metros", texts);
         Assert.Contains("Quests/Title: Misiones", texts);
+        Assert.Contains("Language/Title: Idioma", texts);
         Assert.Contains("\"languageSystem\":1", Save(data));
         texts = HostRun.Run("texts; call UIVariables.toggleLanguage; texts", data);
         Assert.Contains("Quests/Title: Misiones", texts);

@@ -10,10 +10,13 @@ using Xunit;
 public class ScoreTests
 {
     static GameHost host;
-    // The scenes are registered once for all in-process tests; the scene is built as a load does.
+    // The scenes are registered once for all in-process tests; a scene is built as a load does,
+    // unpaused (a tutorial of an earlier test's scene may have paused the game).
+    internal static GameHost Host => host ??= new GameHost();
     internal static void Load(string scene)
     {
-        host ??= new GameHost();
+        var host = Host;
+        Time.timeScale = 1;
         SceneManager.Load(scene);
         host.Wait(0.1f);
     }
@@ -41,7 +44,7 @@ public class ScoreTests
         Assert.Equal(new[] { "250", "1200", "80", "500" }, new[] { Text("ResumePopup/Run"), Text("ResumePopup/Distancia"), Text("ResumePopup/Tuercas"), Text("ResumePopup/Total") });
         Assert.False(Button("MenuButton").interactable);
 
-        host.Wait(4f);
+        Host.Wait(4f);
         Assert.Equal(new[] { "350", "600" }, new[] { Text("ResumePopup/Run"), Text("ResumePopup/Total") });
         Assert.Equal(new[] { 1, 2, 3 }, Quests());
         Assert.Equal(Translation.GetInstance().getString("QuestData3"), Text("Quest2/Description"));
@@ -49,7 +52,7 @@ public class ScoreTests
         Assert.True(Button("MenuButton").interactable);
 
         Button("MenuButton").Press();
-        host.Wait(0.1f);
+        Host.Wait(0.1f);
         Assert.Equal("SN_INTRO", SceneManager.GetActiveScene().name);
         Assert.Equal(600, SGamePackageSaveNew.GetInstance().player_nuts);
     }
@@ -58,7 +61,7 @@ public class ScoreTests
     public void LeavingBeforeTheAnimationPaysAndReplacesTheDoneQuest()
     {
         Open().GotoWorkshop();
-        host.Wait(0.1f);
+        Host.Wait(0.1f);
         Assert.Equal("SN_WORKSHOP", SceneManager.GetActiveScene().name);
         Assert.Equal(new[] { 1, 2, 3 }, Quests());
         Assert.Equal(600, SavedNuts());

@@ -10,13 +10,7 @@ public static class ChestScene
     public static void Build()
     {
         // The tutorial comes first so that its Start has set UITutorial.instance before the chest's.
-        var tutorial = UI("Tutorial", UI("TutorialCanvas", null, typeof(Canvas))).AddComponent<UITutorial>();
-        tutorial.tutoData = Data<TutorialData>("tutorial");
-        tutorial.UpperText = Label(tutorial.gameObject, "UpperText");
-        tutorial.MiddleImage = UI("MiddleImage", tutorial.gameObject).AddComponent<Image>();
-        tutorial.BottomText = Label(tutorial.gameObject, "BottomText");
-        tutorial.shadow = UI("Shadow", tutorial.gameObject);
-        Btn(tutorial.gameObject, "Close", tutorial.Close);
+        WorkshopScene.Tutorial(UI("TutorialCanvas", null, typeof(Canvas)));
 
         var canvas = UI("Canvas", null, typeof(Canvas));
         var anim = canvas.AddComponent<Animator>();
@@ -33,7 +27,7 @@ public static class ChestScene
         ctrl.clockImages = new Sprite[7];
         for (int k = 0; k < 7; k++) ctrl.clockImages[k] = Resources.Load<Sprite>("ui/clock" + k);
 
-        var scroll = UI("Scroll View", canvas, typeof(ScrollRect));
+        var scroll = UI("Scroll", canvas, typeof(ScrollRect));
         var view = UI("Viewport", scroll);
         ((RectTransform)view.transform).sizeDelta = new Vector2(1280, 600);
         var content = UI("Content", view);
@@ -56,7 +50,7 @@ public static class ChestScene
             var nuts = Btn(open, "Nuts", ctrl.OpenChestNow);
             var shadow = UI("Shadow", box).AddComponent<Image>();
             var key = Btn(box, "Key", () => ctrl.UseKeyWithChest(n)).gameObject;
-            Tr(key, "Text", "ChestUseKey");
+            MenuScene.Tr(key, "Text", "ChestUseKey");
             ctrl.chests[i] = new UIChestCtrl.ChestCard
             {
                 Box = rt,
@@ -76,7 +70,7 @@ public static class ChestScene
                 Shadow = shadow,
                 ShadowText = Label(shadow.gameObject, "Text"),
                 Clock = UI("Clock", box).AddComponent<Image>(),
-                NoKeysMsg = Tr(box, "NoKeys", "ChestNoKeys"),
+                NoKeysMsg = MenuScene.Tr(box, "NoKeys", "ChestNoKeys").gameObject,
                 ExplosionChest = UI("Explosion", box)
             };
         }
@@ -88,13 +82,5 @@ public static class ChestScene
         ctrl.cardMng.cardFace = UI("Face", cards.gameObject).AddComponent<Image>();
         ctrl.cardMng.cardPieces = Label(cards.gameObject, "Pieces");
         cards.gameObject.SetActive(false);
-    }
-
-    // A label that TrText translates from its id.
-    static GameObject Tr(GameObject parent, string name, string id)
-    {
-        var tr = Label(parent, name).gameObject.AddComponent<TrText>();
-        tr.stringId = id;
-        return tr.gameObject;
     }
 }

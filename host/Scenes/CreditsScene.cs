@@ -1,7 +1,6 @@
 // The Credits scene (SN_CREDITS), built as the editor's scene would hold it: UICreditsAnimatorCtr
 // with the animator that plays the "logo_credit" clip, the title and the back button.
 using UnityEngine;
-using UnityEngine.UI;
 using static Kit;
 
 public static class CreditsScene

@@ -34,7 +34,7 @@ public static class GaragePanel
         foreach (string skill in Skills)
         {
             var row = UI(skill, box);
-            WorkshopScene.Tr(row, "label", "Garage" + skill);
+            MenuScene.Tr(row, "label", "Garage" + skill);
             Label(row, "line");
             var stars = UI("starContainer", row);
             for (int s = 0; s < 5; s++) UI("Star" + s, stars, typeof(Image));

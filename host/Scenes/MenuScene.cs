@@ -51,7 +51,7 @@ public static class MenuScene
         Tr(options, "MusicLabel", "MenuMusic");
         Set(ui, "OptionPopup.musicVolumen", Slide(options, "MusicVolumen", ui.SetMusicVolumen));
         var group = UI("Language", options).AddComponent<ToggleGroup>();
-        Tr(group.gameObject, "Title", "MenuLanguage");
+        Label(group.gameObject, "Title").gameObject.AddComponent<STranslation>().m_NameProperty = "MenuLanguage";
         Set(ui, "LanguagePopup", group);
         // Listener 1 switches the language. toggleLanguage swaps the two codes and each change of
         // the pair turns one toggle on and the other off, so only "es" carries it.

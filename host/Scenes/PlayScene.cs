@@ -17,7 +17,7 @@ public static class PlayScene
         var data = Obj("DataGame").AddComponent<DataGame>();
         Set(data, "baseData", new DataGame.BaseData
         {
-            minSpeed = 30, forceJump = new Vector3(0, 900, 0), forceJumpInRamps = new Vector3(0, 1100, 0),
+            minSpeed = 65, forceJump = new Vector3(0, 900, 0), forceJumpInRamps = new Vector3(0, 1100, 0),
             forceDownImpulse = 30, speedBackRotationY = 2, rotationCar = 400, nutsValue = 1,
             summatoryNutsSpeed = 5, stickingCarValue = 30, offSet = new Vector3(0, 0, -18),
             zoom = -18, zoomCharacter_1 = -5, zoomCharacter_2 = -10, bulletTime = new float[] { 0.5f, 0.4f, 0.3f }
@@ -254,25 +254,25 @@ public static class PlayScene
         return go;
     }
 
-    // The course: ground to x = 4000, a ramp of steps ending in an endRamps block at 150, a rope
-    // at 300, mud at 450, an obstacle at 600, nuts every 10 units from 30 on.
+    // The course: ground to x = 6000, a ramp of steps ending in an endRamps block at 500, a rope
+    // at 800, mud at 1100, an obstacle at 1400, nuts every 20 units from 30 on between them.
     static void Course()
     {
-        Box("Ground", "floor", new Vector3(1950, -5, 0), new Vector3(4100, 10, 200));
+        Box("Ground", "floor", new Vector3(2950, -5, 0), new Vector3(6100, 10, 200));
         for (int i = 0; i < 5; i++)
-            Box("Ramp" + i, "ramps", new Vector3(120 + i * 5, 0.3f * (i + 1) - 0.5f, 0), new Vector3(5, 1, 10));
-        Box("EndRamp", "endRamps", new Vector3(147.5f, 1.3f, 0), new Vector3(5, 1, 10));
-        var rope = Box("pref_rope", "rope", new Vector3(320, 0.3f, 0), new Vector3(40, 0.6f, 4));
+            Box("Ramp" + i, "ramps", new Vector3(470 + i * 5, 0.3f * (i + 1) - 0.5f, 0), new Vector3(5, 1, 10));
+        Box("EndRamp", "endRamps", new Vector3(497.5f, 1.3f, 0), new Vector3(5, 1, 10));
+        var rope = Box("pref_rope", "rope", new Vector3(820, 0.3f, 0), new Vector3(40, 0.6f, 4));
         Obj("cube_rope", rope).AddComponent<MeshCollider>().enabled = false;
-        var pool = Box("pool", "pool", new Vector3(470, -0.45f, 0), new Vector3(40, 1, 10));
-        Box("Mud", "pool", new Vector3(470, 1, 0), new Vector3(40, 2, 10), true, pool);
-        var obstacle = Box("obstacle", "obstacle", new Vector3(600, 1, 0), new Vector3(1, 2, 10), true);
+        var pool = Box("pool", "pool", new Vector3(1120, -0.45f, 0), new Vector3(40, 1, 10));
+        Box("Mud", "pool", new Vector3(1120, 1, 0), new Vector3(40, 2, 10), true, pool);
+        var obstacle = Box("obstacle", "obstacle", new Vector3(1400, 1, 0), new Vector3(1, 2, 10), true);
         var objects = obstacle.AddComponent<Objects>();
         objects.containerObjects = Obj("Trunk", obstacle);
         objects.particles = Obj("Particles", obstacle).AddComponent<ParticleSystem>();
-        for (int x = 30; x < 2000; x += 20)
+        for (int x = 30; x < 3000; x += 20)
         {
-            if (x > 110 && x < 650) continue;
+            if (x > 450 && x < 1450 && (x % 300) > 100) continue;
             var nut = Obj("pref_Nut", null, typeof(BoxCollider));
             nut.transform.position = new Vector3(x, 1, 0);
             nut.GetComponent<BoxCollider>().isTrigger = true;

@@ -1,6 +1,6 @@
 // The tvOS Menu scene, built as the editor's scene would hold it: tvOS_UIVariables and UIAnimatorCtr
-// on the menu root (options, language, quests, notifications, counters), the message box, and the
-// event system whose focus the chanegoFocusTo... buttons move.
+// on the menu root (options, language, quests, notifications, counters), the garage panel, the
+// message box, and the event system whose focus the chanegoFocusTo... buttons move.
 using UnityEngine;
 using UnityEngine.EventSystems;
 using UnityEngine.UI;
@@ -25,20 +25,21 @@ public static class TvMenuScene
         var ctr = root.AddComponent<UIAnimatorCtr>();
 
         var tap = Btn(root, "Tap", ctr.loadLoadingScene);
-        WorkshopScene.Tr(tap.gameObject, "Text", "MenuPlay");
+        MenuScene.Tr(tap.gameObject, "Text", "MenuPlay");
         var workshop = Btn(root, "Workshop", ctr.loadWorkshopScene);
-        WorkshopScene.Tr(workshop.gameObject, "Text", "MenuWorkshop");
+        MenuScene.Tr(workshop.gameObject, "Text", "MenuWorkshop");
         var player = Btn(root, "Player", ctr.togglePlayer);
         player.onClick.AddPersistentListener(v.togglePocoyoNotification);
         v.notificationIcon = UI("Notification", workshop.gameObject, typeof(Image));
         v.notificationPocoyo = UI("Notification", player.gameObject, typeof(Image));
         v.notificationPanel = UI("NotificationPanel", root, typeof(Image));
+        MenuScene.Tr(v.notificationPanel, "Text", "MenuUpgrade");
         ctr.nutsText = Label(root, "Nuts");
         ctr.keysText = Label(root, "Keys");
 
         var options = UI("Options", root);
         Btn(root, "OptionsButton", v.chanegoFocusToOptions);
-        WorkshopScene.Tr(options, "Title", "MenuOptions");
+        MenuScene.Tr(options, "Title", "MenuOptions");
         var sfx = UI("Sfx", options).AddComponent<Slider>();
         sfx.onValueChanged.AddPersistentListener(_ => v.SetSFXVolumen());
         var music = UI("Music", options).AddComponent<Slider>();
@@ -58,7 +59,7 @@ public static class TvMenuScene
 
         var quests = UI("Quests", root);
         Btn(root, "QuestsButton", v.chanegoFocusToQuest);
-        WorkshopScene.Tr(quests, "Title", "MenuQuests");
+        MenuScene.Tr(quests, "Title", "MenuQuests");
         var rows = new tvOS_UIVariables.QuestUIData[3];
         for (int i = 0; i < 3; i++)
         {
@@ -77,6 +78,8 @@ public static class TvMenuScene
         v._questData = Data<QuestData>("ui/quest");
         Set(v, "evenSystem", events);
         Set(v, "TapButton", tap.gameObject);
+
+        GaragePanel.Build(canvas);
 
         var box = UI("MessageBox", canvas, typeof(Image));
         box.AddComponent<UIMessageBox>();

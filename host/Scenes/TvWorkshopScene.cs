@@ -25,7 +25,7 @@ public static class TvWorkshopScene
             b.onClick.AddPersistentListener(w.toggleWorkshopGrid);
             b.onClick.AddPersistentListener(w.toggleWorkshopPanel);
             b.onClick.AddPersistentListener(w.soundButton);
-            WorkshopScene.Tr(b.gameObject, "Title", "Workshop" + WorkshopScene.Cells[i]);
+            MenuScene.Tr(b.gameObject, "Title", "Workshop" + WorkshopScene.Cells[i]);
             if (i < 4) items[i] = new tvOS_UIWorkshopVariables.WorkshopItem { Background = b.GetComponent<Image>(), Start = UI("Start", b.gameObject).AddComponent<Image>(), Arrow = UI("Arrow", b.gameObject).AddComponent<Image>() };
             else ticks[i - 4] = UI("Tick", b.gameObject, typeof(Image));
         }

@@ -41,7 +41,7 @@ public static class WorkshopScene
             b.onClick.AddPersistentListener(w.toggleWorkshopGrid);
             b.onClick.AddPersistentListener(w.toggleWorkshopPanel);
             b.onClick.AddPersistentListener(w.soundButton);
-            Tr(b.gameObject, "Title", "Workshop" + Cells[i]);
+            MenuScene.Tr(b.gameObject, "Title", "Workshop" + Cells[i]);
             var arrow = UI("Arrow", b.gameObject, typeof(Image));
             if (i < 4) items[i] = new UIWorkshopVariables.WorkshopItem { Background = b.GetComponent<Image>(), Start = UI("Start", b.gameObject).AddComponent<Image>(), Arrow = arrow.GetComponent<Image>() };
             else { helpers[i - 4] = UI("Tick", b.gameObject, typeof(Image)); helpers[i - 2] = arrow; }
@@ -93,13 +93,6 @@ public static class WorkshopScene
         a.AddState("elly_select", 1); a.AddEvent("elly_select", 1, "SetupWorkshopPanel", -1);
         a.AddState("pato_idle", 2, true);
         a.AddState("pato_select", 1); a.AddEvent("pato_select", 1, "SetupWorkshopPanel", -1);
-    }
-
-    public static Text Tr(GameObject parent, string name, string id)
-    {
-        var t = Label(parent, name);
-        t.gameObject.AddComponent<TrText>().stringId = id;
-        return t;
     }
 
     // The tutorial card: it opens over the screen and closes on a tap.

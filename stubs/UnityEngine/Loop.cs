@@ -32,17 +32,20 @@ namespace UnityEngine
         // Exceptions thrown by the game's scripts; Unity logs them and goes on with the frame.
         public static readonly List<Exception> Errors = new List<Exception>();
 
-        internal static void Register(GameObject go) => objects.Add(go);
-        internal static void Unregister(GameObject go) => objects.Remove(go);
+        static List<GameObject> ordered;
+        internal static void Register(GameObject go) { objects.Add(go); ordered = null; }
+        internal static void Unregister(GameObject go) { objects.Remove(go); ordered = null; }
+        internal static void TreeChanged() => ordered = null;
         internal static int RootIndex(Transform t) => objects.Where(o => o.transform.parent == null).ToList().IndexOf(t.gameObject);
 
         // Every scene object, roots in creation order, each followed by its children.
         public static IEnumerable<GameObject> AllObjects()
         {
+            if (ordered != null) return ordered;
             var list = new List<GameObject>();
             foreach (var go in objects.ToArray())
                 if (!go.isAsset && go.transform.parent == null) AddTree(go, list);
-            return list;
+            return ordered = list;
         }
         static void AddTree(GameObject go, List<GameObject> list)
         {
@@ -54,6 +57,7 @@ namespace UnityEngine
         public static GameObject MakePrefab(GameObject go)
         {
             go.isAsset = true;
+            ordered = null;
             return go;
         }
 

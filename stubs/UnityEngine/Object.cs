@@ -213,12 +213,13 @@ namespace UnityEngine
         public T[] GetComponentsInChildren<T>(bool includeInactive = false)
         {
             var list = new List<T>();
-            Collect(this, includeInactive, list);
+            Collect(this, includeInactive, list, true);
             return list.ToArray();
         }
-        static void Collect<T>(GameObject go, bool includeInactive, List<T> list)
+        // Below the object asked, inactive children are passed over unless includeInactive.
+        static void Collect<T>(GameObject go, bool includeInactive, List<T> list, bool first = false)
         {
-            if (!includeInactive && !go.activeInHierarchy) return;
+            if (!includeInactive && !first && !go.activeSelf) return;
             list.AddRange(go.GetComponents<T>());
             foreach (Transform child in go.transform) Collect(child.gameObject, includeInactive, list);
         }

@@ -144,7 +144,7 @@ namespace UnityEngine
             if (drag > 0) velocity *= Math.Max(0, 1 - drag * dt);
             transform.position += velocity * dt;
             // Pushed up out of the static boxes it sinks into; a landing stops the fall.
-            var own = GetComponentsInChildren<Collider>().Where(c => c.Active && !c.isTrigger).ToList();
+            var own = GetComponentsInChildren<Collider>().Where(c => c.Active && !c.isTrigger && !(c is WheelCollider)).ToList();
             foreach (var mine in own)
                 foreach (var other in statics)
                 {
@@ -166,6 +166,8 @@ namespace UnityEngine
 
         static List<Collider> Colliders() =>
             Loop.AllObjects().Where(g => g.activeInHierarchy).SelectMany(g => g.GetComponents<Collider>()).Where(c => c.Active).ToList();
+        // Wheel colliders only cast their suspension ray: no contacts and no trigger events.
+        static List<Collider> Solids() => Colliders().Where(c => !(c is WheelCollider)).ToList();
 
         public static bool Raycast(Vector3 origin, Vector3 direction, out RaycastHit hit) => Raycast(origin, direction, out hit, Mathf.Infinity, DefaultRaycastLayers);
         public static bool Raycast(Vector3 origin, Vector3 direction, out RaycastHit hit, float maxDistance) => Raycast(origin, direction, out hit, maxDistance, DefaultRaycastLayers);
@@ -175,7 +177,7 @@ namespace UnityEngine
             float best = maxDistance;
             bool found = false;
             Vector3 d = direction.normalized;
-            foreach (var c in Colliders())
+            foreach (var c in Solids())
             {
                 // As in Unity, a ray that starts inside a collider does not hit it.
                 if (c.isTrigger || (layerMask & (1 << c.gameObject.layer)) == 0 || c.bounds.Contains(origin)) continue;
@@ -215,11 +217,11 @@ namespace UnityEngine
 
         internal static void Step(float dt)
         {
-            var all = Colliders();
+            var all = Solids();
             var statics = all.Where(c => !c.isTrigger && c.attachedRigidbody == null).ToList();
             foreach (var rb in Loop.AllObjects().Where(g => g.activeInHierarchy).SelectMany(g => g.GetComponents<Rigidbody>()).ToList())
                 if (!rb.destroyed) rb.Integrate(dt, statics);
-            all = Colliders();
+            all = Solids();
             var boxes = all.ToDictionary(c => c, c => c.bounds);
             var bodies = all.ToDictionary(c => c, c => c.attachedRigidbody);
             var now = new HashSet<(Collider, Collider)>();

@@ -28,6 +28,7 @@ namespace UnityEngine
             parentRef?.children.Remove(this);
             parentRef = p;
             p?.children.Add(this);
+            Loop.TreeChanged();
             if (worldPositionStays) { position = pos; rotation = rot; }
             if (gameObject != null) Loop.RefreshActivation(gameObject);
         }
@@ -41,6 +42,7 @@ namespace UnityEngine
             if (parentRef == null) return;
             parentRef.children.Remove(this);
             parentRef.children.Insert(System.Math.Min(index, parentRef.children.Count), this);
+            Loop.TreeChanged();
         }
         public void SetAsLastSibling() => SetSiblingIndex(int.MaxValue);
         public void SetAsFirstSibling() => SetSiblingIndex(0);

@@ -1,0 +1,103 @@
+using Xunit;
+using static ChestTests;
+
+public class WorkshopTests
+{
+    const string ToWorkshop = "call UIAnimatorCtr.loadWorkshopScene; wait 0.2";
+    const string Cell = "press UI/Canvas/Workshop/WorkshopContainer/Grid/";
+    const string Buy = "press UI/Canvas/Workshop/WorkshopContainer/Panel/BuyButton";
+
+    [Fact]
+    public void BuyingAnUpgradeSpendsNutsRaisesTheLevelAndSaves()
+    {
+        string dir = Seed(s => s.player_nuts = 1000);
+        string output = HostRun.Run(ToWorkshop + "; " + Cell + "Turbo; texts; " + Buy + "; texts", dir);
+        Assert.Contains("Panel/Title: Turbo", output);
+        Assert.Contains("Panel/Description: The turbo lasts longer", output);
+        Assert.Contains("Panel/BuyButton/Nuts: 300", output);
+        Assert.Contains("analytics: HAS_TURBO_0", output);
+        Assert.Contains("Header/Nuts: 700", output);
+        Assert.Equal("700", Saved(dir, "player_nuts"));
+        Assert.Equal("0", Saved(dir, "turboLevel"));
+    }
+
+    [Fact]
+    public void AfterABuyThePanelShowsTheNextPriceAndCannotBuyWhatIsTooDear()
+    {
+        string dir = Seed(s => s.player_nuts = 1000);
+        // The end of the buy clip redraws the panel: 800 for the next level, more than is left.
+        string output = HostRun.Run(ToWorkshop + "; call UITutorial.Close; " + Cell + "Turbo; " + Buy + "; wait 2; texts; " + Buy, dir);
+        Assert.Contains("Panel/BuyButton/Nuts: 800", output);
+        Assert.DoesNotContain("HAS_TURBO_1", output);
+        Assert.Equal("700", Saved(dir, "player_nuts"));
+        Assert.Equal("0", Saved(dir, "turboLevel"));
+    }
+
+    [Fact]
+    public void AtTheCapTheBuyButtonIsHidden()
+    {
+        string dir = Seed(s => { s.player_nuts = 9000; s.turboLevel = 4; s.bulletTimeLevel = 2; });
+        string output = HostRun.Run(ToWorkshop + "; " + Cell + "Turbo; " + Buy + "; key Escape; " + Cell + "BulletTime; texts", dir);
+        Assert.Contains("press: no active button", output);
+        Assert.Contains("Panel/Title: Bullet time", output);
+        Assert.Contains("Panel/Description: Maximum level reached.", output);
+        Assert.DoesNotContain("BuyButton", output);
+        Assert.Equal("9000", Saved(dir, "player_nuts"));
+    }
+
+    [Fact]
+    public void BuyingEllyAndPatoSetsThemRunning()
+    {
+        string dir = Seed(s => s.player_nuts = 4000);
+        string output = HostRun.Run(ToWorkshop + "; " + Cell + "Elly; " + Buy + "; key Escape; " + Cell + "Pato; " + Buy + "; key Escape; " + Cell + "Elly; texts", dir);
+        Assert.Contains("analytics: HAS_ELLY", output);
+        Assert.Contains("analytics: HAS_PATO", output);
+        Assert.Contains("Panel/Title: Elly", output);
+        Assert.DoesNotContain("BuyButton", output);
+        Assert.Equal("true", Saved(dir, "runningElly"));
+        Assert.Equal("true", Saved(dir, "runningPato"));
+        Assert.Equal("500", Saved(dir, "player_nuts"));
+    }
+
+    [Fact]
+    public void GarageUsesACompleteCarAndPlaysIt()
+    {
+        string dir = Seed(s => s.piecesOfCar[4] = 30);
+        string output = HostRun.Run("press UI/Canvas/Garage/Left; wait 1.5; texts; press UI/Canvas/Garage/Use; press UI/Canvas/Garage/Play; scene", dir);
+        Assert.Contains("Garage/SkillBox/name/Text: Roberto", output);
+        Assert.Contains("Garage/ProgressBar/Value: 30/30", output);
+        Assert.Contains("analytics: New_Car_Roberto", output);
+        Assert.Contains("scene: SN_LOADING", output);
+        Assert.Equal("4", Saved(dir, "currentCar"));
+        Assert.Equal("[4]", Saved(dir, "cars"));
+    }
+
+    [Fact]
+    public void GarageShowsPiecesOfAnIncompleteCarWithoutUseAndOpensTheChests()
+    {
+        string dir = Seed(s => s.piecesOfCar[5] = 12);
+        string output = HostRun.Run("press UI/Canvas/Garage/Right; wait 1.2; press UI/Canvas/Garage/Right; wait 1.5; texts; press UI/Canvas/Garage/Use; press UI/Canvas/Garage/Chest; scene", dir);
+        Assert.Contains("Garage/SkillBox/name/Text: Lea Cart", output);
+        Assert.Contains("Garage/ProgressBar/Value: 12/40", output);
+        Assert.Contains("press: no active button UI/Canvas/Garage/Use", output);
+        Assert.Contains("scene: SN_CHEST", output);
+    }
+
+    [Fact]
+    public void TvMenuAndWorkshopMoveTheFocus()
+    {
+        string dir = Seed(s => s.player_nuts = 1000);
+        string output = HostRun.Run("texts; press UI/Canvas/Menu/QuestsButton; call EventSystem.get_currentSelectedGameObject; call tvOS_UIVariables.onLanguagePress 1; texts; "
+            + "call UIAnimatorCtr.loadWorkshopScene; wait 0.2; press UI/Canvas/Workshop/Grid/Magnet; call EventSystem.get_currentSelectedGameObject; texts; "
+            + "press UI/Canvas/Workshop/Panel/BuyButton; press UI/Canvas/Workshop/PanelBack; call EventSystem.get_currentSelectedGameObject", dir, "--tvos");
+        Assert.Contains("Menu/Quests/Quest0/Description: Run 500 meters", output);
+        Assert.Contains("Menu/NotificationPanel/Text: Upgrade available!", output);
+        Assert.Contains("Menu/Quests/Quest0/Description: Recorre 500 metros", output);
+        Assert.Contains("currentSelectedGameObject = Exit", output);
+        Assert.Contains("Workshop/Panel/Title: Imán", output);
+        Assert.Contains("currentSelectedGameObject = MarketButton", output);
+        Assert.Contains("currentSelectedGameObject = Magnet", output);
+        Assert.Equal("600", Saved(dir, "player_nuts"));
+        Assert.Equal("0", Saved(dir, "magnetLevel"));
+    }
+}
