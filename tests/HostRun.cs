@@ -3,6 +3,7 @@
 using System;
 using System.Diagnostics;
 using System.IO;
+using UnityEngine;
 using Xunit;
 
 [assembly: CollectionBehavior(DisableTestParallelization = true)]
@@ -35,4 +36,18 @@ public static class HostRun
         Assert.DoesNotContain("Exception", err.Result);
         return output;
     }
+
+    // A data folder holding a new save with the test's changes, as the game would write it.
+    public static string WithSave(Action<SGamePackageSaveNew> edit)
+    {
+        string dir = NewData();
+        var save = new SGamePackageSaveNew();
+        edit(save);
+        save.pre_save();
+        File.WriteAllText(Path.Combine(dir, "save.json"), JsonUtility.ToJson(save));
+        return dir;
+    }
+
+    public static SGamePackageSaveNew Save(string dir) =>
+        JsonUtility.FromJson<SGamePackageSaveNew>(File.ReadAllText(Path.Combine(dir, "save.json")));
 }

@@ -11,12 +11,14 @@ public class ScoreTests
 {
     static GameHost host;
     // The scenes are registered once for all in-process tests; a scene is built as a load does,
-    // unpaused (a tutorial of an earlier test's scene may have paused the game).
+    // unpaused (a tutorial of an earlier test's scene may have paused the game); Loop.Errors then
+    // holds what its scripts throw.
     internal static GameHost Host => host ??= new GameHost();
     internal static void Load(string scene)
     {
         var host = Host;
         Time.timeScale = 1;
+        Loop.Errors.Clear();
         SceneManager.Load(scene);
         host.Wait(0.1f);
     }
@@ -55,6 +57,7 @@ public class ScoreTests
         Host.Wait(0.1f);
         Assert.Equal("SN_INTRO", SceneManager.GetActiveScene().name);
         Assert.Equal(600, SGamePackageSaveNew.GetInstance().player_nuts);
+        Assert.Empty(Loop.Errors);
     }
 
     [Fact]
@@ -65,5 +68,6 @@ public class ScoreTests
         Assert.Equal("SN_WORKSHOP", SceneManager.GetActiveScene().name);
         Assert.Equal(new[] { 1, 2, 3 }, Quests());
         Assert.Equal(600, SavedNuts());
+        Assert.Empty(Loop.Errors);
     }
 }

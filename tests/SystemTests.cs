@@ -43,10 +43,11 @@ public class SystemTests
         string file = Path.Combine(dir, "save.json"), before = File.ReadAllText(file);
         Assert.Contains("\"questProgressKeys\":[\"getElly\"],\"questProgressValues\":[101]", before);
 
-        string output = HostRun.Run("texts; press UI/Canvas/Buttons/Credits", dir);
+        // Started again: shown, and saved again by the language switch with all the rest unchanged.
+        string output = HostRun.Run("texts; call UIVariables.toggleLanguage", dir);
         Assert.Contains("UI/Canvas/Nuts: 1234", output);
         Assert.Contains("UI/Canvas/Keys: 7", output);
-        Assert.Equal(before, File.ReadAllText(file));
+        Assert.Equal(before.Replace("\"languageSystem\":-1", "\"languageSystem\":1"), File.ReadAllText(file));
     }
 
     [Fact]
@@ -68,6 +69,7 @@ public class SystemTests
         Assert.Equal((10, "10 x 360", "200", 0f), (SGamePackageSaveNew.GetInstance().getAchievementValue(TURN_360_X10), manager.title.text, manager.valueAchieve.text, banner.position.y));
         ScoreTests.Host.Wait(3f);
         Assert.Equal(hidden, banner.position.y);
+        Assert.Empty(Loop.Errors);
     }
 
     [Fact]
@@ -127,6 +129,15 @@ public class SystemTests
     }
 
     [Fact]
+    public void TestSceneStartsFromTheHostAndTheVideoRewardCountsDownToBack()
+    {
+        string output = HostRun.Run("wait 5.5; texts; wait 7; texts", null, "--test-scene");
+        Assert.Contains("Canvas/VideoReward/Timer: 7", output);
+        Assert.Contains("Canvas/VideoReward/Timer: 0", output);
+        Assert.Contains("SALIR", output);
+    }
+
+    [Fact]
     public void TestSceneComponentsDoWhatTheirCodeSays()
     {
         NewSave();
@@ -150,7 +161,6 @@ public class SystemTests
         Assert.False(SAdsManager.GetInstance().IsVideoRewardLoaded());
         Assert.Equal(1, UnityEngine.Object.FindObjectOfType<pruebaSonido>().levelDifficulty());
         Assert.All(Loop.AllObjects().Where(g => g.name == "Sphere"), s => Assert.Equal(25f, s.transform.position.x, 3));
-        Assert.Equal("7", GameObject.Find("Canvas/VideoReward/Timer").GetComponent<Text>().text);
 
         // Paused, the particles still advance by real time; enabled again, they start over.
         var particles = GameObject.Find("Particles");
@@ -160,5 +170,140 @@ public class SystemTests
         ScoreTests.Host.Wait(1f);
         Time.timeScale = 1;
         Assert.Equal(1f, particles.GetComponent<ParticleSystem>().time, 3);
+        Assert.Empty(Loop.Errors);
+    }
+
+    [Fact]
+    public void AchievementProgressesOnlyWhileItsStatesAreActiveAndFreezesOnceUnlocked()
+    {
+        NewSave();
+        var achieve = Achieve.GetInstance();
+        achieve.defineAchievement("Test", "", new[] { "withPato" });
+        achieve.defineCounter("Test", "coins", 0, Counter.Activation.ACTIVE_IF_GREATER_OR_EQUALS_TO, 10);
+        achieve.incrementCounter("coins", 5);
+        Assert.Equal("0/10", achieve.GetAchievementCountersProgress("Test"));
+        achieve.activeState("withPato");
+        achieve.incrementCounter("coins", 6);
+        Assert.False(achieve.checkAchievement("Test"));
+        achieve.incrementCounter("coins", 6);
+        achieve.incrementCounter("coins", 6);
+        Assert.Equal(("12/10", true), (achieve.GetAchievementCountersProgress("Test"), achieve.checkAchievement("Test")));
+        achieve.ResetAchievementCounters("Test");
+        Assert.False(achieve.checkAchievement("Test"));
+        achieve.resetAllStates();
+        NewSave();
+    }
+
+    [Fact]
+    public void CounterActivationsCompareTheValueWithTheTarget()
+    {
+        var at5and4 = Enum.GetValues<Counter.Activation>().Select(a => new Counter("c", 5, a, 5).isActive() + "/" + new Counter("c", 5, a, 4).isActive());
+        Assert.Equal(new[] { "True/False", "False/True", "True/True", "True/False", "False/True", "False/False" }, at5and4);
+    }
+
+    static DataGame.PowerUpBase PowerUp(DataGame.powerUpType type, float timer, float speed) => new DataGame.PowerUpBase
+    {
+        type = type, timer = timer, removeTimer = new[] { 2f, 3f, 4f }, bulletTime = new[] { 0.8f, 0.6f, 0.4f },
+        modifications = new DataGame.BaseData { minSpeed = speed },
+    };
+
+    [Fact]
+    public void PowerUpsLastByTheirLevelReplaceTheirOwnTypeAndAddUpAcrossTypes()
+    {
+        Time.timeScale = 1;
+        var save = NewSave();
+        save.turboLevel = 1;
+        save.bulletTimeLevel = 2;
+        var data = new GameObject("DataGame").AddComponent<DataGame>();
+        Kit.Set(data, "baseData", new DataGame.BaseData { minSpeed = 45 });
+        data.PowerUpsTypes = new List<DataGame.PowerUpBase> { PowerUp(PT_TURBO_INVENCIBILITY, 0, 10), PowerUp(PT_MAGNETISM, 0, 1), PowerUp(PT_BULLET_TIME, 0, 5), PowerUp(PT_FIRST_CHARACTER, -1, 2) };
+        Assert.Equal(3.5f, data.AddPowerUpOfType(PT_TURBO_INVENCIBILITY, 0.5f));
+        Assert.Equal(3.5f, data.AddPowerUpOfType(PT_TURBO_INVENCIBILITY, 0.5f));
+        Assert.Equal((0f, 4f, -1f), (data.AddPowerUpOfType(PT_MAGNETISM), data.AddPowerUpOfType(PT_BULLET_TIME), data.AddPowerUpOfType(PT_FIRST_CHARACTER)));
+        save.bulletTimeLevel = 4;
+        Assert.Equal((62f, 0.4f), (data.minSpeed, data.bulletTime()));
+
+        for (int i = 0; i < 36; i++) Loop.Frame(0.1f);
+        Assert.Equal((52f, false), (data.minSpeed, data.isPowerUpActive(PT_TURBO_INVENCIBILITY)));
+        for (int i = 0; i < 5; i++) Loop.Frame(0.1f);
+        Assert.Equal((47f, 1f), (data.minSpeed, data.bulletTime()));
+        UnityEngine.Object.Destroy(data.gameObject);
+    }
+
+    class OldQuest { public int index; public string startTime = DateTime.Now.ToString(); public bool isRandom; public Dictionary<string, float> savedValues; }
+    class OldSave
+    {
+        private int player_nuts = 300;
+        public bool runningPato = true;
+        public int keys = 9;
+        public Dictionary<AchievementManager.AchievementList, int> achievementAcquired = new() { [TAKE_PHOTO] = 2 };
+        public List<OldQuest> questProgress = new()
+        {
+            new OldQuest { index = 0, savedValues = new() { ["distance"] = 100 } },
+            new OldQuest { index = 6, savedValues = new() { ["coins"] = 250 } },
+            new OldQuest { index = 9, savedValues = new() { ["getElly"] = 1 } },
+        };
+    }
+
+    [Fact]
+    public void QuestsAreTakenInLevelOrderReplacedResetAndReadFromAnotherSave()
+    {
+        var save = NewSave();
+        Assert.Equal((3, 0), (save.GetNextQuest(3, 1), save.GetNextQuest(15, 5)));
+        save.RemoveQuest(1);
+        Assert.Equal(new[] { 0, 2, 3 }, save.questProgress.Select(q => q.index));
+        Assert.Equal("0/2", Progress(3));
+
+        save.setSave(new OldSave());
+        Assert.Equal((300, true, 5, 2), (save.player_nuts, save.runningPato, save.keys, save.getAchievementValue(TAKE_PHOTO)));
+        Assert.Equal(new[] { "0/500", "250/500", "1/2" }, new[] { 0, 6, 9 }.Select(Progress));
+        Achieve.GetInstance().incrementCounter("distance", 100);
+        Achieve.GetInstance().incrementCounter("coins", 100);
+        save.ResetQuest();
+        Assert.Equal(new[] { "0/500", "350/500" }, new[] { 0, 6 }.Select(Progress));
+        NewSave();
+    }
+
+    class Receiver : MonoBehaviour
+    {
+        public List<string> calls = new List<string>();
+        void Fire(object[] parameters) => calls.Add((string)parameters[1]);
+    }
+
+    [Fact]
+    public void InvokeManagerCallsWhenTheDelayRunsOutWhileNotPausedAndCancelsByPowerUp()
+    {
+        Time.timeScale = 1;
+        var manager = SInvokeManager.GetInstance();
+        manager.cancelInvoke();
+        var receiver = new GameObject("Receiver").AddComponent<Receiver>();
+        foreach (var (type, name) in new[] { (PT_MAGNETISM, "magnet"), (PT_TURBO_START, "turbo"), (PT_BULLET_TIME, "bullet") })
+            manager.invokeMethod(receiver.gameObject, "Fire", 0.5f, new object[] { type, name });
+        manager.cancelInvoke("Fire", PT_TURBO_START);
+        manager.pauseInvoke();
+        for (int i = 0; i < 10; i++) Loop.Frame(0.1f);
+        manager.resumeInvoke();
+        Loop.Frame(0.3f);
+        Assert.Empty(receiver.calls);
+        Loop.Frame(0.3f);
+        Assert.Equal(new[] { "bullet", "magnet" }, receiver.calls);
+        UnityEngine.Object.Destroy(receiver.gameObject);
+    }
+
+    [Fact]
+    public void PrefabPoolReusesAnIdleObjectOfTheSameType()
+    {
+        var pool = new PrefabPool();
+        var rock = Loop.MakePrefab(new GameObject("pref_Rock"));
+        var first = pool.Add(rock, Vector3.one, 0, "rock", false, false, false);
+        var second = pool.Add(rock, Vector3.one, 0, "rock", false, false, false);
+        pool.Remove(first);
+        Assert.False(first.activeSelf);
+        var other = pool.Add(rock, Vector3.one, 0, "log", false, false, false);
+        var again = pool.Add(rock, new Vector3(5, 0, 0), 30, "rock", true, false, false);
+        Assert.Equal((true, 5f, "pref_Rock", 3), (again == first && again.activeSelf, again.transform.position.x, again.name, pool.Prefabs.Count));
+        Assert.Equal(30f, again.transform.localEulerAngles.z, 3);
+        Assert.True(second != first && other != first);
+        foreach (var p in pool.Prefabs) UnityEngine.Object.Destroy(p.Prefab);
     }
 }

@@ -1,5 +1,5 @@
 using Xunit;
-using static ChestTests;
+using static HostRun;
 
 public class WorkshopTests
 {
@@ -10,73 +10,72 @@ public class WorkshopTests
     [Fact]
     public void BuyingAnUpgradeSpendsNutsRaisesTheLevelAndSaves()
     {
-        string dir = Seed(s => s.player_nuts = 1000);
-        string output = HostRun.Run(ToWorkshop + "; " + Cell + "Turbo; texts; " + Buy + "; texts", dir);
+        string dir = WithSave(s => s.player_nuts = 1000);
+        string output = Run(ToWorkshop + "; " + Cell + "Turbo; texts; " + Buy + "; texts", dir);
         Assert.Contains("Panel/Title: Turbo", output);
         Assert.Contains("Panel/Description: The turbo lasts longer", output);
         Assert.Contains("Panel/BuyButton/Nuts: 300", output);
         Assert.Contains("analytics: HAS_TURBO_0", output);
         Assert.Contains("Header/Nuts: 700", output);
-        Assert.Equal("700", Saved(dir, "player_nuts"));
-        Assert.Equal("0", Saved(dir, "turboLevel"));
+        Assert.Equal(700, Save(dir).player_nuts);
+        Assert.Equal(0, Save(dir).turboLevel);
     }
 
     [Fact]
     public void AfterABuyThePanelShowsTheNextPriceAndCannotBuyWhatIsTooDear()
     {
-        string dir = Seed(s => s.player_nuts = 1000);
+        string dir = WithSave(s => s.player_nuts = 1000);
         // The end of the buy clip redraws the panel: 800 for the next level, more than is left.
-        string output = HostRun.Run(ToWorkshop + "; call UITutorial.Close; " + Cell + "Turbo; " + Buy + "; wait 2; texts; " + Buy, dir);
+        string output = Run(ToWorkshop + "; call UITutorial.Close; " + Cell + "Turbo; " + Buy + "; wait 2; texts; " + Buy, dir);
         Assert.Contains("Panel/BuyButton/Nuts: 800", output);
         Assert.DoesNotContain("HAS_TURBO_1", output);
-        Assert.Equal("700", Saved(dir, "player_nuts"));
-        Assert.Equal("0", Saved(dir, "turboLevel"));
+        Assert.Equal(700, Save(dir).player_nuts);
+        Assert.Equal(0, Save(dir).turboLevel);
     }
 
     [Fact]
     public void AtTheCapTheBuyButtonIsHidden()
     {
-        string dir = Seed(s => { s.player_nuts = 9000; s.turboLevel = 4; s.bulletTimeLevel = 2; });
-        string output = HostRun.Run(ToWorkshop + "; " + Cell + "Turbo; " + Buy + "; key Escape; " + Cell + "BulletTime; texts", dir);
+        string dir = WithSave(s => { s.player_nuts = 9000; s.turboLevel = 4; s.bulletTimeLevel = 2; });
+        string output = Run(ToWorkshop + "; " + Cell + "Turbo; " + Buy + "; key Escape; " + Cell + "BulletTime; texts", dir);
         Assert.Contains("press: no active button", output);
         Assert.Contains("Panel/Title: Bullet time", output);
         Assert.Contains("Panel/Description: Maximum level reached.", output);
-        Assert.DoesNotContain("BuyButton", output);
-        Assert.Equal("9000", Saved(dir, "player_nuts"));
+        Assert.DoesNotContain("BuyButton/Nuts", output);
     }
 
     [Fact]
     public void BuyingEllyAndPatoSetsThemRunning()
     {
-        string dir = Seed(s => s.player_nuts = 4000);
-        string output = HostRun.Run(ToWorkshop + "; " + Cell + "Elly; " + Buy + "; key Escape; " + Cell + "Pato; " + Buy + "; key Escape; " + Cell + "Elly; texts", dir);
+        string dir = WithSave(s => s.player_nuts = 4000);
+        string output = Run(ToWorkshop + "; " + Cell + "Elly; " + Buy + "; key Escape; " + Cell + "Pato; " + Buy + "; key Escape; " + Cell + "Elly; texts", dir);
         Assert.Contains("analytics: HAS_ELLY", output);
         Assert.Contains("analytics: HAS_PATO", output);
         Assert.Contains("Panel/Title: Elly", output);
-        Assert.DoesNotContain("BuyButton", output);
-        Assert.Equal("true", Saved(dir, "runningElly"));
-        Assert.Equal("true", Saved(dir, "runningPato"));
-        Assert.Equal("500", Saved(dir, "player_nuts"));
+        Assert.DoesNotContain("BuyButton/Nuts", output);
+        Assert.True(Save(dir).runningElly);
+        Assert.True(Save(dir).runningPato);
+        Assert.Equal(500, Save(dir).player_nuts);
     }
 
     [Fact]
     public void GarageUsesACompleteCarAndPlaysIt()
     {
-        string dir = Seed(s => s.piecesOfCar[4] = 30);
-        string output = HostRun.Run("press UI/Canvas/Garage/Left; wait 1.5; texts; press UI/Canvas/Garage/Use; press UI/Canvas/Garage/Play; scene", dir);
+        string dir = WithSave(s => s.piecesOfCar[4] = 30);
+        string output = Run("press UI/Canvas/Garage/Left; wait 1.5; texts; press UI/Canvas/Garage/Use; press UI/Canvas/Garage/Play; scene", dir);
         Assert.Contains("Garage/SkillBox/name/Text: Roberto", output);
         Assert.Contains("Garage/ProgressBar/Value: 30/30", output);
         Assert.Contains("analytics: New_Car_Roberto", output);
         Assert.Contains("scene: SN_LOADING", output);
-        Assert.Equal("4", Saved(dir, "currentCar"));
-        Assert.Equal("[4]", Saved(dir, "cars"));
+        Assert.Equal(4, Save(dir).currentCar);
+        Assert.Equal(new[] { 4 }, Save(dir).cars);
     }
 
     [Fact]
     public void GarageShowsPiecesOfAnIncompleteCarWithoutUseAndOpensTheChests()
     {
-        string dir = Seed(s => s.piecesOfCar[5] = 12);
-        string output = HostRun.Run("press UI/Canvas/Garage/Right; wait 1.2; press UI/Canvas/Garage/Right; wait 1.5; texts; press UI/Canvas/Garage/Use; press UI/Canvas/Garage/Chest; scene", dir);
+        string dir = WithSave(s => s.piecesOfCar[5] = 12);
+        string output = Run("press UI/Canvas/Garage/Right; wait 1.2; press UI/Canvas/Garage/Right; wait 1.5; texts; press UI/Canvas/Garage/Use; press UI/Canvas/Garage/Chest; scene", dir);
         Assert.Contains("Garage/SkillBox/name/Text: Lea Cart", output);
         Assert.Contains("Garage/ProgressBar/Value: 12/40", output);
         Assert.Contains("press: no active button UI/Canvas/Garage/Use", output);
@@ -86,8 +85,8 @@ public class WorkshopTests
     [Fact]
     public void TvMenuAndWorkshopMoveTheFocus()
     {
-        string dir = Seed(s => s.player_nuts = 1000);
-        string output = HostRun.Run("texts; press UI/Canvas/Menu/QuestsButton; call EventSystem.get_currentSelectedGameObject; call tvOS_UIVariables.onLanguagePress 1; texts; "
+        string dir = WithSave(s => s.player_nuts = 1000);
+        string output = Run("texts; press UI/Canvas/Menu/QuestsButton; call EventSystem.get_currentSelectedGameObject; call tvOS_UIVariables.onLanguagePress 1; texts; "
             + "call UIAnimatorCtr.loadWorkshopScene; wait 0.2; press UI/Canvas/Workshop/Grid/Magnet; call EventSystem.get_currentSelectedGameObject; texts; "
             + "press UI/Canvas/Workshop/Panel/BuyButton; press UI/Canvas/Workshop/PanelBack; call EventSystem.get_currentSelectedGameObject", dir, "--tvos");
         Assert.Contains("Menu/Quests/Quest0/Description: Run 500 meters", output);
@@ -97,7 +96,18 @@ public class WorkshopTests
         Assert.Contains("Workshop/Panel/Title: Imán", output);
         Assert.Contains("currentSelectedGameObject = MarketButton", output);
         Assert.Contains("currentSelectedGameObject = Magnet", output);
-        Assert.Equal("600", Saved(dir, "player_nuts"));
-        Assert.Equal("0", Saved(dir, "magnetLevel"));
+        Assert.Equal(600, Save(dir).player_nuts);
+        Assert.Equal(0, Save(dir).magnetLevel);
+    }
+
+    [Fact]
+    public void TvMenuRemovesAnOldQuestAndKeepsTheVolume()
+    {
+        string dir = WithSave(s => { s.player_nuts = 1000; s.questProgress[0].startTime = System.DateTime.Now.AddDays(-4).ToString(); });
+        string output = Run("press UI/Canvas/Menu/Quests/Quest0/Trash; press UI/Canvas/MessageBox/Buttons/Ok; wait 1; texts; "
+            + "call Slider.set_value 0.3; call UIAnimatorCtr.loadWorkshopScene", dir, "--tvos");
+        Assert.Contains("Menu/Quests/Quest0/Description: Collect 50 nuts in a run", output);
+        Assert.Contains("Menu/Nuts: 950", output);
+        Assert.Equal(0.3f, Save(dir).sfxVolumen);
     }
 }

@@ -56,6 +56,15 @@ public static class PlayScene
         Set(hud, "ContinueScreen.Distancia", Label(reward, "Distance"));
         Set(hud, "ContinueScreen.Tuercas", Label(reward, "Nuts"));
         Set(hud, "ContinueScreen.Total", Label(reward, "Total"));
+        Set(vars, "ResumeQuest", Rows(pause, row => new UIGameVariables.ScoreQuest
+        {
+            QuestIcon = UI("Icon", row).AddComponent<Image>(), Description = Label(row, "Description"), Reward = Label(row, "Reward")
+        }));
+        Set(hud, "ContinueQuest", Rows(reward, row => new UIGameAnimatorCtr.ScoreQuest
+        {
+            QuestIcon = UI("Icon", row).AddComponent<Image>(), Description = Label(row, "Description"), Reward = Label(row, "Reward"),
+            Progress = UI("Progress", row).AddComponent<Slider>(), ProgressText = Label(row, "ProgressText")
+        }));
         vars.nutButton = Btn(reward, "NutButton", hud.NutRewardForContinue);
         vars.videoButton = Btn(reward, "VideoButton", hud.VideoRewardForContinue);
         var questPopup = UI("InGameQuest", ui);
@@ -111,10 +120,12 @@ public static class PlayScene
             Set(backgrounds, "background" + i, Obj("Background" + i, backgrounds.gameObject, typeof(MeshRenderer)).transform);
 
         // The car and its riders
+        // The container faces +x, so the car's local yaw is 0 when it drives forward, and the intro
+        // brings it in from 44 units behind.
         var container = Obj("CarContainer");
+        container.transform.rotation = Quaternion.Euler(0, 90, 0);
         var carGo = Obj("Car", container, typeof(Rigidbody), typeof(AudioSource));
         carGo.tag = "Player";
-        carGo.transform.rotation = Quaternion.Euler(0, 90, 0);
         var body = carGo.AddComponent<BoxCollider>();
         body.center = new Vector3(0, 1, 0);
         body.size = new Vector3(2, 2, 3);
@@ -184,6 +195,13 @@ public static class PlayScene
         prefabObj = Loop.MakePrefab(Obj("PowerUp_" + type)),
         modifications = new DataGame.BaseData { minSpeed = speed }
     };
+
+    static T[] Rows<T>(GameObject parent, System.Func<GameObject, T> row)
+    {
+        var rows = new T[3];
+        for (int i = 0; i < 3; i++) rows[i] = row(UI("Quest" + i, parent));
+        return rows;
+    }
 
     static DemoScene.TypeMetersLevel Level(int level, int meters) => new DemoScene.TypeMetersLevel { level = level, meters = meters };
 

@@ -25,8 +25,7 @@ public static class WorkshopScene
         Animator(root.AddComponent<Animator>());
         var header = UI("Header", root);
         Btn(header, "Back", w.BackButtonAction);
-        var nuts = Btn(header, "GetNuts", w.GetNutsAction);
-        nuts.onClick.AddPersistentListener(w.soundNutsButton);
+        Btn(header, "GetNuts", w.GetNutsAction).onClick.AddPersistentListener(w.soundNutsButton);
         Btn(header, "WorkshopTab", w.ShowWorkshopContainer).onClick.AddPersistentListener(w.soundNextButton);
         Btn(header, "CarsTab", w.ShowCarContainer).onClick.AddPersistentListener(w.soundNextButton);
 

@@ -36,7 +36,11 @@ namespace UnityEngine.SceneManagement
         static readonly List<AsyncOperation> loading = new List<AsyncOperation>();
         public static event Action<Scene, LoadSceneMode> sceneLoaded;
 
-        public static void Register(string name, Action build) => scenes.Add((name, build));
+        public static void Register(string name, Action build)
+        {
+            scenes.RemoveAll(s => s.name == name);
+            scenes.Add((name, build));
+        }
         public static int sceneCountInBuildSettings => scenes.Count;
         public static Scene GetActiveScene() => active;
 
