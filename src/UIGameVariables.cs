@@ -68,7 +68,7 @@ public class UIGameVariables : MonoBehaviour{
 			if(value < 0){
 				value = 0;
 			}
-			_current_total = value;
+			permanentVariables.GetInstance().total = value;
 			
 			SGamePackageSaveNew.GetInstance().player_nuts += value;
 			SSaveLoad.save();

@@ -1,6 +1,5 @@
 // The score scene, opened in-process as a run's end opens it: a new save whose first quest (500 m)
 // is done, and a run of 1200 m, 80 nuts and a total of 250.
-using System.IO;
 using System.Linq;
 using UnityEngine;
 using UnityEngine.SceneManagement;
@@ -16,11 +15,11 @@ public class ScoreTests
     internal static GameHost Host => host ??= new GameHost();
     internal static void Load(string scene)
     {
-        var host = Host;
+        GameHost registered = Host;
         Time.timeScale = 1;
         Loop.Errors.Clear();
         SceneManager.Load(scene);
-        host.Wait(0.1f);
+        registered.Wait(0.1f);
     }
 
     static UIScore Open()
@@ -37,7 +36,7 @@ public class ScoreTests
     static string Text(string path) => GameObject.Find("Canvas/ScorePanel/" + path).GetComponent<Text>().text;
     static Button Button(string name) => GameObject.Find("Canvas/ScorePanel/" + name).GetComponent<Button>();
     static int[] Quests() => SGamePackageSaveNew.GetInstance().questProgress.Select(q => q.index).ToArray();
-    static int SavedNuts() => JsonUtility.FromJson<SGamePackageSaveNew>(File.ReadAllText(Path.Combine(Application.persistentDataPath, "save.json"))).player_nuts;
+    static int SavedNuts() => HostRun.Save(Application.persistentDataPath).player_nuts;
 
     [Fact]
     public void ShowsTheRunAndItsAnimationPaysTheDoneQuestOnce()

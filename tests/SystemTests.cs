@@ -26,7 +26,7 @@ public class SystemTests
     public void TheSaveComesBackWhenTheGameStartsAgain()
     {
         // What a played game left: multi-round quests part done, an upgrade, a car, tutorials, an achievement.
-        string dir = ChestTests.Seed(s =>
+        string dir = HostRun.WithSave(s =>
         {
             s.player_nuts = 1234; s.keys = 7; s.turboLevel = 2; s.currentCar = 2; s.addNewCarBought(2);
             s.tutorialState = TutorialData.TutorialFlag.SALTO | TutorialData.TutorialFlag.LLAVE;
@@ -38,7 +38,7 @@ public class SystemTests
                 s.questProgress[i].index = quests[i];
                 s.questProgress[i].savedValues = new Dictionary<string, float> { [counters[i]] = 100 * i + 1 };
             }
-            s.setSave(s);
+            SGamePackageSaveNew.GetInstance().setSave(s);
         });
         string file = Path.Combine(dir, "save.json"), before = File.ReadAllText(file);
         Assert.Contains("\"questProgressKeys\":[\"getElly\"],\"questProgressValues\":[101]", before);
@@ -149,6 +149,7 @@ public class SystemTests
         Assert.Equal(2, UnityEngine.Object.FindObjectOfType<pruebaSonido>().levelDifficulty());
         GameObject.Find("Canvas/ChooseCar/Choose").GetComponent<Button>().Press();
         Assert.Equal(3, permanentVariables.GetInstance().chooseCar);
+        GameObject.Find("Canvas/Combos/Prueba").GetComponent<Button>().Press();
 
         var camera = GameObject.Find("Main Camera").transform.position;
         var flare = GameObject.Find("Flare").transform;
@@ -160,7 +161,7 @@ public class SystemTests
         ScoreTests.Host.Wait(5.5f);
         Assert.False(SAdsManager.GetInstance().IsVideoRewardLoaded());
         Assert.Equal(1, UnityEngine.Object.FindObjectOfType<pruebaSonido>().levelDifficulty());
-        Assert.All(Loop.AllObjects().Where(g => g.name == "Sphere"), s => Assert.Equal(25f, s.transform.position.x, 3));
+        Assert.Equal(new[] { 25f, 25f, 25f }, Loop.AllObjects().Where(g => g.name == "Sphere").Select(g => MathF.Round(g.transform.position.x)));
 
         // Paused, the particles still advance by real time; enabled again, they start over.
         var particles = GameObject.Find("Particles");
@@ -170,19 +171,23 @@ public class SystemTests
         ScoreTests.Host.Wait(1f);
         Time.timeScale = 1;
         Assert.Equal(1f, particles.GetComponent<ParticleSystem>().time, 3);
+
+        // The combo test's landing, 6 s after its start: the combo's name and nuts, counted in the HUD.
+        ScoreTests.Host.Wait(0.6f);
+        Assert.Equal(new[] { "Disco", "15", "15" }, new[] { "Combos/ComboText0/Tag", "Combos/ComboText0/Score", "HUD/Nuts" }.Select(p => GameObject.Find("Canvas/" + p).GetComponent<Text>().text));
         Assert.Empty(Loop.Errors);
     }
 
     [Fact]
     public void AchievementProgressesOnlyWhileItsStatesAreActiveAndFreezesOnceUnlocked()
     {
-        NewSave();
         var achieve = Achieve.GetInstance();
-        achieve.defineAchievement("Test", "", new[] { "withPato" });
+        achieve.defineState("testing");
+        achieve.defineAchievement("Test", "", new[] { "testing" });
         achieve.defineCounter("Test", "coins", 0, Counter.Activation.ACTIVE_IF_GREATER_OR_EQUALS_TO, 10);
         achieve.incrementCounter("coins", 5);
         Assert.Equal("0/10", achieve.GetAchievementCountersProgress("Test"));
-        achieve.activeState("withPato");
+        achieve.activeState("testing");
         achieve.incrementCounter("coins", 6);
         Assert.False(achieve.checkAchievement("Test"));
         achieve.incrementCounter("coins", 6);
@@ -230,10 +235,12 @@ public class SystemTests
         UnityEngine.Object.Destroy(data.gameObject);
     }
 
-    class OldQuest { public int index; public string startTime = DateTime.Now.ToString(); public bool isRandom; public Dictionary<string, float> savedValues; }
+    class OldQuest { public int index; public string startTime = DateTime.Now.ToString(); public bool isRandom = true; public Dictionary<string, float> savedValues; }
     class OldSave
     {
+#pragma warning disable CS0414 // read by setSave through reflection
         private int player_nuts = 300;
+#pragma warning restore CS0414
         public bool runningPato = true;
         public int keys = 9;
         public Dictionary<AchievementManager.AchievementList, int> achievementAcquired = new() { [TAKE_PHOTO] = 2 };

@@ -16,6 +16,7 @@ namespace UnityEngine
         public float normalizedTime { get; internal set; }
         public float length { get; internal set; }
         public bool IsName(string name) => state == name || (state != null && state.EndsWith("." + name));
+        public override string ToString() => state;
     }
 
     public class Animator : Behaviour, IEngineUpdate

@@ -233,7 +233,8 @@ namespace UnityEngine
                     if (boxes[a].Intersects(boxes[b])) now.Add((a, b));
                 }
             foreach (var pair in now.Where(p => !touching.Contains(p)).ToList()) Send(pair, "OnTriggerEnter");
-            foreach (var pair in touching.Where(p => !now.Contains(p)).ToList()) Send(pair, "OnTriggerExit");
+            // As in Unity, a collider switched off or destroyed leaves without OnTriggerExit.
+            foreach (var pair in touching.Where(p => !now.Contains(p) && p.Item1.Active && p.Item2.Active).ToList()) Send(pair, "OnTriggerExit");
             touching.Clear();
             touching.UnionWith(now);
         }
