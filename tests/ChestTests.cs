@@ -7,7 +7,9 @@ using Xunit;
 
 public class ChestTests
 {
-    public const string ToChest = "call UIGarage.OpenChest; wait 0.2";
+    public const string ToChest = "press UI/Canvas/Buttons/Player; " + FromGarage;
+    // With nuts enough for an upgrade the menu opens the garage by itself.
+    public const string FromGarage = "call UIGarage.OpenChest; wait 0.2";
 
     // A save written beforehand, the chest tutorial already seen.
     public static string Seed(Action<SGamePackageSaveNew> edit)
@@ -58,7 +60,7 @@ public class ChestTests
         // the nut card) would pass it without the cap.
         int[] caps = { 10, 15, 20, 25, 30, 40, 50 };
         string dir = Seed(s => { s.player_nuts = 20000; s.piecesOfCar = Array.ConvertAll(caps, c => c - 1); });
-        string output = HostRun.Run(ToChest + "; call UIChestCtrl.UseKeyWithChest 4; call UIChestCtrl.OpenChestNow; " +
+        string output = HostRun.Run(FromGarage + "; call UIChestCtrl.UseKeyWithChest 4; call UIChestCtrl.OpenChestNow; " +
             "call UIChestCtrl.toggleChest 4; wait 3.2; texts; call CardManager.tapCard; call CardManager.tapCard; " +
             "call CardManager.tapCard; call CardManager.tapCard; call CardManager.tapCard; texts", dir);
         Assert.Contains("Open Chest Now", output);

@@ -19,7 +19,8 @@ public class RunTests
         string output = HostRun.Run("call UIAnimatorCtr.loadLoadingScene; wait 0.05; call UILoading.changeScene; wait 0.1; scene; texts; " +
                                     "wait 0.3; call UILoading.changeScene; wait 0.1; scene");
         Assert.Contains("scene: SN_LOADING", output);
-        Assert.Matches("UI/Canvas/Tip: [A-Z][a-z]+ ", output);
+        Assert.Matches("UI/Canvas/Tip: .{10}", output);
+        Assert.DoesNotContain("Tip: User", output);
         Assert.EndsWith("scene: SN_PLAYSCREEN", output.Trim());
     }
 

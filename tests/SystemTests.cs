@@ -174,7 +174,7 @@ public class SystemTests
 
         // The combo test's landing, 6 s after its start: the combo's name and nuts, counted in the HUD.
         ScoreTests.Host.Wait(0.6f);
-        Assert.Equal(new[] { "Disco", "15", "15" }, new[] { "Combos/ComboText0/Tag", "Combos/ComboText0/Score", "HUD/Nuts" }.Select(p => GameObject.Find("Canvas/" + p).GetComponent<Text>().text));
+        Assert.Equal(new[] { "Disco", "15", "15" }, new[] { "Combos/ComboText0/Tag", "Combos/ComboText0/Score", "HUD/HUDPoints/Nuts" }.Select(p => GameObject.Find("Canvas/" + p).GetComponent<Text>().text));
         Assert.Empty(Loop.Errors);
     }
 

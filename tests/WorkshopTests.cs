@@ -62,7 +62,7 @@ public class WorkshopTests
     public void GarageUsesACompleteCarAndPlaysIt()
     {
         string dir = WithSave(s => s.piecesOfCar[4] = 30);
-        string output = Run("press UI/Canvas/Garage/Left; wait 1.5; texts; press UI/Canvas/Garage/Use; press UI/Canvas/Garage/Play; scene", dir);
+        string output = Run("press UI/Canvas/Buttons/Player; press UI/Canvas/Garage/Left; wait 1.5; texts; press UI/Canvas/Garage/Use; press UI/Canvas/Garage/Play; scene", dir);
         Assert.Contains("Garage/SkillBox/name/Text: Roberto", output);
         Assert.Contains("Garage/ProgressBar/Value: 30/30", output);
         Assert.Contains("analytics: New_Car_Roberto", output);
@@ -75,7 +75,7 @@ public class WorkshopTests
     public void GarageShowsPiecesOfAnIncompleteCarWithoutUseAndOpensTheChests()
     {
         string dir = WithSave(s => s.piecesOfCar[5] = 12);
-        string output = Run("press UI/Canvas/Garage/Right; wait 1.2; press UI/Canvas/Garage/Right; wait 1.5; texts; press UI/Canvas/Garage/Use; press UI/Canvas/Garage/Chest; scene", dir);
+        string output = Run("press UI/Canvas/Buttons/Player; press UI/Canvas/Garage/Right; wait 1.2; press UI/Canvas/Garage/Right; wait 1.5; texts; press UI/Canvas/Garage/Use; press UI/Canvas/Garage/Chest; scene", dir);
         Assert.Contains("Garage/SkillBox/name/Text: Lea Cart", output);
         Assert.Contains("Garage/ProgressBar/Value: 12/40", output);
         Assert.Contains("press: no active button UI/Canvas/Garage/Use", output);

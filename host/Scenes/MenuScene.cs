@@ -15,9 +15,9 @@ public static class MenuScene
         var ui = root.AddComponent<UIVariables>();
         var ctr = root.AddComponent<UIAnimatorCtr>();
         var anim = root.AddComponent<Animator>();
+        anim.AddState("PlayerClose", 0.5f);
         anim.AddState("Idle", 1, true);
         anim.AddState("PlayerOpen", 0.5f);
-        anim.AddState("PlayerClose", 0.5f);
         // Each removal clip ends with the event that removes its slot.
         for (int i = 0; i < 3; i++)
         {
@@ -84,7 +84,8 @@ public static class MenuScene
         popups.m_ImgFade = UI("Fade", popups.gameObject, typeof(Image));
         popups.m_Popup = UI("Window", popups.gameObject, typeof(Image));
 
-        GaragePanel.Build(canvas);
+        var garage = GaragePanel.Build(canvas);
+        anim.AddActivation("PlayerOpen", garage, true).AddActivation("PlayerClose", garage, false);
 
         var box = UI("MessageBox", canvas).AddComponent<UIMessageBox>().gameObject;
         Label(box, "Title");

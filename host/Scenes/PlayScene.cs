@@ -24,7 +24,7 @@ public static class PlayScene
         });
         data.PowerUpsTypes = new List<DataGame.PowerUpBase>
         {
-            PowerUp(DataGame.powerUpType.PT_TURBO_START, 3, 20),
+            PowerUp(DataGame.powerUpType.PT_TURBO_START, 8, 20),
             PowerUp(DataGame.powerUpType.PT_TURBO_INVENCIBILITY, 4, 20),
             PowerUp(DataGame.powerUpType.PT_BULLET_TIME, 3, 0),
             PowerUp(DataGame.powerUpType.PT_MAGNETISM, 8, 0),
@@ -75,7 +75,9 @@ public static class PlayScene
         tutorial.tutoData = Data<TutorialData>("tutorial");
         Btn(tutorial.gameObject, "Close", tutorial.Close);
         demo.ScreenKey = UI("ScreenKey", ui, typeof(ScreenKeyLogic));
-        Btn(demo.ScreenKey, "Close", demo.ScreenKey.GetComponent<ScreenKeyLogic>().EndAnimation);
+        var keyClip = demo.ScreenKey.AddComponent<Animator>();
+        keyClip.updateMode = AnimatorUpdateMode.UnscaledTime;
+        keyClip.AddState("KeyFound", 2f).events.Add((2f, "EndAnimation", null));
         demo.ScreenKey.SetActive(false);
         demo.NewRecordText = UI("RecordPanel", ui, typeof(UIRecordPanel));
         var warning = UI("WarningAlien", ui).AddComponent<UIWarningAlien>();
@@ -92,7 +94,7 @@ public static class PlayScene
         var running = Obj("ManagerCharacterRunning").AddComponent<ManagerCharacterRunning>();
         running.patoRunning = Runner("RunnerPato", playerRunning.PR_PATO, 80);
         running.ellyRunning = Runner("RunnerElly", playerRunning.PR_ELLY, 110);
-        running.keyRunning = Runner("RunnerKey", playerRunning.PR_KEY, 140);
+        running.keyRunning = Runner("RunnerKey", playerRunning.PR_KEY, 60);
         var meters = Obj("ManagerLevelMeters").AddComponent<ManagerLevelMeters>();
         meters.MetersLevelFixed = new[] { Level(1, 500), Level(2, 1500), Level(3, 3000) };
         meters.MetersLevelInfinite = new[] { Level(4, 1000) };
@@ -161,6 +163,7 @@ public static class PlayScene
         car.gameObjectMagnet.GetComponent<SphereCollider>().radius = 3;
         car.gameObjectMagnet.SetActive(false);
         car.Thrusters = Obj("Thrusters", carGo);
+        car.Thrusters.SetActive(false);
         car.AudioCarrito = new AudioClip { name = "car" };
         car.AudioCarritoTurbo = new AudioClip { name = "car_turbo" };
         riders.pocoyo = Rider<PocoyoController>(carGo, "Pocoyo");
@@ -272,8 +275,8 @@ public static class PlayScene
         return go;
     }
 
-    // The course: ground to x = 6000, a ramp of steps ending in an endRamps block at 500, a rope
-    // at 800, mud at 1100, an obstacle at 1400, nuts every 20 units from 30 on between them.
+    // The course: ground to x = 6000, an obstacle at 400, a ramp of steps ending in an endRamps
+    // block at 500, a rope at 800, mud at 2000, nuts every 20 units from 30 on between them.
     static void Course()
     {
         Box("Ground", "floor", new Vector3(2950, -5, 0), new Vector3(6100, 10, 200));
@@ -282,15 +285,15 @@ public static class PlayScene
         Box("EndRamp", "endRamps", new Vector3(497.5f, 1.3f, 0), new Vector3(5, 1, 10));
         var rope = Box("pref_rope", "rope", new Vector3(820, 0.3f, 0), new Vector3(40, 0.6f, 4));
         Obj("cube_rope", rope).AddComponent<MeshCollider>().enabled = false;
-        var pool = Box("pool", "pool", new Vector3(1120, -0.45f, 0), new Vector3(40, 1, 10));
-        Box("Mud", "pool", new Vector3(1120, 1, 0), new Vector3(40, 2, 10), true, pool);
-        var obstacle = Box("obstacle", "obstacle", new Vector3(1400, 1, 0), new Vector3(1, 2, 10), true);
+        var pool = Box("pool", "pool", new Vector3(2020, -0.45f, 0), new Vector3(40, 1, 10));
+        Box("Mud", "pool", new Vector3(2020, 1, 0), new Vector3(40, 2, 10), true, pool);
+        var obstacle = Box("obstacle", "obstacle", new Vector3(400, 1, 0), new Vector3(1, 2, 10), true);
         var objects = obstacle.AddComponent<Objects>();
         objects.containerObjects = Obj("Trunk", obstacle);
         objects.particles = Obj("Particles", obstacle).AddComponent<ParticleSystem>();
         for (int x = 30; x < 3000; x += 20)
         {
-            if (x > 450 && x < 1450 && (x % 300) > 100) continue;
+            if (x > 450 && x < 850 || x > 1990 && x < 2050) continue;
             var nut = Obj("pref_Nut", null, typeof(BoxCollider));
             nut.transform.position = new Vector3(x, 1, 0);
             nut.GetComponent<BoxCollider>().isTrigger = true;

@@ -27,6 +27,8 @@ namespace UnityEngine
             public float length = 1;
             public bool loop;
             public List<(float time, string method, object arg)> events = new List<(float, string, object)>();
+            // Objects the clip switches on or off, as an animated "active" property does.
+            public List<(GameObject target, bool active)> activations = new List<(GameObject, bool)>();
         }
 
         public List<State> states = new List<State>();
@@ -37,6 +39,7 @@ namespace UnityEngine
         public AnimatorUpdateMode updateMode;
         [NoClone] State current;
         [NoClone] float elapsed;
+        [NoClone] bool activationDue;
         [NoClone] readonly Dictionary<string, object> parameters = new Dictionary<string, object>();
 
         // What the host's scene gives the animator.
@@ -49,6 +52,11 @@ namespace UnityEngine
         public Animator AddEvent(string state, float time, string method, object arg = null)
         {
             states.First(s => s.name == state).events.Add((time, method, arg));
+            return this;
+        }
+        public Animator AddActivation(string state, GameObject target, bool active)
+        {
+            states.First(s => s.name == state).activations.Add((target, active));
             return this;
         }
         public Animator AddTransition(string param, object value, string to)
@@ -68,7 +76,7 @@ namespace UnityEngine
             Enter(s);
             elapsed = normalizedTime * s.length;
         }
-        void Enter(State s) { current = s; elapsed = 0; }
+        void Enter(State s) { current = s; elapsed = 0; activationDue = true; }
 
         public void SetBool(string name, bool value) => Set(name, value);
         public bool GetBool(string name) => parameters.TryGetValue(name, out var v) && v is bool b && b;
@@ -100,6 +108,12 @@ namespace UnityEngine
 
         public void EngineUpdate(float dt)
         {
+            if (activationDue && current != null && enabled)
+            {
+                // The clip's first frame is applied in the animator's update, after Start.
+                activationDue = false;
+                foreach (var a in current.activations) a.target.SetActive(a.active);
+            }
             // A clip held at its end (no loop, no next state) has passed all its events.
             if (current == null || !enabled || (elapsed >= current.length && !current.loop && current.next == null)) return;
             float step = (updateMode == AnimatorUpdateMode.UnscaledTime ? dt : dt * Time.timeScale) * speed;

@@ -1,0 +1,107 @@
+using System.Linq;
+using Xunit;
+using static RunTests;
+
+// The run's obstacles, riders, power-ups, tutorials, quests and its end, on the play scene's course:
+// an obstacle at x = 400, a ramp ending at 500, a rope at 800, mud at 2000.
+public class RaceTests
+{
+    const TutorialData.TutorialFlag All = (TutorialData.TutorialFlag)32766;
+
+    static string Call(string output, string call) => output.Split('\n').First(l => l.StartsWith(call + " = ")).Substring(call.Length + 3).Trim();
+
+    [Fact]
+    public void ObstacleThrowsPocoyoRampLaunchesTheCarAndTheRopeGrinds()
+    {
+        string dir = HostRun.WithSave(s => s.tutorialState = All & ~TutorialData.TutorialFlag.GRINDEA);
+        string output = HostRun.Run(ToPlay + "wait 9.6; call PocoyoController.getCurrentBase; wait 1.9; call MovementCar.getDistanceFloor; wait 5; texts", dir);
+        Assert.Equal("Crash", Call(output, "PocoyoController.getCurrentBase"));
+        Assert.True(float.Parse(Call(output, "MovementCar.getDistanceFloor")) > 5);
+        Assert.Contains("UI/Tutorial/UpperText: Grind!", output);
+    }
+
+    [Fact]
+    public void BoughtPowerUpsStartAndTurboBreaksTheObstacleWhilePatoBoards()
+    {
+        string dir = HostRun.WithSave(s =>
+        {
+            s.tutorialState = All;
+            s.runningPato = true;
+            s.startTurboLevel = s.turboLevel = s.bulletTimeLevel = s.magnetLevel = 0;
+        });
+        string output = HostRun.Run(ToPlay + "wait 5; call DataGame.get_minSpeed; wait 7; call PocoyoController.getCurrentBase; wait 2; " +
+            "call DataGame.isPowerUpActive PT_TURBO_INVENCIBILITY; call DataGame.isPowerUpActive PT_MAGNETISM; " +
+            "call DataGame.isPowerUpActive PT_BULLET_TIME; call DataGame.isPowerUpActive PT_FIRST_CHARACTER; call DataGame.bulletTime", dir);
+        Assert.Equal("85", Call(output, "DataGame.get_minSpeed"));
+        Assert.Equal("Iddle", Call(output, "PocoyoController.getCurrentBase"));
+        Assert.Equal(4, output.Split('\n').Count(l => l.Trim() == "DataGame.isPowerUpActive = True"));
+        Assert.Equal("0.5", Call(output, "DataGame.bulletTime"));
+    }
+
+    [Fact]
+    public void KeyRunnerCaughtCountsAKeyShowsTheKeyScreenAndTheChestTutorial()
+    {
+        string dir = HostRun.WithSave(s => { s.tutorialState = All & ~TutorialData.TutorialFlag.COFRES; s.keyProbability = 100; });
+        string output = HostRun.Run(ToPlay + "wait 32; texts; call UITutorial.Close; wait 1", dir);
+        Assert.Contains("analytics: Get_Key", output);
+        Assert.Contains("UI/Tutorial/UpperText: Chests", output);
+        Assert.Equal(6, HostRun.Save(dir).keys);
+    }
+
+    [Fact]
+    public void ATutorialPausesOnceUntilClosedAndIsRemembered()
+    {
+        string dir = HostRun.NewData();
+        string first = HostRun.Run(ToPlay + "wait 7.5; texts; call UIGameVariables.get_Meters; wait 1; call UIGameVariables.get_Meters; " +
+                                   "call UITutorial.Close; wait 1; call UIGameVariables.get_Meters", dir);
+        int[] meters = Values(first, "UIGameVariables.get_Meters =");
+        Assert.Contains("UI/Tutorial/UpperText: Jump!", first);
+        Assert.Equal(meters[0], meters[1]);
+        Assert.True(meters[2] > meters[1] + 30);
+        Assert.True((HostRun.Save(dir).tutorialState & TutorialData.TutorialFlag.SALTO) != 0);
+        Assert.DoesNotContain("UpperText: Jump!", HostRun.Run(ToPlay + "wait 7.5; texts", dir));
+    }
+
+    [Fact]
+    public void MudSlowsTheCarUntilTappedOut()
+    {
+        string output = HostRun.Run(ToPlay + "wait 34.8; call UIGameVariables.get_Meters; wait 0.5; call UIGameVariables.get_Meters; " +
+                                    "key Space; key Space; key Space; key Space; call UIGameVariables.get_Meters; wait 0.5; call UIGameVariables.get_Meters", NoTutorials());
+        int[] meters = Values(output, "UIGameVariables.get_Meters =");
+        Assert.InRange(meters[1] - meters[0], 1, 8);
+        Assert.True(meters[3] - meters[2] > meters[1] - meters[0] + 5);
+    }
+
+    [Fact]
+    public void CompletedQuestPopsUpInTheRun()
+    {
+        string output = HostRun.Run(ToPlay + "wait 14; texts", NoTutorials());
+        Assert.Contains("UI/InGameQuest/Description: Run 500 meters", output);
+    }
+
+    [Fact]
+    public void CaughtByTheAliensTheRunEndsWithARecordAndTheContinueCountdown()
+    {
+        string dir = NoTutorials();
+        string output = HostRun.Run(ToPlay + "wait 44; texts; wait 10; scene", dir);
+        int distance = Values(output, "UI/NutRewardPopup/Distance")[0];
+        Assert.InRange(distance, 2000, 2050);
+        Assert.Equal(distance, HostRun.Save(dir).record_distance);
+        Assert.Contains("UI/NutRewardPopup/Quest0/ProgressText: 500/500", output);
+        Assert.Matches("UI/NutRewardPopup/Countdown: [1-9]\\n", output);
+        Assert.EndsWith("scene: SN_SCORE", output.Trim());
+    }
+
+    [Fact]
+    public void ContinueWithNutsGoesOnFromTheSameDistanceAndAnUnpaidVideoEndsTheRun()
+    {
+        string dir = HostRun.WithSave(s => { s.tutorialState = All; s.player_nuts = 300; });
+        string output = HostRun.Run(ToPlay + "wait 44; texts; call UIGameAnimatorCtr.NutRewardForContinue; wait 0.2; scene; texts", dir);
+        int distance = Values(output, "UI/HUD_Game/Meters")[0];
+        Assert.Equal(Values(output, "UI/NutRewardPopup/Total")[0] - 300, HostRun.Save(dir).player_nuts);
+        Assert.Contains("scene: SN_PLAYSCREEN", output);
+        Assert.InRange(distance, 2000, 2100);
+        string video = HostRun.Run(ToPlay + "wait 44; call UIGameAnimatorCtr.VideoRewardForContinue; wait 0.2; scene", NoTutorials());
+        Assert.EndsWith("scene: SN_SCORE", video.Trim());
+    }
+}
