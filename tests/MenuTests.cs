@@ -2,6 +2,7 @@
 using System;
 using System.IO;
 using System.Text.RegularExpressions;
+using UnityEngine;
 using Xunit;
 
 public class MenuTests
@@ -120,14 +121,28 @@ public class MenuTests
         Assert.Equal("scene: SN_CREDITS scene: SN_INTRO scene: SN_INTRO", string.Join(" ", Regex.Matches(output, "scene: \\w+")));
     }
 
-    // The popup's parent here is the sound slider and the method its value setter, so the answer
-    // (no 0, yes 1) becomes the sound volume.
+    // Stands for a screen that opens the popup and takes its answer.
+    class AnswerReceiver : MonoBehaviour
+    {
+        public readonly System.Collections.Generic.List<AnswerPopup> answers = new System.Collections.Generic.List<AnswerPopup>();
+        void Answer(AnswerPopup answer) => answers.Add(answer);
+    }
+
     [Fact]
     public void PopupSendsTheAnswerToItsParentOnceShown()
     {
-        string show = "call SPopups.showPopup UI/Canvas/Options/SfxVolumen set_value; ";
-        string output = HostRun.Run(show + "call SPopups.exitPopup 0; call SSoundManager.getVolumeFX; wait 1; call SPopups.exitPopup 0; call SSoundManager.getVolumeFX; "
-            + show + "wait 1; call SPopups.exitPopup 1; call SSoundManager.getVolumeFX");
-        Assert.Equal("= 1 = 0 = 1", string.Join(" ", Regex.Matches(output, "= [\\d.]+")));
+        Application.persistentDataPath = HostRun.NewData();
+        var host = new GameHost();
+        host.Start();
+        var parent = new GameObject("Parent").AddComponent<AnswerReceiver>();
+        var popup = UnityEngine.Object.FindObjectOfType<SPopups>();
+        popup.showPopup(parent.gameObject, "Answer");
+        popup.exitPopup(1);
+        host.Wait(1);
+        popup.exitPopup(0);
+        popup.showPopup(parent.gameObject, "Answer");
+        host.Wait(1);
+        popup.exitPopup(1);
+        Assert.Equal(new[] { AnswerPopup.AP_NO, AnswerPopup.AP_YES }, parent.answers);
     }
 }
