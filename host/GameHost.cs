@@ -17,7 +17,7 @@ public class GameHost
 
     public GameHost(bool tvOS = false)
     {
-        if (tvOS) Application.platform = RuntimePlatform.tvOS;
+        Application.platform = tvOS ? RuntimePlatform.tvOS : RuntimePlatform.LinuxPlayer;
         SceneManager.Register("Start", StartScene.Build);
         SceneManager.Register("SN_INTRO", tvOS ? (Action)TvMenuScene.Build : MenuScene.Build);
         SceneManager.Register("SN_LOADING", LoadingScene.Build);
