@@ -80,6 +80,13 @@ public class RaceTests
     }
 
     [Fact]
+    public void AliensCatchingUpInTheMudWarnWithTheirTutorial()
+    {
+        string dir = HostRun.WithSave(s => s.tutorialState = All & ~TutorialData.TutorialFlag.ESCAPA);
+        Assert.Contains("UI/Tutorial/UpperText: Run away!", HostRun.Run(ToPlay + "wait 38; texts", dir));
+    }
+
+    [Fact]
     public void CaughtByTheAliensTheRunEndsWithARecordAndTheContinueCountdown()
     {
         string dir = NoTutorials();

@@ -79,7 +79,8 @@ public static class TvMenuScene
         Set(v, "evenSystem", events);
         Set(v, "TapButton", tap.gameObject);
 
-        GaragePanel.Build(canvas);
+        var garage = GaragePanel.Build(canvas);
+        animator.AddActivation("PlayerOpen", garage, true).AddActivation("PlayerClose", garage, false);
 
         var box = UI("MessageBox", canvas, typeof(Image));
         box.AddComponent<UIMessageBox>();
