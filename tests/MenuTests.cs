@@ -132,8 +132,8 @@ public class MenuTests
     public void PopupSendsTheAnswerToItsParentOnceShown()
     {
         Application.persistentDataPath = HostRun.NewData();
-        var host = new GameHost();
-        host.Start();
+        ScoreTests.Load("SN_INTRO");
+        var host = ScoreTests.Host;
         var parent = new GameObject("Parent").AddComponent<AnswerReceiver>();
         var popup = UnityEngine.Object.FindObjectOfType<SPopups>();
         popup.showPopup(parent.gameObject, "Answer");

@@ -90,13 +90,14 @@ public class RaceTests
     public void CaughtByTheAliensTheRunEndsWithARecordAndTheContinueCountdown()
     {
         string dir = NoTutorials();
-        string output = HostRun.Run(ToPlay + "wait 44; texts; wait 10; scene", dir);
+        string output = HostRun.Run(ToPlay + "wait 44; texts; wait 10; scene; wait 0.2; texts", dir);
         int distance = Values(output, "UI/NutRewardPopup/Distance")[0];
+        Assert.Equal(distance / 50 + Values(output, "UI/NutRewardPopup/Nuts")[0], Values(output, "Canvas/ScorePanel/ResumePopup/Run")[0]);
         Assert.InRange(distance, 2000, 2050);
         Assert.Equal(distance, HostRun.Save(dir).record_distance);
         Assert.Contains("UI/NutRewardPopup/Quest0/ProgressText: 500/500", output);
         Assert.Matches("UI/NutRewardPopup/Countdown: [1-9]\\n", output);
-        Assert.EndsWith("scene: SN_SCORE", output.Trim());
+        Assert.Contains("scene: SN_SCORE", output);
     }
 
     [Fact]

@@ -8,8 +8,6 @@ using System.Linq;
 
 namespace UnityEngine
 {
-    public class RuntimeAnimatorController : Object { }
-
     public struct AnimatorStateInfo
     {
         internal string state;
@@ -34,8 +32,6 @@ namespace UnityEngine
         public List<State> states = new List<State>();
         public List<(string param, object value, string to)> transitions = new List<(string, object, string)>();
         public float speed = 1;
-        public bool applyRootMotion;
-        public RuntimeAnimatorController runtimeAnimatorController;
         public AnimatorUpdateMode updateMode;
         [NoClone] State current;
         [NoClone] float elapsed;
@@ -82,10 +78,6 @@ namespace UnityEngine
         public bool GetBool(string name) => parameters.TryGetValue(name, out var v) && v is bool b && b;
         public void SetInteger(string name, int value) => Set(name, value);
         public int GetInteger(string name) => parameters.TryGetValue(name, out var v) && v is int i ? i : 0;
-        public void SetFloat(string name, float value) => Set(name, value);
-        public float GetFloat(string name) => parameters.TryGetValue(name, out var v) && v is float f ? f : 0;
-        public void SetTrigger(string name) => Set(name, true);
-        public void ResetTrigger(string name) => parameters.Remove(name);
         void Set(string name, object value)
         {
             parameters[name] = value;
@@ -103,8 +95,6 @@ namespace UnityEngine
             length = current?.length ?? 0,
             normalizedTime = current == null || current.length <= 0 ? 0 : elapsed / current.length
         };
-        public bool IsInTransition(int layer) => false;
-        public void Rebind() { if (states.Count > 0) Enter(states[0]); }
 
         public void EngineUpdate(float dt)
         {

@@ -39,10 +39,8 @@ namespace UnityEngine
         }
         public static RuntimePlatform platform { get; set; } = RuntimePlatform.LinuxPlayer;
         public static int targetFrameRate { get; set; } = -1;
-        public static bool isMobilePlatform => platform == RuntimePlatform.IPhonePlayer || platform == RuntimePlatform.Android;
         public static SystemLanguage systemLanguage { get; set; } = SystemLanguage.English;
         public static void OpenURL(string url) => Console.WriteLine("OpenURL: " + url);
-        public static void Quit() => Console.WriteLine("Application.Quit");
     }
 
     public enum SystemLanguage { English, Spanish, Unknown }
@@ -51,10 +49,7 @@ namespace UnityEngine
     {
         public static int width { get; set; } = 1280;
         public static int height { get; set; } = 720;
-        public static int sleepTimeout { get; set; }
     }
-
-    public static class SleepTimeout { public const int NeverSleep = -1; }
 
     public static class Handheld
     {
@@ -96,7 +91,6 @@ namespace UnityEngine
     public class Texture2D : Texture { }
     public class Sprite : Object { public Texture2D texture; public Rect rect; }
     public class Mesh : Object { }
-    public class Shader : Object { }
     public class Material : Object
     {
         public Color color = Color.white;
@@ -110,10 +104,6 @@ namespace UnityEngine
         [NoClone] bool visible;
         [NoClone] bool enabledValue = true;
         public Material material = new Material();
-        public Material sharedMaterial { get => material; set => material = value; }
-        public Material[] materials { get => new[] { material }; set => material = value[0]; }
-        public bool isVisible => visible;
-        public int sortingOrder;
         public bool enabled
         {
             get => enabledValue;
@@ -132,10 +122,6 @@ namespace UnityEngine
         }
     }
     public class MeshRenderer : Renderer { }
-    public class SkinnedMeshRenderer : Renderer { }
-    public class SpriteRenderer : Renderer { public Sprite sprite; public Color color = Color.white; }
-    public class LineRenderer : Renderer { }
-    public class MeshFilter : Component { public Mesh mesh; public Mesh sharedMesh; }
 
     public class AudioClip : Object { public float length; }
     public class AudioSource : Behaviour
@@ -154,15 +140,10 @@ namespace UnityEngine
         public void PlayOneShot(AudioClip c, float volumeScale) { lastOneShot = c; }
         public AudioClip lastOneShot { get; private set; }
     }
-    public class AudioListener : Behaviour { public static float volume { get; set; } = 1; public static bool pause { get; set; } }
 
     public class Camera : Behaviour
     {
         public float fieldOfView = 60;
-        public float orthographicSize = 5;
-        public bool orthographic;
-        public Color backgroundColor;
-        public float depth;
         public static Camera main
         {
             get
@@ -175,11 +156,7 @@ namespace UnityEngine
                 return null;
             }
         }
-        public Vector3 WorldToScreenPoint(Vector3 p) => p;
-        public Vector3 ScreenToWorldPoint(Vector3 p) => p;
     }
-
-    public class Light : Behaviour { public float intensity = 1; public Color color = Color.white; }
 
     public class Canvas : Behaviour { public int sortingOrder; public RenderMode renderMode; public Camera worldCamera; }
     public enum RenderMode { ScreenSpaceOverlay, ScreenSpaceCamera, WorldSpace }
@@ -224,12 +201,8 @@ namespace UnityEngine
         {
             internal ParticleSystem ps;
             public int maxParticles { get => ps.maxParticles; set => ps.maxParticles = value; }
-            public float simulationSpeed { get => ps.simulationSpeed; set => ps.simulationSpeed = value; }
-            public bool loop { get => ps.loop; set => ps.loop = value; }
         }
         public int maxParticles = 1000;
-        public float simulationSpeed = 1;
-        public bool loop = true;
         public bool playOnAwake = true;
         [NoClone] bool playing, started;
         public MainModule main => new MainModule { ps = this };
@@ -251,7 +224,6 @@ namespace UnityEngine
         public float time { get; set; }
         public void Simulate(float t) => Simulate(t, true, true);
         public void Simulate(float t, bool withChildren, bool restart) { time = (restart ? 0 : time) + t; playing = false; }
-        public void Emit(int count) { }
         public int GetParticles(Particle[] particles) => 0;
         public void SetParticles(Particle[] particles, int size) { }
     }

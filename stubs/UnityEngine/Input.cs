@@ -31,9 +31,6 @@ namespace UnityEngine
         public static float GetAxis(string name) => name == "Mouse X" ? mouseX : 0;
         public static int touchCount => touches.Count;
         public static Touch GetTouch(int i) => touches[i];
-        public static Vector3 mousePosition => lastTouch;
-        public static bool GetMouseButtonDown(int b) => touches.Exists(t => t.phase == TouchPhase.Began);
-        public static bool GetMouseButtonUp(int b) => touches.Exists(t => t.phase == TouchPhase.Ended);
 
         // What the host's commands feed in.
         public static void PressKey(KeyCode k) { if (held.Add(k)) down.Add(k); }

@@ -14,13 +14,9 @@ namespace UnityEngine
         public static float deltaTime { get; internal set; }
         public static float unscaledDeltaTime { get; internal set; }
         public static float time { get; internal set; }
-        public static float unscaledTime { get; internal set; }
-        public static float realtimeSinceStartup => unscaledTime;
-        public static float timeSinceLevelLoad => time - Loop.levelLoadTime;
         public static float timeScale { get; set; } = 1f;
         public static float fixedDeltaTime { get; set; } = 0.02f;
         public static float fixedTime { get; internal set; }
-        public static int frameCount { get; internal set; }
     }
 
     public static class Loop
@@ -28,7 +24,6 @@ namespace UnityEngine
         static readonly List<GameObject> objects = new List<GameObject>();
         static readonly List<(Object obj, float at)> pendingDestroy = new List<(Object, float)>();
         static int building;
-        internal static float levelLoadTime;
         // Exceptions thrown by the game's scripts; Unity logs them and goes on with the frame.
         public static readonly List<Exception> Errors = new List<Exception>();
 
@@ -100,9 +95,7 @@ namespace UnityEngine
 
         public static void Frame(float dt)
         {
-            Time.frameCount++;
             Time.unscaledDeltaTime = dt;
-            Time.unscaledTime += dt;
             float target = Time.time + dt * Time.timeScale;
             while (Time.fixedTime + Time.fixedDeltaTime <= target && Time.fixedDeltaTime > 0)
             {
@@ -119,12 +112,11 @@ namespace UnityEngine
                 if (Runs(mb) && !mb.started) { mb.started = true; CallMethod(mb, "Start", null, false); }
             foreach (var mb in Behaviours()) if (Runs(mb) && mb.started) CallMethod(mb, "Update", null, false);
             RunInvokes();
-            RunRoutines(false);
+            RunRoutines();
             foreach (var go in AllObjects().Where(g => g.activeInHierarchy).ToList())
                 foreach (var c in go.components.OfType<IEngineUpdate>().ToList())
                     if (!((Component)c).destroyed) c.EngineUpdate(dt);
             foreach (var mb in Behaviours()) if (Runs(mb) && mb.started) CallMethod(mb, "LateUpdate", null, false);
-            RunRoutines(true);
             foreach (var mb in Behaviours()) if (Runs(mb) && mb.started) CallMethod(mb, "OnGUI", null, false);
             foreach (var d in pendingDestroy.Where(p => p.at <= Time.time).ToList())
             {
@@ -149,7 +141,6 @@ namespace UnityEngine
             foreach (var go in objects.ToArray())
                 if (!go.keepOnLoad && !go.isAsset && go.transform.parent == null) go.DestroyNow();
             pendingDestroy.RemoveAll(p => p.obj.destroyed);
-            levelLoadTime = Time.time;
         }
 
         public class Invocation { public string method; public float at; public float repeat; }
@@ -171,8 +162,8 @@ namespace UnityEngine
             public readonly Stack<IEnumerator> stack = new Stack<IEnumerator>();
             public readonly Coroutine handle = new Coroutine();
             public object waitFor;
-            public float waitUntil, waitUntilRealtime;
-            public bool endOfFrame, done;
+            public float waitUntil;
+            public bool done;
             public Routine(IEnumerator e) { stack.Push(e); }
         }
         static readonly List<Routine> finished = new List<Routine>();
@@ -180,7 +171,7 @@ namespace UnityEngine
         // Runs a coroutine until its next yield, and records what it waits for.
         internal static void Advance(Routine r)
         {
-            r.waitFor = null; r.endOfFrame = false; r.waitUntil = 0; r.waitUntilRealtime = 0;
+            r.waitFor = null; r.waitUntil = 0;
             while (r.stack.Count > 0)
             {
                 IEnumerator top = r.stack.Peek();
@@ -191,8 +182,6 @@ namespace UnityEngine
                 object cur = top.Current;
                 if (cur is IEnumerator nested) { r.stack.Push(nested); continue; }
                 if (cur is WaitForSeconds w) r.waitUntil = Time.time + w.seconds;
-                else if (cur is WaitForSecondsRealtime wr) r.waitUntilRealtime = Time.unscaledTime + wr.seconds;
-                else if (cur is WaitForEndOfFrame) r.endOfFrame = true;
                 else if (cur is Coroutine || cur is AsyncOperation) r.waitFor = cur;
                 return;
             }
@@ -200,19 +189,18 @@ namespace UnityEngine
             finished.Add(r);
         }
 
-        static bool Ready(Routine r, bool endOfFrame)
+        static bool Ready(Routine r)
         {
-            if (r.endOfFrame != endOfFrame) return false;
             if (r.waitFor is Coroutine c) return finished.Any(f => f.handle == c);
             if (r.waitFor is AsyncOperation op) return op.isDone;
-            return Time.time >= r.waitUntil && Time.unscaledTime >= r.waitUntilRealtime;
+            return Time.time >= r.waitUntil;
         }
 
-        static void RunRoutines(bool endOfFrame)
+        static void RunRoutines()
         {
             foreach (var mb in Behaviours())
                 foreach (var r in mb.routines.ToList())
-                    if (mb.routines.Contains(r) && !mb.destroyed && Ready(r, endOfFrame))
+                    if (mb.routines.Contains(r) && !mb.destroyed && Ready(r))
                     {
                         Advance(r);
                         if (r.done) mb.routines.Remove(r);

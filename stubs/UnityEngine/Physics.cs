@@ -130,10 +130,6 @@ namespace UnityEngine
                 case ForceMode.VelocityChange: velocity += force; break;
             }
         }
-        public void MovePosition(Vector3 p) => transform.position = p;
-        public void MoveRotation(Quaternion q) => transform.rotation = q;
-        public void Sleep() { velocity = Vector3.zero; }
-        public void WakeUp() { }
 
         internal void Integrate(float dt, IEnumerable<Collider> statics)
         {

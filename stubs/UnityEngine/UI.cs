@@ -92,7 +92,6 @@ namespace UnityEngine.UI
         public float fillAmount = 1;
         public bool preserveAspect;
     }
-    public class RawImage : MaskableGraphic { public Texture texture; }
     public class Shadow : UIBehaviour { public Color effectColor = Color.black; public Vector2 effectDistance; }
     public class Outline : Shadow { }
 
@@ -166,9 +165,4 @@ namespace UnityEngine.UI
         public float verticalNormalizedPosition { get => normalizedPosition.y; set => normalizedPosition.y = value; }
         public void StopMovement() => velocity = Vector2.zero;
     }
-    public class LayoutGroup : UIBehaviour { }
-    public class HorizontalLayoutGroup : LayoutGroup { }
-    public class GridLayoutGroup : LayoutGroup { }
-    public class CanvasScaler : UIBehaviour { }
-    public class GraphicRaycaster : UIBehaviour { }
 }

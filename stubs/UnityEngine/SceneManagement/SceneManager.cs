@@ -26,22 +26,18 @@ namespace UnityEngine.SceneManagement
         public bool isLoaded => name != null;
     }
 
-    public enum LoadSceneMode { Single, Additive }
-
     public static class SceneManager
     {
         static readonly List<(string name, Action build)> scenes = new List<(string, Action)>();
         static Scene active;
         static string pending;
         static readonly List<AsyncOperation> loading = new List<AsyncOperation>();
-        public static event Action<Scene, LoadSceneMode> sceneLoaded;
 
         public static void Register(string name, Action build)
         {
             scenes.RemoveAll(s => s.name == name);
             scenes.Add((name, build));
         }
-        public static int sceneCountInBuildSettings => scenes.Count;
         public static Scene GetActiveScene() => active;
 
         public static void LoadScene(string name) => pending = Find(name).name;
@@ -68,7 +64,6 @@ namespace UnityEngine.SceneManagement
             Loop.UnloadScene();
             active = new Scene { name = s.name, buildIndex = scenes.IndexOf(s) };
             using (Loop.Building()) s.build();
-            sceneLoaded?.Invoke(active, LoadSceneMode.Single);
         }
 
         internal static void EndFrame()
