@@ -39,6 +39,15 @@ public class RaceTests
     }
 
     [Fact]
+    public void MagnetPullsInTheNutsOutOfTheCarsReach()
+    {
+        string magnet = HostRun.WithSave(s => { s.tutorialState = All; s.magnetLevel = 0; });
+        int with = Values(HostRun.Run(ToPlay + "wait 22; texts", magnet), "UI/HUD_Game/Nuts")[0];
+        int without = Values(HostRun.Run(ToPlay + "wait 22; texts", NoTutorials()), "UI/HUD_Game/Nuts")[0];
+        Assert.True(with >= without + 8, with + " with the magnet, " + without + " without");
+    }
+
+    [Fact]
     public void KeyRunnerCaughtCountsAKeyShowsTheKeyScreenAndTheChestTutorial()
     {
         string dir = HostRun.WithSave(s => { s.tutorialState = All & ~TutorialData.TutorialFlag.COFRES; s.keyProbability = 100; });

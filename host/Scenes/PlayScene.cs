@@ -276,7 +276,8 @@ public static class PlayScene
     }
 
     // The course: ground to x = 6000, an obstacle at 400, a ramp of steps ending in an endRamps
-    // block at 500, a rope at 800, mud at 2000, nuts every 20 units from 30 on between them.
+    // block at 500, a rope at 800, mud at 2000, nuts every 20 units from 30 on between them, and
+    // a row of high nuts from 910.
     static void Course()
     {
         Box("Ground", "floor", new Vector3(2950, -5, 0), new Vector3(6100, 10, 200));
@@ -292,12 +293,16 @@ public static class PlayScene
         objects.containerObjects = Obj("Trunk", obstacle);
         objects.particles = Obj("Particles", obstacle).AddComponent<ParticleSystem>();
         for (int x = 30; x < 3000; x += 20)
-        {
-            if (x > 450 && x < 850 || x > 1990 && x < 2050) continue;
-            var nut = Obj("pref_Nut", null, typeof(BoxCollider));
-            nut.transform.position = new Vector3(x, 1, 0);
-            nut.GetComponent<BoxCollider>().isTrigger = true;
-            nut.AddComponent<CoinPickup>();
-        }
+            if (x < 450 || x > 850 && x < 1990 || x > 2050) Nut(x, 1);
+        // Out of the car's reach: only the magnet pulls these.
+        for (int x = 910; x < 1900; x += 40) Nut(x, 7);
+    }
+
+    static void Nut(float x, float y)
+    {
+        var nut = Obj("pref_Nut", null, typeof(BoxCollider));
+        nut.transform.position = new Vector3(x, y, 0);
+        nut.GetComponent<BoxCollider>().isTrigger = true;
+        nut.AddComponent<CoinPickup>();
     }
 }
