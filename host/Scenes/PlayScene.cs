@@ -121,8 +121,7 @@ public static class PlayScene
         for (int i = 1; i <= 5; i++)
             Set(backgrounds, "background" + i, Obj("Background" + i, backgrounds.gameObject, typeof(MeshRenderer)).transform);
 
-        // The car and its riders
-        // The container faces +x, so the car's local yaw is 0 when it drives forward, and the intro
+        // The car and its riders. The container faces +x, so the car's local yaw is 0 when it drives forward, and the intro
         // brings it in from 44 units behind.
         var container = Obj("CarContainer");
         container.transform.rotation = Quaternion.Euler(0, 90, 0);
@@ -183,8 +182,7 @@ public static class PlayScene
         demo.NewRecordSignal = Obj("RecordSignal");
 
         Course();
-        Fill(ui);
-        foreach (var go in new[] { carGo, rig, running.gameObject, demo.gameObject, combos.gameObject, bullet.gameObject })
+        foreach (var go in new[] { ui, carGo, rig, running.gameObject, combos.gameObject, bullet.gameObject })
             Fill(go);
     }
 
