@@ -1,6 +1,4 @@
 using System;
-using System.IO;
-using System.Text.RegularExpressions;
 using UnityEngine;
 using UnityEngine.UI;
 using Xunit;
@@ -24,9 +22,6 @@ public class ChestTests
         return dir;
     }
 
-    public static string Saved(string dir, string field) =>
-        Regex.Match(File.ReadAllText(Path.Combine(dir, "save.json")), "\"" + field + "\":(\"[^\"]*\"|\\[[^\\]]*\\]|[^,}]+)").Groups[1].Value;
-
     [Fact]
     public void KeyStartsTheChestAndShowsItsPrice()
     {
@@ -35,9 +30,9 @@ public class ChestTests
         Assert.Contains("Canvas/Keys: 4", output);
         Assert.Matches("Chest1/Open/Nuts/Price: 11[89]0", output);
         Assert.Contains("Chest1/Time/Timer: 1h 59m", output);
-        Assert.Equal("4", Saved(dir, "keys"));
-        Assert.Equal("0", Saved(dir, "openingChestIndex"));
-        var end = DateTime.Parse(Saved(dir, "openingChestStartDateTime").Trim('"'));
+        Assert.Equal(4, HostRun.Save(dir).keys);
+        Assert.Equal(0, HostRun.Save(dir).openingChestIndex);
+        var end = DateTime.Parse(HostRun.Save(dir).openingChestStartDateTime);
         Assert.InRange((end - DateTime.Now).TotalMinutes, 118, 120);
         // Without the nuts, opening now does nothing.
         Assert.Contains("Canvas/Nuts: 0", output);
@@ -50,7 +45,7 @@ public class ChestTests
         string output = HostRun.Run(ToChest + "; call UIChestCtrl.UseKeyWithChest 0; texts", dir);
         Assert.Contains("Chest1/NoKeys: No keys", output);
         Assert.DoesNotContain("Price", output);
-        Assert.Equal("-1", Saved(dir, "openingChestIndex"));
+        Assert.Equal(-1, HostRun.Save(dir).openingChestIndex);
     }
 
     [Fact]
@@ -66,11 +61,11 @@ public class ChestTests
         Assert.Contains("Open Chest Now", output);
         Assert.Matches("Canvas/Cards/Pieces: x\\d+", output);
         Assert.Contains("Card 4 Tapped of 5", output);
-        Assert.Equal("-1", Saved(dir, "openingChestIndex"));
-        int[] pieces = Array.ConvertAll(Saved(dir, "piecesOfCar").Trim('[', ']').Split(','), int.Parse);
+        Assert.Equal(-1, HostRun.Save(dir).openingChestIndex);
+        int[] pieces = HostRun.Save(dir).piecesOfCar;
         for (int i = 0; i < caps.Length; i++) Assert.InRange(pieces[i], caps[i] - 1, caps[i]);
         // 14390 (or 14380 a minute on) paid, one nut card of 3 to 5 pieces at 50 each.
-        Assert.InRange(int.Parse(Saved(dir, "player_nuts")), 20000 - 14390 + 150, 20000 - 14380 + 250);
+        Assert.InRange(HostRun.Save(dir).player_nuts, 20000 - 14390 + 150, 20000 - 14380 + 250);
     }
 
     [Fact]

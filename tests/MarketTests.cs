@@ -35,8 +35,8 @@ public class MarketTests
         {
             StoreController.approveForTest = false;
         }
-        Assert.Equal("5000", ChestTests.Saved(dir, "player_nuts"));
-        Assert.Equal("10", ChestTests.Saved(dir, "keys"));
-        Assert.Equal("true", ChestTests.Saved(dir, "isGameBought"));
+        Assert.Equal(5000, HostRun.Save(dir).player_nuts);
+        Assert.Equal(10, HostRun.Save(dir).keys);
+        Assert.True(HostRun.Save(dir).isGameBought);
     }
 }

@@ -1,27 +1,18 @@
 // The menu jobs (1-7), each run from the host's start through the menu scene as the host builds it.
 using System;
-using System.IO;
+using System.Linq;
 using System.Text.RegularExpressions;
 using UnityEngine;
 using Xunit;
 
 public class MenuTests
 {
-    static readonly string Old = "\"" + DateTime.Now.AddHours(-73).ToString("s") + "\"";
-
-    // A data folder whose save, written by the game itself, has these fields changed (name, JSON value).
-    static string DataWith(params string[] pairs)
+    // A save whose quests all started the given hours ago.
+    static string QuestsAged(int hours, int nuts = 0) => HostRun.WithSave(s =>
     {
-        string data = HostRun.NewData();
-        HostRun.Run("press UI/Canvas/Buttons/Credits", data);
-        string file = Path.Combine(data, "save.json"), json = File.ReadAllText(file);
-        for (int i = 0; i < pairs.Length; i += 2)
-            json = Regex.Replace(json, "\"" + pairs[i] + "\":(\"[^\"]*\"|-?[0-9.]+)", "\"" + pairs[i] + "\":" + pairs[i + 1]);
-        File.WriteAllText(file, json);
-        return data;
-    }
-
-    static string Save(string data) => File.ReadAllText(Path.Combine(data, "save.json"));
+        for (int i = 0; i < s.questProgress.Length; i++) s.questProgress[i].startTime = DateTime.Now.AddHours(-hours).ToString("s");
+        s.player_nuts = nuts;
+    });
 
     [Fact]
     public void MenuShowsThreeQuestsOfANewSave()
@@ -40,7 +31,7 @@ public class MenuTests
     [Fact]
     public void StartShowsUpgradeAndChestNotifications()
     {
-        string data = DataWith("player_nuts", "300", "openingChestIndex", "0", "openingChestStartDateTime", Old);
+        string data = HostRun.WithSave(s => { s.player_nuts = 300; s.openingChestIndex = 0; s.openingChestStartDateTime = DateTime.Now.AddHours(-73).ToString("s"); });
         string texts = HostRun.Run("texts", data);
         Assert.Contains("UI/Canvas/NotificationPanel/Text: Upgrade available!", texts);
         Assert.Contains("UI/Canvas/ChestNotification/Text: Chest ready!", texts);
@@ -52,7 +43,7 @@ public class MenuTests
         string data = HostRun.NewData();
         string output = HostRun.Run("call Slider.set_value 0.25; call SSoundManager.getVolumeFX; press UI/Canvas/Buttons/Credits", data);
         Assert.Contains("SSoundManager.getVolumeFX = 0.25", output);
-        Assert.Contains("\"sfxVolumen\":0.25", Save(data));
+        Assert.Equal(0.25f, HostRun.Save(data).sfxVolumen);
     }
 
     [Fact]
@@ -63,30 +54,30 @@ public class MenuTests
         Assert.Contains("Quest0/Description: Recorre 500 metros", texts);
         Assert.Contains("Quests/Title: Misiones", texts);
         Assert.Contains("Language/Title: Idioma", texts);
-        Assert.Contains("\"languageSystem\":1", Save(data));
+        Assert.Equal(1, HostRun.Save(data).languageSystem);
         texts = HostRun.Run("texts; call UIVariables.toggleLanguage; texts", data);
         Assert.Contains("Quests/Title: Misiones", texts);
         Assert.Contains("Quests/Title: Quests", texts);
-        Assert.Contains("\"languageSystem\":2", Save(data));
+        Assert.Equal(2, HostRun.Save(data).languageSystem);
     }
 
     [Fact]
     public void RemovingAnOldQuestReplacesItAndTakesThePrice()
     {
-        string data = DataWith("startTime", Old, "player_nuts", "200");
+        string data = QuestsAged(73, 200);
         string output = HostRun.Run("press UI/Canvas/Quests/Quest0/Trash; texts; press UI/Canvas/MessageBox/Buttons/Ok; wait 1; texts", data);
         Assert.Contains("Message: Do you want to remove this quest for 50 eggs?", output);
         Assert.Contains("Quest0/Description: Collect 50 nuts in a run", output);
         Assert.Contains("Quest2/Description: Do 2 flips", output);
         Assert.Contains("UI/Canvas/Nuts: 150", output);
-        Assert.Matches("\"index\":1.*\"index\":2.*\"index\":3", Save(data));
-        Assert.Contains("\"player_nuts\":150", Save(data));
+        Assert.Equal(new[] { 1, 2, 3 }, HostRun.Save(data).questProgress.Select(q => q.index));
+        Assert.Equal(150, HostRun.Save(data).player_nuts);
     }
 
     [Fact]
     public void CancelOnTheMessageBoxKeepsTheQuest()
     {
-        string data = DataWith("startTime", Old, "player_nuts", "200");
+        string data = QuestsAged(73, 200);
         string texts = HostRun.Run("press UI/Canvas/Quests/Quest0/Trash; press UI/Canvas/MessageBox/Buttons/Cancel; wait 1; texts", data);
         Assert.DoesNotContain("MessageBox", texts);
         Assert.Contains("Quest0/Description: Run 500 meters", texts);
@@ -96,7 +87,7 @@ public class MenuTests
     [Fact]
     public void QuestYoungerThan72HoursHasNoTrash()
     {
-        string data = DataWith("startTime", "\"" + DateTime.Now.AddHours(-71).ToString("s") + "\"");
+        string data = QuestsAged(71);
         Assert.DoesNotContain("Remove Quest?", HostRun.Run("press UI/Canvas/Quests/Quest1/Trash; texts", data));
     }
 
