@@ -217,7 +217,6 @@ namespace UnityEngine
             var statics = all.Where(c => !c.isTrigger && c.attachedRigidbody == null).ToList();
             foreach (var rb in Loop.AllObjects().Where(g => g.activeInHierarchy).SelectMany(g => g.GetComponents<Rigidbody>()).ToList())
                 if (!rb.destroyed) rb.Integrate(dt, statics);
-            all = Solids();
             var boxes = all.ToDictionary(c => c, c => c.bounds);
             var bodies = all.ToDictionary(c => c, c => c.attachedRigidbody);
             var now = new HashSet<(Collider, Collider)>();
