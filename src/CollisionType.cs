@@ -1,13 +1,4 @@
-/// <summary>
-/// What the car touched, by the tags the play scene gives its objects.
-/// </summary>
+// The first argument MyTrigger reports; no file names any of its members.
 public enum CollisionType
 {
-    CT_OBSTACLE,
-    CT_RAMP,
-    CT_END_RAMP,
-    CT_ROPE,
-    CT_POOL,
-    CT_CHARACTER,
-    CT_ALIENS
 }

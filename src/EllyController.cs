@@ -22,7 +22,7 @@ public class EllyController : MonoBehaviour {
 			transform.rotation = carPocoyo.rotation;
 		}
 
-		// Keeps the floor below her, where she lands when she falls off.
+		// guarda el suelo que tiene debajo, donde aterriza cuando se cae
 		if (Physics.Raycast (transform.position, Vector3.down, out hit, 100) && hit.transform.tag == "floor")
 			pointFloor = hit.point.y;
 	}

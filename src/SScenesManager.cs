@@ -30,11 +30,7 @@ public class SScenesManager
 
     public void PushScene(SceneNames screen)
     {
-        PushScene(getScreenName(screen));
-    }
-
-    public void PushScene(string name)
-    {
+        string name = getScreenName(screen);
         m_Scenes.Add(name);
         SceneManager.LoadScene(name);
     }

@@ -1,12 +1,4 @@
-/// <summary>
-/// Kinds of object the terrain spawns through PrefabPool (pref_Nut, pref_rope, pref_Mud...).
-/// </summary>
+// The second argument MyTrigger reports; no file names any of its members.
 public enum TypePrefabCreate
 {
-    TPC_NUT,
-    TPC_ROPE,
-    TPC_MUD,
-    TPC_RAMP,
-    TPC_OBSTACLE,
-    TPC_CHARACTER
 }

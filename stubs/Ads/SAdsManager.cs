@@ -1,9 +1,9 @@
 // Stands in for the game's ad service (SAdsManager, AdsPosition). No ad network is reached: banners
-// only keep their state, load requests never complete (no video or interstitial is ever loaded), and
-// a rewarded video answers its target's method, on the next frame as when the ad closes, with
+// do nothing, load requests never complete (no video or interstitial is ever loaded), and a
+// rewarded video answers its target's method, on the next frame as when the ad closes, with
 // new object[]{"null"}: not paid.
-// Test switches, set only by a test's own code: loadForTest makes LoadVideoReward and
-// LoadInterstitial complete; payForTest makes a shown rewarded video answer {"rewarded"}.
+// Test switch, set only by a test's own code: loadForTest makes LoadVideoReward and
+// LoadInterstitial complete.
 using UnityEngine;
 
 public enum AdsPosition
@@ -14,12 +14,9 @@ public enum AdsPosition
 public class SAdsManager : MonoBehaviour
 {
 	public static bool loadForTest;
-	public static bool payForTest;
 
 	private static SAdsManager instance = null;
 
-	public bool bannerShown;
-	public AdsPosition bannerPosition;
 	private bool videoLoaded;
 	private bool interstitialLoaded;
 	private GameObject videoTarget;
@@ -39,13 +36,10 @@ public class SAdsManager : MonoBehaviour
 
 	public void LoadBanner(AdsPosition position)
 	{
-		bannerPosition = position;
-		bannerShown = true;
 	}
 
 	public void HideBanner()
 	{
-		bannerShown = false;
 	}
 
 	public void LoadVideoReward()
@@ -89,7 +83,7 @@ public class SAdsManager : MonoBehaviour
 		{
 			string method = videoMethod;
 			videoMethod = null;
-			videoTarget.SendMessage(method, new object[] { payForTest ? "rewarded" : "null" });
+			videoTarget.SendMessage(method, new object[] { "null" });
 		}
 	}
 }
