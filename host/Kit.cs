@@ -50,7 +50,6 @@ public static class Kit
         else f.SetValue(target, SetPath(f.GetValue(target), path, i + 1, value));
         return target;
     }
-    public static object Get(object target, string field) => FindField(target.GetType(), field).GetValue(target);
 
     static FieldInfo FindField(Type type, string name)
     {

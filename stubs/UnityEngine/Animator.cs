@@ -1,5 +1,5 @@
 // Stand-in for the Unity engine's Animator: states with a length, looping or going on to a next
-// state, parameters (bool, int, float, trigger) with transitions from any state, speed, and
+// state, bool and int parameters that set off transitions from any state, speed, and
 // animation events (a method name and an optional argument) sent to the object when the clip
 // passes them. The host gives each animator its states, as an animation asset would.
 using System;
@@ -36,7 +36,6 @@ namespace UnityEngine
         [NoClone] State current;
         [NoClone] float elapsed;
         [NoClone] bool activationDue;
-        [NoClone] readonly Dictionary<string, object> parameters = new Dictionary<string, object>();
 
         // What the host's scene gives the animator.
         public State AddState(string name, float length = 1, bool loop = false, string next = null)
@@ -75,12 +74,9 @@ namespace UnityEngine
         void Enter(State s) { current = s; elapsed = 0; activationDue = true; }
 
         public void SetBool(string name, bool value) => Set(name, value);
-        public bool GetBool(string name) => parameters.TryGetValue(name, out var v) && v is bool b && b;
         public void SetInteger(string name, int value) => Set(name, value);
-        public int GetInteger(string name) => parameters.TryGetValue(name, out var v) && v is int i ? i : 0;
         void Set(string name, object value)
         {
-            parameters[name] = value;
             foreach (var t in transitions)
                 if (t.param == name && Equals(t.value, value) && (current == null || current.name != t.to))
                 {

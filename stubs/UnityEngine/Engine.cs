@@ -13,10 +13,7 @@ namespace UnityEngine
         public static void Log(object message) => Console.WriteLine(message);
         public static void LogWarning(object message) => Console.WriteLine("Warning: " + message);
         public static void LogError(object message) => Console.Error.WriteLine("Error: " + message);
-        public static void LogException(Exception e) => Loop.Report(e);
         public static void DrawRay(Vector3 start, Vector3 dir, Color color) { }
-        public static void DrawRay(Vector3 start, Vector3 dir) { }
-        public static void DrawLine(Vector3 start, Vector3 end, Color color) { }
     }
 
     public enum RuntimePlatform { OSXEditor, OSXPlayer, WindowsPlayer, WindowsEditor, IPhonePlayer, Android, LinuxPlayer, LinuxEditor, tvOS }
@@ -83,20 +80,16 @@ namespace UnityEngine
             loaded[path + "|" + type.Name] = asset;
             return asset;
         }
-        public static Object Load(string path) => Load(path, typeof(Object));
         public static T Load<T>(string path) where T : Object => (T)Load(path, typeof(T));
     }
 
     public class Texture : Object { public int width, height; }
     public class Texture2D : Texture { }
     public class Sprite : Object { public Texture2D texture; public Rect rect; }
-    public class Mesh : Object { }
     public class Material : Object
     {
         public Color color = Color.white;
-        public Texture mainTexture;
         public Vector2 mainTextureOffset;
-        public Vector2 mainTextureScale = Vector2.one;
     }
 
     public class Renderer : Component
@@ -128,7 +121,7 @@ namespace UnityEngine
     {
         public AudioClip clip;
         public float volume = 1, pitch = 1;
-        public bool loop, mute, playOnAwake;
+        public bool loop, playOnAwake;
         [NoClone] bool playing, paused;
         public bool isPlaying => playing && !paused;
         public float time { get; set; }
@@ -158,8 +151,7 @@ namespace UnityEngine
         }
     }
 
-    public class Canvas : Behaviour { public int sortingOrder; public RenderMode renderMode; public Camera worldCamera; }
-    public enum RenderMode { ScreenSpaceOverlay, ScreenSpaceCamera, WorldSpace }
+    public class Canvas : Behaviour { }
     public class CanvasGroup : Behaviour { public float alpha = 1; public bool interactable = true, blocksRaycasts = true; }
 
     // A font whose characters all advance by 0.6 of the font size.
@@ -208,7 +200,6 @@ namespace UnityEngine
         public MainModule main => new MainModule { ps = this };
         public bool isPlaying => playing;
         public bool isStopped => !playing;
-        public int particleCount => 0;
         internal override void OnAwake() { if (playOnAwake) playing = true; }
         public void Play() => Play(true);
         public void Play(bool withChildren) { playing = true; if (withChildren) foreach (var c in GetComponentsInChildren<ParticleSystem>()) c.playing = true; }

@@ -4,12 +4,11 @@ using System.Collections.Generic;
 
 namespace UnityEngine
 {
-    public enum KeyCode { None, Space, Escape, Return, UpArrow, DownArrow, LeftArrow, RightArrow, A, D, S, W, P, Mouse0 }
-    public enum TouchPhase { Began, Moved, Stationary, Ended, Canceled }
+    public enum KeyCode { None, Space, Escape, UpArrow, DownArrow, LeftArrow, RightArrow }
+    public enum TouchPhase { Began, Moved, Ended, Canceled }
 
     public struct Touch
     {
-        public int fingerId;
         public Vector2 position, deltaPosition;
         public TouchPhase phase;
         public int tapCount;
@@ -25,7 +24,6 @@ namespace UnityEngine
         public static bool GetKey(KeyCode k) => held.Contains(k);
         public static bool GetKeyDown(KeyCode k) => down.Contains(k);
         public static bool GetKeyUp(KeyCode k) => up.Contains(k);
-        public static bool GetButton(string name) => name == "Jump" && GetKey(KeyCode.Space);
         public static bool GetButtonDown(string name) => name == "Jump" && GetKeyDown(KeyCode.Space);
         public static bool GetButtonUp(string name) => name == "Jump" && GetKeyUp(KeyCode.Space);
         public static float GetAxis(string name) => name == "Mouse X" ? mouseX : 0;

@@ -32,7 +32,6 @@ namespace UnityEngine
             if (IsNull(obj)) return;
             Loop.ScheduleDestroy(obj, Time.time + t);
         }
-        public static void DestroyImmediate(Object obj) { if (!IsNull(obj)) obj.DestroyNow(); }
         internal virtual void DestroyNow() { destroyed = true; }
 
         public static void DontDestroyOnLoad(Object target)
@@ -41,22 +40,10 @@ namespace UnityEngine
             if (go != null) go.transform.root.gameObject.keepOnLoad = true;
         }
 
-        public static T Instantiate<T>(T original) where T : Object => (T)Clone(original, null, null, null);
-        public static T Instantiate<T>(T original, Transform parent) where T : Object => (T)Clone(original, parent, null, null);
-        public static T Instantiate<T>(T original, Vector3 position, Quaternion rotation) where T : Object => (T)Clone(original, null, position, rotation);
-        public static T Instantiate<T>(T original, Vector3 position, Quaternion rotation, Transform parent) where T : Object => (T)Clone(original, parent, position, rotation);
-        public static Object Instantiate(Object original) => Clone(original, null, null, null);
-        public static Object Instantiate(Object original, Vector3 position, Quaternion rotation) => Clone(original, null, position, rotation);
+        public static T Instantiate<T>(T original, Vector3 position, Quaternion rotation) where T : Object => (T)Clone(original, position, rotation);
 
-        static Object Clone(Object original, Transform parent, Vector3? position, Quaternion? rotation)
+        static Object Clone(Object original, Vector3 position, Quaternion rotation)
         {
-            if (original is ScriptableObject so)
-            {
-                var copy = (ScriptableObject)Activator.CreateInstance(so.GetType(), true);
-                CopyFields(so, copy, new Dictionary<Object, Object>(), typeof(ScriptableObject));
-                copy.name = so.name + "(Clone)";
-                return copy;
-            }
             GameObject source = original is Component oc ? oc.gameObject : (GameObject)original;
             var map = new Dictionary<Object, Object>();
             GameObject clone;
@@ -66,10 +53,9 @@ namespace UnityEngine
                 clone.name = source.name + "(Clone)";
                 foreach (var pair in map)
                     if (pair.Key is Component from)
-                        CopyFields(from, pair.Value, map, typeof(Component));
-                if (parent != null) clone.transform.SetParent(parent, false);
-                if (position.HasValue) clone.transform.position = position.Value;
-                if (rotation.HasValue) clone.transform.rotation = rotation.Value;
+                        CopyFields(from, pair.Value, map);
+                clone.transform.position = position;
+                clone.transform.rotation = rotation;
             }
             return original is Component ? map[original] : clone;
         }
@@ -91,11 +77,11 @@ namespace UnityEngine
             return go;
         }
 
-        // Copies every field declared below the given engine base type, pointing references into
+        // Copies every field a component's type declares below Component, pointing references into
         // the copied tree at their copies.
-        static void CopyFields(object from, object to, Dictionary<Object, Object> map, Type stopAt)
+        static void CopyFields(Component from, Object to, Dictionary<Object, Object> map)
         {
-            for (Type t = from.GetType(); t != null && t != stopAt && t != typeof(Object); t = t.BaseType)
+            for (Type t = from.GetType(); t != typeof(Component); t = t.BaseType)
                 foreach (var f in t.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
                 {
                     if (f.IsDefined(typeof(NoCloneAttribute), false)) continue;
@@ -167,7 +153,6 @@ namespace UnityEngine
         public GameObject gameObject => this;
         public bool activeSelf => activeSelfValue;
         public bool activeInHierarchy => !destroyed && activeSelfValue && !isAsset && (transform.parent == null || transform.parent.gameObject.activeInHierarchy);
-        public bool isStatic { get; set; }
 
         public void SetActive(bool value)
         {
@@ -230,7 +215,6 @@ namespace UnityEngine
             }
             return default(T);
         }
-        public bool CompareTag(string t) => tag == t;
 
         public void SendMessage(string methodName) => SendMessage(methodName, null, SendMessageOptions.RequireReceiver);
         public void SendMessage(string methodName, object value) => SendMessage(methodName, value, SendMessageOptions.RequireReceiver);
@@ -302,7 +286,6 @@ namespace UnityEngine
         public T GetComponentInChildren<T>(bool includeInactive = false) => gameObject.GetComponentInChildren<T>(includeInactive);
         public T[] GetComponentsInChildren<T>(bool includeInactive = false) => gameObject.GetComponentsInChildren<T>(includeInactive);
         public T GetComponentInParent<T>() => gameObject.GetComponentInParent<T>();
-        public bool CompareTag(string t) => gameObject.tag == t;
         public void SendMessage(string methodName) => gameObject.SendMessage(methodName);
         public void SendMessage(string methodName, object value) => gameObject.SendMessage(methodName, value);
         public void SendMessage(string methodName, object value, SendMessageOptions options) => gameObject.SendMessage(methodName, value, options);
@@ -349,7 +332,6 @@ namespace UnityEngine
         [NoClone] internal bool started;
         [NoClone] internal readonly List<Loop.Routine> routines = new List<Loop.Routine>();
         [NoClone] internal readonly List<Loop.Invocation> invocations = new List<Loop.Invocation>();
-        public bool useGUILayout { get; set; } = true;
 
         internal override void OnAwake() => Loop.CallMethod(this, "Awake", null, false);
         internal override void Activate()
@@ -385,20 +367,12 @@ namespace UnityEngine
             Loop.Advance(r);
             return r.handle;
         }
-        public Coroutine StartCoroutine(string methodName) =>
-            StartCoroutine((IEnumerator)GetType().GetMethod(methodName, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic).Invoke(this, null));
-        public void StopCoroutine(Coroutine c) => routines.RemoveAll(r => r.handle == c);
-        public void StopCoroutine(IEnumerator e) => routines.RemoveAll(r => r.stack.Contains(e));
         public void StopAllCoroutines() => routines.Clear();
 
         public void Invoke(string methodName, float time) => invocations.Add(new Loop.Invocation { method = methodName, at = Time.time + time, repeat = -1 });
         public void InvokeRepeating(string methodName, float time, float repeatRate) => invocations.Add(new Loop.Invocation { method = methodName, at = Time.time + time, repeat = repeatRate });
         public void CancelInvoke() => invocations.Clear();
         public void CancelInvoke(string methodName) => invocations.RemoveAll(i => i.method == methodName);
-        public bool IsInvoking(string methodName) => invocations.Any(i => i.method == methodName);
-        public bool IsInvoking() => invocations.Count > 0;
-
-        public static void print(object message) => Debug.Log(message);
     }
 
     public class ScriptableObject : Object

@@ -14,13 +14,11 @@ namespace UnityEngine
         public int value;
         static readonly string[] names = { "Default", "TransparentFX", "Ignore Raycast", "", "Water", "UI", "", "", "terrain" };
         public static int NameToLayer(string name) => Array.IndexOf(names, name);
-        public static string LayerToName(int layer) => layer >= 0 && layer < names.Length ? names[layer] : "";
         public static implicit operator int(LayerMask m) => m.value;
         public static implicit operator LayerMask(int v) => new LayerMask { value = v };
     }
 
     public enum ForceMode { Force, Acceleration, Impulse, VelocityChange }
-    public enum QueryTriggerInteraction { UseGlobal, Ignore, Collide }
 
     public struct RaycastHit
     {
@@ -28,7 +26,6 @@ namespace UnityEngine
         public float distance;
         public Collider collider;
         public Transform transform => collider != null ? collider.transform : null;
-        public Rigidbody rigidbody => collider != null ? collider.attachedRigidbody : null;
     }
 
     public struct Bounds
@@ -87,13 +84,12 @@ namespace UnityEngine
         protected override Vector3 LocalCenter => center;
         protected override Vector3 LocalSize => Vector3.one * radius * 2;
     }
-    public class MeshCollider : Collider { public Mesh sharedMesh; public bool convex; }
+    public class MeshCollider : Collider { }
 
     public class WheelCollider : Collider
     {
         public float radius = 0.5f;
         public float suspensionDistance = 0.1f;
-        public float motorTorque, brakeTorque, steerAngle;
         public bool isGrounded
         {
             get
@@ -105,21 +101,12 @@ namespace UnityEngine
         public void GetWorldPose(out Vector3 pos, out Quaternion quat) { pos = transform.position; quat = transform.rotation; }
     }
 
-    public enum RigidbodyConstraints { None = 0, FreezePositionZ = 8, FreezeRotationX = 16, FreezeRotationY = 32, FreezeRotationZ = 64, FreezeRotation = 112 }
-    public enum RigidbodyInterpolation { None, Interpolate, Extrapolate }
-
     public class Rigidbody : Component
     {
-        public Vector3 velocity, angularVelocity;
-        public float mass = 1, drag, angularDrag = 0.05f;
+        public Vector3 velocity;
+        public float mass = 1, drag;
         public bool useGravity = true, isKinematic;
-        public RigidbodyConstraints constraints;
-        public RigidbodyInterpolation interpolation;
-        public Vector3 centerOfMass;
         [NoClone] Vector3 accumulated;
-        public Vector3 position { get => transform.position; set => transform.position = value; }
-        public Quaternion rotation { get => transform.rotation; set => transform.rotation = value; }
-        public void AddForce(Vector3 force) => AddForce(force, ForceMode.Force);
         public void AddForce(Vector3 force, ForceMode mode)
         {
             switch (mode)
@@ -165,7 +152,6 @@ namespace UnityEngine
         // Wheel colliders only cast their suspension ray: no contacts and no trigger events.
         static List<Collider> Solids() => Colliders().Where(c => !(c is WheelCollider)).ToList();
 
-        public static bool Raycast(Vector3 origin, Vector3 direction, out RaycastHit hit) => Raycast(origin, direction, out hit, Mathf.Infinity, DefaultRaycastLayers);
         public static bool Raycast(Vector3 origin, Vector3 direction, out RaycastHit hit, float maxDistance) => Raycast(origin, direction, out hit, maxDistance, DefaultRaycastLayers);
         public static bool Raycast(Vector3 origin, Vector3 direction, out RaycastHit hit, float maxDistance, int layerMask)
         {
@@ -185,7 +171,6 @@ namespace UnityEngine
             }
             return found;
         }
-        public static bool Raycast(Ray ray, out RaycastHit hit, float maxDistance = Mathf.Infinity) => Raycast(ray.origin, ray.direction, out hit, maxDistance);
 
         // Ray against a box: the distance to the entry face and that face's normal.
         static bool Slab(Vector3 o, Vector3 d, Bounds b, out float dist, out Vector3 normal)
@@ -250,11 +235,5 @@ namespace UnityEngine
                 foreach (var mb in go.GetComponents<MonoBehaviour>())
                     if (mb.enabled) Loop.CallMethod(mb, message, other, true);
         }
-    }
-
-    public struct Ray
-    {
-        public Vector3 origin, direction;
-        public Ray(Vector3 origin, Vector3 direction) { this.origin = origin; this.direction = direction.normalized; }
     }
 }

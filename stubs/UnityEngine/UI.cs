@@ -17,7 +17,6 @@ namespace UnityEngine.Events
         // Persistent listeners are the ones an editor scene wires; each has a call state.
         protected readonly List<(Delegate call, UnityEventCallState state)> persistent = new List<(Delegate, UnityEventCallState)>();
         protected readonly List<Delegate> runtime = new List<Delegate>();
-        public int GetPersistentEventCount() => persistent.Count;
         public void SetPersistentListenerState(int index, UnityEventCallState state) => persistent[index] = (persistent[index].call, state);
         public void RemoveAllListeners() => runtime.Clear();
         protected void AddPersistent(Delegate call) => persistent.Add((call, UnityEventCallState.RuntimeOnly));
@@ -28,21 +27,18 @@ namespace UnityEngine.Events
     public class UnityEvent : UnityEventBase
     {
         public void AddListener(UnityAction call) => runtime.Add(call);
-        public void RemoveListener(UnityAction call) => runtime.Remove(call);
         public void AddPersistentListener(UnityAction call) => AddPersistent(call);
         public void Invoke() { foreach (UnityAction c in Calls()) c(); }
     }
     public class UnityEvent<T0> : UnityEventBase
     {
         public void AddListener(UnityAction<T0> call) => runtime.Add(call);
-        public void RemoveListener(UnityAction<T0> call) => runtime.Remove(call);
         public void AddPersistentListener(UnityAction<T0> call) => AddPersistent(call);
         public void Invoke(T0 a) { foreach (UnityAction<T0> c in Calls()) c(a); }
     }
     public class UnityEvent<T0, T1> : UnityEventBase
     {
         public void AddListener(UnityAction<T0, T1> call) => runtime.Add(call);
-        public void RemoveListener(UnityAction<T0, T1> call) => runtime.Remove(call);
         public void Invoke(T0 a, T1 b) { foreach (UnityAction<T0, T1> c in Calls()) c(a, b); }
     }
 }
@@ -53,7 +49,6 @@ namespace UnityEngine.EventSystems
     public class EventSystem : UIBehaviour
     {
         public static EventSystem current { get; set; }
-        public GameObject firstSelectedGameObject;
         GameObject selected;
         public GameObject currentSelectedGameObject => selected;
         public void SetSelectedGameObject(GameObject go) => selected = go;
@@ -69,9 +64,7 @@ namespace UnityEngine.UI
     public abstract class Graphic : UIBehaviour
     {
         public Color color = Color.white;
-        public bool raycastTarget = true;
         public Material material;
-        public RectTransform rectTransform => transform as RectTransform;
     }
     public abstract class MaskableGraphic : Graphic { }
 
@@ -89,8 +82,6 @@ namespace UnityEngine.UI
     {
         public Sprite sprite;
         public Sprite overrideSprite;
-        public float fillAmount = 1;
-        public bool preserveAspect;
     }
     public class Shadow : UIBehaviour { public Color effectColor = Color.black; public Vector2 effectDistance; }
     public class Outline : Shadow { }
@@ -98,7 +89,6 @@ namespace UnityEngine.UI
     public class Selectable : UIBehaviour
     {
         public bool interactable = true;
-        public Graphic targetGraphic;
         public virtual void Select() { if (EventSystem.current != null) EventSystem.current.SetSelectedGameObject(gameObject); }
     }
     public class Button : Selectable
@@ -147,22 +137,17 @@ namespace UnityEngine.UI
     }
     public class ToggleGroup : UIBehaviour
     {
-        public bool allowSwitchOff;
         public void NotifyToggleOn(Toggle toggle)
         {
             foreach (var t in FindObjectsOfType<Toggle>())
                 if (t.group == this && t != toggle) t.isOn = false;
         }
-        public IEnumerable<Toggle> ActiveToggles() => FindObjectsOfType<Toggle>().Where(t => t.group == this && t.isOn);
     }
     public class ScrollRect : UIBehaviour
     {
         public RectTransform content, viewport;
         public bool horizontal = true, vertical = true;
         public Vector2 velocity;
-        public Vector2 normalizedPosition;
-        public float horizontalNormalizedPosition { get => normalizedPosition.x; set => normalizedPosition.x = value; }
-        public float verticalNormalizedPosition { get => normalizedPosition.y; set => normalizedPosition.y = value; }
         public void StopMovement() => velocity = Vector2.zero;
     }
 }

@@ -23,7 +23,6 @@ namespace UnityEngine.SceneManagement
     {
         public string name { get; internal set; }
         public int buildIndex { get; internal set; }
-        public bool isLoaded => name != null;
     }
 
     public static class SceneManager
@@ -48,7 +47,6 @@ namespace UnityEngine.SceneManagement
             loading.Add(op);
             return op;
         }
-        public static AsyncOperation LoadSceneAsync(int index) => LoadSceneAsync(scenes[index].name);
 
         static (string name, Action build) Find(string name)
         {
