@@ -178,7 +178,7 @@ namespace UnityEngine
     public enum TextAnchor { UpperLeft, UpperCenter, UpperRight, MiddleLeft, MiddleCenter, MiddleRight, LowerLeft, LowerCenter, LowerRight }
     public static class GUI
     {
-        // What OnGUI drew in the last frame, by text, so a host or test can read it.
+        // Every text OnGUI has drawn, oldest first and never cleared, so a host or test can read the latest.
         public static readonly List<string> drawn = new List<string>();
         public static void Label(Rect position, string text) => drawn.Add(text);
         public static void Label(Rect position, string text, GUIStyle style) => drawn.Add(text);
