@@ -114,7 +114,7 @@ public class ManagerPowerUps : MonoBehaviour
 		DataGame.powerUpType type = (DataGame.powerUpType)parameters[0];
 		if (type == DataGame.powerUpType.PT_TURBO_INVENCIBILITY)
 		{
-			stopPowerUpTurbo();
+			endTurbo();
 		}
 		else if (type == DataGame.powerUpType.PT_BULLET_TIME)
 		{
@@ -128,12 +128,18 @@ public class ManagerPowerUps : MonoBehaviour
 	}
 
 	/// <summary>
-	/// Ends the turbo power-up at once (the car calls it when it enters mud).
+	/// Ends the turbo power-up at once (the car calls it when it enters mud), with its pending stop.
 	/// </summary>
 	public void stopPowerUpTurbo()
 	{
-		dataGame.RemovePowerUpOfType(DataGame.powerUpType.PT_TURBO_INVENCIBILITY);
 		SInvokeManager.GetInstance().cancelInvoke("stopPowerUp", DataGame.powerUpType.PT_TURBO_INVENCIBILITY);
+		endTurbo();
+	}
+
+	// The pending stop ends the turbo here without cancelling itself: SInvokeManager is still walking its list.
+	void endTurbo()
+	{
+		dataGame.RemovePowerUpOfType(DataGame.powerUpType.PT_TURBO_INVENCIBILITY);
 		thrusters.SetActive(false);
 		car.GetComponent<MovementCar>().obstaclesBreak();
 	}

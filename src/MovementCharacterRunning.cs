@@ -8,7 +8,7 @@ public enum playerRunning
 	PR_PATO,
 	PR_KEY,
 	PR_BOTH,
-	PR_NONE,
+	PR_NONE = PR_POCOYO,
 }
 
 public class MovementCharacterRunning : MonoBehaviour {

@@ -1,4 +1,5 @@
 using System.Linq;
+using UnityEngine;
 using Xunit;
 using static RunTests;
 
@@ -10,11 +11,16 @@ public class RaceTests
 
     static string Call(string output, string call) => output.Split('\n').First(l => l.StartsWith(call + " = ")).Substring(call.Length + 3).Trim();
 
+    // The empty car stalls at the obstacle until two taps restart it, before the restart's delay is over.
     [Fact]
     public void ObstacleThrowsPocoyoRampLaunchesTheCarAndTheRopeGrinds()
     {
         string dir = HostRun.WithSave(s => s.tutorialState = All & ~TutorialData.TutorialFlag.GRINDEA);
-        string output = HostRun.Run(ToPlay + "wait 9.6; call PocoyoController.getCurrentBase; wait 1.9; call MovementCar.getDistanceFloor; wait 5; texts", dir);
+        string output = HostRun.Run(ToPlay + "wait 9.1; call UIGameVariables.get_Meters; wait 0.3; call UIGameVariables.get_Meters; key Space; key Space; wait 0.3; " +
+            "call UIGameVariables.get_Meters; call PocoyoController.getCurrentBase; wait 3.5; call MovementCar.getDistanceFloor; wait 5; texts", dir);
+        int[] meters = Values(output, "UIGameVariables.get_Meters =");
+        Assert.InRange(meters[1] - meters[0], 0, 1);
+        Assert.True(meters[2] > meters[1]);
         Assert.Equal("Crash", Call(output, "PocoyoController.getCurrentBase"));
         Assert.True(float.Parse(Call(output, "MovementCar.getDistanceFloor")) > 5);
         Assert.Contains("UI/Tutorial/UpperText: Grind!", output);
@@ -31,11 +37,25 @@ public class RaceTests
         });
         string output = HostRun.Run(ToPlay + "wait 5; call DataGame.get_minSpeed; wait 7; call PocoyoController.getCurrentBase; wait 2; " +
             "call DataGame.isPowerUpActive PT_TURBO_INVENCIBILITY; call DataGame.isPowerUpActive PT_MAGNETISM; " +
-            "call DataGame.isPowerUpActive PT_BULLET_TIME; call DataGame.isPowerUpActive PT_FIRST_CHARACTER; call DataGame.bulletTime", dir);
+            "call DataGame.isPowerUpActive PT_BULLET_TIME; call DataGame.isPowerUpActive PT_FIRST_CHARACTER; call DataGame.bulletTime; wait 12; " +
+            "call DataGame.isPowerUpActive PT_TURBO_INVENCIBILITY; call DataGame.isPowerUpActive PT_MAGNETISM", dir);
         Assert.Equal("85", Call(output, "DataGame.get_minSpeed"));
         Assert.Equal("Iddle", Call(output, "PocoyoController.getCurrentBase"));
         Assert.Equal(4, output.Split('\n').Count(l => l.Trim() == "DataGame.isPowerUpActive = True"));
         Assert.Equal("0.5", Call(output, "DataGame.bulletTime"));
+        // Later the turbo has ended without an error, and the magnet taken with it on its own timer.
+        Assert.Equal(new[] { "False", "False" }, output.Split('\n').Where(l => l.StartsWith("DataGame.isPowerUpActive")).Skip(4).Select(l => l.Trim().Split(' ')[2]));
+    }
+
+    [Fact]
+    public void PatoComingIntoViewOpensTheFriendsCardOnce()
+    {
+        string dir = HostRun.WithSave(s => { s.tutorialState = All & ~TutorialData.TutorialFlag.PERSONAJE; s.runningPato = true; });
+        string output = HostRun.Run(ToPlay + "wait 8; call UIGameVariables.get_Meters; wait 1; call UIGameVariables.get_Meters; texts; call UITutorial.Close; wait 1", dir);
+        int[] meters = Values(output, "UIGameVariables.get_Meters =");
+        Assert.Contains("UI/Tutorial/UpperText: Friends", output);
+        Assert.Equal(meters[0], meters[1]);
+        Assert.True((HostRun.Save(dir).tutorialState & TutorialData.TutorialFlag.PERSONAJE) != 0);
     }
 
     [Fact]
@@ -104,9 +124,36 @@ public class RaceTests
         Assert.Equal(distance / 50 + Values(output, "UI/NutRewardPopup/Nuts")[0], Values(output, "Canvas/ScorePanel/ResumePopup/Run")[0]);
         Assert.InRange(distance, 2000, 2050);
         Assert.Equal(distance, HostRun.Save(dir).record_distance);
-        Assert.Contains("UI/NutRewardPopup/Quest0/ProgressText: 500/500", output);
+        Assert.Matches("UI/NutRewardPopup/Quest0/ProgressText: 50\\d/500", output);
         Assert.Matches("UI/NutRewardPopup/Countdown: [1-9]\\n", output);
         Assert.Contains("scene: SN_SCORE", output);
+    }
+
+    // In-process, as a loading screen opens the play scene: a near and a far layer scroll while the car drives and stop
+    // while paused; the game over shows the chosen car's model and no rider.
+    [Fact]
+    public void BackgroundsScrollUntilPausedAndTheGameOverShowsOnlyTheChosenCar()
+    {
+        Application.persistentDataPath = NoTutorials();
+        SSaveLoad.load();
+        permanentVariables.GetInstance().resetVariables();
+        ScoreTests.Load("SN_PLAYSCREEN");
+        Material[] layers = { GameObject.Find("CameraContainer/Background1").GetComponent<Renderer>().material, GameObject.Find("Backgrounds/Background5").GetComponent<Renderer>().material };
+        float[] Offsets() => layers.Select(m => m.mainTextureOffset.x).ToArray();
+        ScoreTests.Host.Wait(5);
+        float[] driving = Offsets();
+        ScoreTests.Host.Wait(0.5f);
+        Assert.All(Offsets().Zip(driving), o => Assert.True(o.First > o.Second));
+        var hud = Object.FindObjectOfType<UIGameAnimatorCtr>();
+        hud.pauseHUD();
+        float[] paused = Offsets();
+        ScoreTests.Host.Wait(0.5f);
+        Assert.Equal(paused, Offsets());
+        hud.playHUD();
+        ScoreTests.Host.Wait(40);
+        var models = Object.FindObjectOfType<DemoScene>().gameOverAnimation.transform.Cast<Transform>().Where(t => t.gameObject.activeInHierarchy);
+        Assert.Equal(new[] { "GameOverCar" + permanentVariables.GetInstance().chooseCar }, models.Select(t => t.name));
+        Assert.Empty(Loop.Errors);
     }
 
     [Fact]

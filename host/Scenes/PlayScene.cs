@@ -113,13 +113,18 @@ public static class PlayScene
         camera.cameraMain = cam.GetComponent<Camera>();
         camera.background1 = Obj("Background1", rig, typeof(MeshRenderer)).transform;
         camera.background2 = Obj("Background2", rig, typeof(MeshRenderer)).transform;
+        camera.background1Speed = 1;
+        camera.background2Speed = 0.5f;
         hud.cameraMain = tutorial.cameraMain = demo.cameraMain = camera;
         demo.ScreenKey.GetComponent<ScreenKeyLogic>().cameraMain = camera;
         hud.bulletTime = bullet;
         bullet.containerCamera = camera;
         var backgrounds = Obj("Backgrounds").AddComponent<MovementBackgrounds>();
         for (int i = 1; i <= 5; i++)
+        {
             Set(backgrounds, "background" + i, Obj("Background" + i, backgrounds.gameObject, typeof(MeshRenderer)).transform);
+            Set(backgrounds, "background" + i + "Speed", 0.001f * i);
+        }
 
         // The car and its riders. The container faces +x, so the car's local yaw is 0 when it drives forward, and the intro
         // brings it in from 44 units behind.
@@ -174,9 +179,13 @@ public static class PlayScene
         riders.Elly.EllyAnimator = riders.Elly.GetComponent<Animator>();
         riders.managerRunning = running;
         demo.car = carGo;
-        demo.carSelectList = new List<GameObject>();
-        for (int i = 0; i < 8; i++) demo.carSelectList.Add(Obj("GameOverCar" + i, ui));
+        // The game-over models wait inactive under its animation, which shows the chosen car and the riders aboard.
         demo.gameOverAnimation = Obj("GameOverAnimation");
+        demo.carSelectList = new List<GameObject>();
+        for (int i = 0; i < 8; i++) demo.carSelectList.Add(Obj("GameOverCar" + i, demo.gameOverAnimation));
+        demo.gameOverPato = Obj("GameOverPato", demo.gameOverAnimation);
+        demo.gameOverElly = Obj("GameOverElly", demo.gameOverAnimation);
+        foreach (Transform model in demo.gameOverAnimation.transform) model.gameObject.SetActive(false);
         demo.gameOverAnimation.SetActive(false);
         demo.nutParticles = Obj("NutParticles").AddComponent<ParticleSystem>();
         demo.NewRecordSignal = Obj("RecordSignal");
@@ -233,7 +242,7 @@ public static class PlayScene
 
     static MovementCharacterRunning Runner(string name, playerRunning player, float offset)
     {
-        var go = Obj(name, null, typeof(BoxCollider));
+        var go = Obj(name, null, typeof(BoxCollider), typeof(MeshRenderer));
         go.tag = "character";
         go.GetComponent<BoxCollider>().isTrigger = true;
         var animator = Obj("Model", go).AddComponent<Animator>();
