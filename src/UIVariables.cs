@@ -156,8 +156,7 @@ public class UIVariables : MonoBehaviour
             SGamePackageSaveNew.QuestProgress questProgress = SGamePackageSaveNew.GetInstance().questProgress[i];
             int index = questProgress.index;
 
-            // The trash button shows once the quest is older than 72 hours (its age is now - start).
-            Quests[i].trash.gameObject.SetActive((System.DateTime.Now - DateTime.Parse(questProgress.startTime)).TotalHours > 72);
+            Quests[i].trash.gameObject.SetActive(( System.DateTime.Now - DateTime.Parse(questProgress.startTime) ).TotalHours > 72.0f);
 
             switch (_questData.quests[index].questType)
             {

@@ -173,10 +173,9 @@ public class tvOS_UIVariables : MonoBehaviour
 			SGamePackageSaveNew.QuestProgress progress = SGamePackageSaveNew.GetInstance().questProgress[i];
 
 			int index = progress.index;
-            // The trash button can be used once the quest is older than 72 hours (its age is
-            // now - start). DateTime.Parse uses the current culture and throws FormatException if
-            // startTime cannot be parsed.
-            Quests[i].trash.interactable = (System.DateTime.Now - System.DateTime.Parse(progress.startTime)).TotalHours > 72;
+            // DateTime.Parse uses the current culture and throws FormatException if startTime
+            // cannot be parsed.
+            Quests[i].trash.interactable = (System.DateTime.Now - System.DateTime.Parse(progress.startTime)).TotalHours > 72.0;
 
 			// A quest type not listed below leaves the row's previous sprite in place.
 			switch(_questData.quests[index].questType)
