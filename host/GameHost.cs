@@ -65,10 +65,20 @@ public class GameHost
                 Loop.Frame(FrameTime);
                 return result;
             case "press":
-                // A tap on the Button at that path: it is selected, and only an active, interactable one answers.
-                var button = GameObject.Find(w[1])?.GetComponent<Button>();
-                if (button == null || !button.gameObject.activeInHierarchy) return "press: no active button " + w[1];
-                button.Select(); button.Press(); Loop.Frame(FrameTime);
+                // A tap on the Button or Toggle at that path: it is selected, and only an active, interactable one
+                // answers (a Toggle turns on).
+                var selectable = GameObject.Find(w[1])?.GetComponent<Selectable>();
+                if (!(selectable is Button || selectable is Toggle) || !selectable.gameObject.activeInHierarchy) return "press: no active button or toggle " + w[1];
+                selectable.Select();
+                if (selectable is Button button) button.Press();
+                else if (selectable.interactable) ((Toggle)selectable).isOn = true;
+                Loop.Frame(FrameTime);
+                return "";
+            case "slide":
+                // A drag of the Slider at that path to the value: its listeners run.
+                var slider = GameObject.Find(w[1])?.GetComponent<Slider>();
+                if (slider == null || !slider.gameObject.activeInHierarchy) return "slide: no active slider " + w[1];
+                slider.value = Num(w[2]); Loop.Frame(FrameTime);
                 return "";
             case "texts": return Texts();
             case "scene": return "scene: " + SceneManager.GetActiveScene().name;
@@ -94,9 +104,17 @@ public class GameHost
 
     public static string Path(Transform t) => t.parent == null ? t.name : Path(t.parent) + "/" + t.name;
 
+    // Called back only by the store or the ad service once paid: a typed command does not stand in for a payment.
+    static readonly string[] PaidCallbacks =
+    {
+        "UIMarketVariables.purchasedProductFromIAP", "Purchaser.OnInitialized", "Purchaser.OnInitializeFailed",
+        "Purchaser.ProcessPurchase", "Purchaser.OnPurchaseFailed", "UIChestCtrl.VideoRewarded", "UIGameAnimatorCtr.setVideoRewardCoins",
+    };
+
     // What a button wired to Component.method does; a returned value is printed.
     public static string Call(string target, string[] args)
     {
+        if (PaidCallbacks.Contains(target)) return "call: " + target + " is called only by the store or the ad service";
         int dot = target.LastIndexOf('.');
         string typeName = target.Substring(0, dot), method = target.Substring(dot + 1);
         var component = Loop.AllObjects().Where(g => g.activeInHierarchy)
@@ -106,10 +124,11 @@ public class GameHost
         var m = component.GetType().GetMethods(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic)
             .FirstOrDefault(x => x.Name == method && x.GetParameters().Length == args.Length);
         if (m == null) return "call: " + typeName + " has no " + method + " with " + args.Length + " arguments";
-        var values = m.GetParameters().Select((p, i) => Parse(args[i], p.ParameterType)).ToArray();
         object r;
-        try { r = m.Invoke(component, values); }
+        try { r = m.Invoke(component, m.GetParameters().Select((p, i) => Parse(args[i], p.ParameterType)).ToArray()); }
         catch (TargetInvocationException e) { Loop.Report(e.InnerException); return "call: exception " + e.InnerException.Message; }
+        catch (Exception e) when (e is FormatException || e is InvalidCastException || e is OverflowException || e is ArgumentException)
+        { return "call: bad argument for " + target + ": " + e.Message; }
         if (r is IEnumerator routine) component.StartCoroutine(routine);
         else if (m.ReturnType != typeof(void)) return typeName + "." + method + " = " + r;
         return "";

@@ -1,17 +1,13 @@
 using UnityEngine;
-using UnityEngine.UI;
 
 /// <summary>
 /// Menu root, beside UIVariables (or tvOS_UIVariables): the player panel, the removal of a quest,
-/// the nut and key counters, and the buttons to the loading, workshop and credits scenes.
+/// and the buttons to the loading, workshop and credits scenes.
 /// </summary>
 public class UIAnimatorCtr : MonoBehaviour
 {
     private Animator animator;
     private bool isPlayerOpen = false;
-
-    public Text nutsText;
-    public Text keysText;
 
     // Awake rather than Start, since UIVariables.Start may call togglePlayer first.
     void Awake()
@@ -19,20 +15,9 @@ public class UIAnimatorCtr : MonoBehaviour
         animator = GetComponent<Animator>();
     }
 
-    void Start()
-    {
-        SetupCounters();
-    }
-
-    void SetupCounters()
-    {
-        nutsText.text = SGamePackageSaveNew.GetInstance().player_nuts.ToString();
-        keysText.text = SGamePackageSaveNew.GetInstance().keys.ToString();
-    }
-
     /// <summary>
     /// Opens or closes the player panel. UIVariables shows the character badge only while it is
-    /// closed; tvOS_UIVariables keeps its own open state.
+    /// closed; tvOS_UIVariables flips its own open state.
     /// </summary>
     public void togglePlayer()
     {
@@ -43,6 +28,12 @@ public class UIAnimatorCtr : MonoBehaviour
         if (variables)
         {
             variables.togglePocoyoNotification(isPlayerOpen);
+        }
+
+        tvOS_UIVariables tvVariables = GetComponent<tvOS_UIVariables>();
+        if (tvVariables)
+        {
+            tvVariables.togglePocoyoNotification();
         }
     }
 
@@ -74,7 +65,6 @@ public class UIAnimatorCtr : MonoBehaviour
 
         SendMessage("RemoveQuest", quest);
         SSaveLoad.save();
-        SetupCounters();
     }
 
     public void loadLoadingScene()

@@ -11,10 +11,11 @@ public class MarketTests
     {
         string dir = HostRun.NewData();
         string output = HostRun.Run(ToMarket + "; call UIMarketVariables.BuyProductID nuts_1; " +
-            "call UIMarketVariables.RestorePurchases; texts", dir);
+            "call UIMarketVariables.purchasedProductFromIAP nuts_1; call UIMarketVariables.RestorePurchases; texts", dir);
         foreach (string id in new[] { "nuts_1", "nuts_2", "nuts_3", "keys_1", "keys_2", "full_game" })
             Assert.Contains("Description: " + id, output);
         Assert.Contains("OnPurchaseFailed: FAIL. Product: 'nuts_1', PurchaseFailureReason: PaymentDeclined", output);
+        Assert.Contains("call: UIMarketVariables.purchasedProductFromIAP is called only by the store or the ad service", output);
         Assert.Contains("Canvas/Nuts: 0", output);
         Assert.Contains("RestorePurchases FAIL. Not supported on this platform.", output);
     }

@@ -22,8 +22,6 @@ public class MenuTests
         Assert.Contains("UI/Canvas/Quests/Quest1/Description: Collect 50 nuts in a run", texts);
         Assert.Contains("UI/Canvas/Quests/Quest2/Description: Strike 3 poses", texts);
         Assert.Contains("UI/Canvas/Quests/Quest2/Nuts: 100", texts);
-        Assert.Contains("UI/Canvas/Nuts: 0", texts);
-        Assert.Contains("UI/Canvas/Keys: 5", texts);
         Assert.DoesNotContain("Upgrade available!", texts);
         Assert.DoesNotContain("Chest ready!", texts);
     }
@@ -38,24 +36,26 @@ public class MenuTests
     }
 
     [Fact]
-    public void SfxSliderSetsSoundVolumeAndSave()
+    public void SlidersSetSoundVolumesAndSave()
     {
         string data = HostRun.NewData();
-        string output = HostRun.Run("call Slider.set_value 0.25; call SSoundManager.getVolumeFX; press UI/Canvas/Buttons/Credits", data);
+        string output = HostRun.Run("slide UI/Canvas/Options/SfxVolumen 0.25; slide UI/Canvas/Options/MusicVolumen 0.3; call Slider.set_value x; " +
+                                    "call SSoundManager.getVolumeFX; press UI/Canvas/Buttons/Credits", data);
         Assert.Contains("SSoundManager.getVolumeFX = 0.25", output);
-        Assert.Equal(0.25f, HostRun.Save(data).sfxVolumen);
+        Assert.Contains("call: bad argument for Slider.set_value", output);
+        Assert.Equal((0.25f, 0.3f), (HostRun.Save(data).sfxVolumen, HostRun.Save(data).musicVolumen));
     }
 
     [Fact]
     public void LanguageToggleSwitchesTextsAndIsSaved()
     {
         string data = HostRun.NewData();
-        string texts = HostRun.Run("call Toggle.set_isOn True; texts", data);
+        string texts = HostRun.Run("press UI/Canvas/Options/Language/es; texts", data);
         Assert.Contains("Quest0/Description: Recorre 500 metros", texts);
         Assert.Contains("Quests/Title: Misiones", texts);
         Assert.Contains("Language/Title: Idioma", texts);
         Assert.Equal(1, HostRun.Save(data).languageSystem);
-        texts = HostRun.Run("texts; call UIVariables.toggleLanguage; texts", data);
+        texts = HostRun.Run("texts; press UI/Canvas/Options/Language/en; texts", data);
         Assert.Contains("Quests/Title: Misiones", texts);
         Assert.Contains("Quests/Title: Quests", texts);
         Assert.Equal(2, HostRun.Save(data).languageSystem);
@@ -69,7 +69,6 @@ public class MenuTests
         Assert.Contains("Message: Do you want to remove this quest for 50 eggs?", output);
         Assert.Contains("Quest0/Description: Collect 50 nuts in a run", output);
         Assert.Contains("Quest2/Description: Do 2 flips", output);
-        Assert.Contains("UI/Canvas/Nuts: 150", output);
         Assert.Equal(new[] { 1, 2, 3 }, HostRun.Save(data).questProgress.Select(q => q.index));
         Assert.Equal(150, HostRun.Save(data).player_nuts);
     }
@@ -81,7 +80,6 @@ public class MenuTests
         string texts = HostRun.Run("press UI/Canvas/Quests/Quest0/Trash; press UI/Canvas/MessageBox/Buttons/Cancel; wait 1; texts", data);
         Assert.DoesNotContain("MessageBox", texts);
         Assert.Contains("Quest0/Description: Run 500 meters", texts);
-        Assert.Contains("UI/Canvas/Nuts: 200", texts);
     }
 
     [Fact]

@@ -45,8 +45,6 @@ public class SystemTests
 
         // Started again: shown, and saved again by the language switch with all the rest unchanged.
         string output = HostRun.Run("texts; call UIVariables.toggleLanguage", dir);
-        Assert.Contains("UI/Canvas/Nuts: 1234", output);
-        Assert.Contains("UI/Canvas/Keys: 7", output);
         Assert.Equal(before.Replace("\"languageSystem\":-1", "\"languageSystem\":1"), File.ReadAllText(file));
     }
 
@@ -175,6 +173,9 @@ public class SystemTests
         // The combo test's landing, 6 s after its start: the combo's name and nuts, counted in the HUD.
         ScoreTests.Host.Wait(0.6f);
         Assert.Equal(new[] { "Disco", "15", "15" }, new[] { "Combos/ComboText0/Tag", "Combos/ComboText0/Score", "HUD/HUDPoints/Nuts" }.Select(p => GameObject.Find("Canvas/" + p).GetComponent<Text>().text));
+        // The quest the combos completed pops up in the HUD's in-game quest popup.
+        ScoreTests.Host.Wait(14f);
+        Assert.Equal("Collect 50 nuts in a run", GameObject.Find("Canvas/InGameQuest/Description").GetComponent<Text>().text);
         Assert.Empty(Loop.Errors);
     }
 

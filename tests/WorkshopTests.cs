@@ -78,7 +78,7 @@ public class WorkshopTests
         string output = Run("press UI/Canvas/Buttons/Player; press UI/Canvas/Garage/Right; wait 1.2; press UI/Canvas/Garage/Right; wait 1.5; texts; press UI/Canvas/Garage/Use; press UI/Canvas/Garage/Chest; scene", dir);
         Assert.Contains("Garage/SkillBox/name/Text: Lea Cart", output);
         Assert.Contains("Garage/ProgressBar/Value: 12/40", output);
-        Assert.Contains("press: no active button UI/Canvas/Garage/Use", output);
+        Assert.Contains("press: no active button or toggle UI/Canvas/Garage/Use", output);
         Assert.Contains("scene: SN_CHEST", output);
     }
 
@@ -86,11 +86,15 @@ public class WorkshopTests
     public void TvMenuAndWorkshopMoveTheFocus()
     {
         string dir = WithSave(s => s.player_nuts = 1000);
-        string output = Run("texts; press UI/Canvas/Menu/QuestsButton; call EventSystem.get_currentSelectedGameObject; call tvOS_UIVariables.onLanguagePress 1; texts; "
+        string output = Run("texts; scene; press UI/Canvas/Menu/Player; texts; scene; press UI/Canvas/Menu/QuestsButton; call EventSystem.get_currentSelectedGameObject; call tvOS_UIVariables.onLanguagePress 1; texts; "
             + "call UIAnimatorCtr.loadWorkshopScene; wait 0.2; press UI/Canvas/Workshop/Grid/Magnet; call EventSystem.get_currentSelectedGameObject; texts; "
             + "press UI/Canvas/Workshop/Panel/BuyButton; press UI/Canvas/Workshop/PanelBack; call EventSystem.get_currentSelectedGameObject", dir, "--tvos");
         Assert.Contains("Menu/Quests/Quest0/Description: Run 500 meters", output);
         Assert.Contains("Menu/NotificationPanel/Text: Upgrade available!", output);
+        // The start opened the player panel, so its badge shows only once the panel is closed.
+        string[] badge = output.Split("scene: SN_INTRO");
+        Assert.DoesNotContain("Menu/Player/Notification/Text", badge[0]);
+        Assert.Contains("Menu/Player/Notification/Text: !", badge[1]);
         Assert.Contains("Menu/Quests/Quest0/Description: Recorre 500 metros", output);
         Assert.Contains("currentSelectedGameObject = Exit", output);
         Assert.Contains("Workshop/Panel/Title: Imán", output);
@@ -107,7 +111,7 @@ public class WorkshopTests
         string output = Run("press UI/Canvas/Menu/Quests/Quest0/Trash; press UI/Canvas/MessageBox/Buttons/Ok; wait 1; texts; "
             + "call Slider.set_value 0.3; call UIAnimatorCtr.loadWorkshopScene", dir, "--tvos");
         Assert.Contains("Menu/Quests/Quest0/Description: Collect 50 nuts in a run", output);
-        Assert.Contains("Menu/Nuts: 950", output);
+        Assert.Equal(950, Save(dir).player_nuts);
         Assert.Equal(0.3f, Save(dir).sfxVolumen);
     }
 }

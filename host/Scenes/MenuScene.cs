@@ -1,5 +1,5 @@
 // The Menu scene (SN_INTRO), built as the editor's scene would hold it: the "UI" root with
-// UIVariables, UIAnimatorCtr and its animator; under UI/Canvas the counters, the quest rows, the
+// UIVariables, UIAnimatorCtr and its animator; under UI/Canvas the quest rows, the
 // options (sliders, language toggles), the links, the scene buttons, the notifications, the popup,
 // the garage panel and, drawn on top, the message box.
 using UnityEngine;
@@ -25,9 +25,6 @@ public static class MenuScene
             anim.AddEvent("RemoveQuest" + i, 0.5f, "removeQuestEnd", i);
         }
         var canvas = UI("Canvas", root, typeof(Canvas));
-
-        ctr.nutsText = Label(canvas, "Nuts");
-        ctr.keysText = Label(canvas, "Keys");
 
         var quests = UI("Quests", canvas);
         Tr(quests, "Title", "MenuQuests");

@@ -1,5 +1,5 @@
 // The Test scene, built as the editor's scene would hold it: the game's test components with their
-// inspector values, the achievement banner and the profiler overlay.
+// inspector values, the HUD with its in-game quest popup, the achievement banner and the profiler overlay.
 using UnityEngine;
 using UnityEngine.UI;
 using static Kit;
@@ -47,6 +47,10 @@ public static class TestScene
 
         var hud = UI("HUD", canvas).AddComponent<UIGameVariables>();
         hud._questData = Data<QuestData>("ui/quest");
+        var questPopup = UI("InGameQuest", canvas);
+        questPopup.AddComponent<UIQuestInGame>();
+        Set(hud, "InGameQuest.Popup", questPopup);
+        Set(hud, "InGameQuest.Description", Label(questPopup, "Description"));
         Obj("Nuts").AddComponent<recollectNuts>().uiVariables = hud;
         var combos = UI("Combos", canvas).AddComponent<ComboManager>();
         combos.data = Data<CombosData>("combos");

@@ -1,5 +1,5 @@
 // The tvOS Menu scene, built as the editor's scene would hold it: tvOS_UIVariables and UIAnimatorCtr
-// on the menu root (options, language, quests, notifications, counters), the garage panel, the
+// on the menu root (options, language, quests, notifications), the garage panel, the
 // message box, and the event system whose focus the chanegoFocusTo... buttons move.
 using UnityEngine;
 using UnityEngine.EventSystems;
@@ -29,13 +29,11 @@ public static class TvMenuScene
         var workshop = Btn(root, "Workshop", ctr.loadWorkshopScene);
         MenuScene.Tr(workshop.gameObject, "Text", "MenuWorkshop");
         var player = Btn(root, "Player", ctr.togglePlayer);
-        player.onClick.AddPersistentListener(v.togglePocoyoNotification);
         v.notificationIcon = UI("Notification", workshop.gameObject, typeof(Image));
         v.notificationPocoyo = UI("Notification", player.gameObject, typeof(Image));
+        Label(v.notificationPocoyo, "Text", "!");
         v.notificationPanel = UI("NotificationPanel", root, typeof(Image));
         MenuScene.Tr(v.notificationPanel, "Text", "MenuUpgrade");
-        ctr.nutsText = Label(root, "Nuts");
-        ctr.keysText = Label(root, "Keys");
 
         var options = UI("Options", root);
         Btn(root, "OptionsButton", v.chanegoFocusToOptions);
