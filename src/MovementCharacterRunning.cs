@@ -8,7 +8,7 @@ public enum playerRunning
 	PR_PATO,
 	PR_KEY,
 	PR_BOTH,
-	PR_NONE = PR_POCOYO,
+	PR_NONE = PR_POCOYO, // what AnimatorCharacteres reports for a car with no passenger
 }
 
 public class MovementCharacterRunning : MonoBehaviour {
