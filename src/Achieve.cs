@@ -356,6 +356,7 @@ public class Achievement
     public Achievement(string name, string description)
     {
         this.name = name;
+        this.Description = description;
         this.states = new List<string>();
         this.counters = new Dictionary<string, Counter>();
     }

@@ -81,10 +81,12 @@ public class ChestData : TrScriptableObject
                     entry.grougId = TrPrefix();
                     entry.stringId = tmp.title;
                     entry.translation = original;
+                    Language.OriginalText.translations.RemoveAll(x => x.grougId == entry.grougId && x.stringId == entry.stringId);
                     Language.OriginalText.translations.Add(entry);
                     entry.translation = string.Empty;
                     foreach (TranslationData.Language thisLanguage in Language.Languages)
                     {
+                        thisLanguage.translations.RemoveAll(x => x.grougId == entry.grougId && x.stringId == entry.stringId);
                         thisLanguage.translations.Add(entry);
                     }
 
@@ -130,10 +132,12 @@ public class ChestData : TrScriptableObject
                     entry.grougId = TrPrefix();
                     entry.stringId = tmp.title;
                     entry.translation = original;
+                    Language.OriginalText.translations.RemoveAll(x => x.grougId == entry.grougId && x.stringId == entry.stringId);
                     Language.OriginalText.translations.Add(entry);
                     entry.translation = string.Empty;
                     foreach (TranslationData.Language thisLanguage in Language.Languages)
                     {
+                        thisLanguage.translations.RemoveAll(x => x.grougId == entry.grougId && x.stringId == entry.stringId);
                         thisLanguage.translations.Add(entry);
                     }
                 }

@@ -105,6 +105,7 @@ public class CombosData : TrScriptableObject
                     entry.grougId = TrPrefix();
                     entry.stringId = id;
                     entry.translation = original;
+                    translationData.OriginalText.translations.RemoveAll(x => x.grougId == entry.grougId && x.stringId == entry.stringId);
                     translationData.OriginalText.translations.Add(entry);
                     // The same entry object was just added to OriginalText, so clearing
                     // translation here also clears the stored source text; languages receive that
@@ -113,6 +114,7 @@ public class CombosData : TrScriptableObject
 
                     foreach (TranslationData.Language language in translationData.Languages)
                     {
+                        language.translations.RemoveAll(x => x.grougId == entry.grougId && x.stringId == entry.stringId);
                         language.translations.Add(entry);
                     }
                 }

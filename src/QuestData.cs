@@ -122,11 +122,13 @@ public class QuestData : TrScriptableObject
                     originalEntry.stringId = nextDescription;
                     originalEntry.translation = originalText;
 
+                    translationData.OriginalText.translations.RemoveAll(x => x.grougId == originalEntry.grougId && x.stringId == originalEntry.stringId);
                     translationData.OriginalText.translations.Add(originalEntry);
 
                     originalEntry.translation = string.Empty;
                     foreach (TranslationData.Language language in translationData.Languages)
                     {
+                        language.translations.RemoveAll(x => x.grougId == originalEntry.grougId && x.stringId == originalEntry.stringId);
                         language.translations.Add(originalEntry);
                     }
 

@@ -241,6 +241,14 @@ public class SGamePackageSaveNew : ISerializable
                 {
                     current.achievementAcquired = (Dictionary<AchievementManager.AchievementList, int>)fi.GetValue(save);
                 }
+                else if (fi.Name.CompareTo("achievementAcquiredKeys") == 0)
+                {
+                    current.achievementAcquiredKeys = (List<AchievementManager.AchievementList>)fi.GetValue(save);
+                }
+                else if (fi.Name.CompareTo("achievementAcquiredValues") == 0)
+                {
+                    current.achievementAcquiredValues = (List<int>)fi.GetValue(save);
+                }
                 else if (fi.Name.CompareTo("languageSystem") == 0)
                 {
                     current.languageSystem = (int)fi.GetValue(save);
@@ -292,7 +300,8 @@ public class SGamePackageSaveNew : ISerializable
                 else if (fi.Name.CompareTo("questProgress") == 0)
                 {
                     // Elements are also read by field name, so the source's quest struct may be a
-                    // different type. Only index, startTime, isRandom and savedValues are copied.
+                    // different type. index, startTime, isRandom and savedValues are copied, and
+                    // the mirror lists where the source has them.
                     // Slot i of the three-slot array is written, so the source must hold at most
                     // three entries.
                     var saveQuestProgres = (System.Collections.IList)fi.GetValue(save);
@@ -301,12 +310,14 @@ public class SGamePackageSaveNew : ISerializable
                         QuestProgress r = new QuestProgress();
                         r.index = (int)(p.GetType().GetField("index").GetValue(p));
                         r.startTime = (string)(p.GetType().GetField("startTime").GetValue(p));
-                        if (DateTime.Parse(r.startTime).Day == 0) {
+                        if (!DateTime.TryParse(r.startTime, out DateTime start) || start == DateTime.MinValue) {
                           Debug.Log("--------> Conversion of chest times");
                           r.startTime = DateTime.Now.ToString();
                         }
                         r.isRandom = (bool)(p.GetType().GetField("isRandom").GetValue(p));
                         r.savedValues = (Dictionary<string,float>)(p.GetType().GetField("savedValues").GetValue(p));
+                        r.questProgressKeys = (List<string>)(p.GetType().GetField("questProgressKeys")?.GetValue(p));
+                        r.questProgressValues = (List<float>)(p.GetType().GetField("questProgressValues")?.GetValue(p));
                         current.questProgress[i] = r;
                     }
                 }

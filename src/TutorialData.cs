@@ -96,6 +96,8 @@ public class TutorialData : TrScriptableObject
                     entry.grougId = TrPrefix();
                     entry.stringId = stringId;
                     entry.translation = original;
+                    // An edited text gets its step's id again: its old entries give way to the new text.
+                    translationdata.OriginalText.translations.RemoveAll(x => x.grougId == entry.grougId && x.stringId == entry.stringId);
                     translationdata.OriginalText.translations.Add(entry);
 
                     // entry is a struct already copied into OriginalText, so clearing it here
@@ -103,6 +105,7 @@ public class TutorialData : TrScriptableObject
                     entry.translation = string.Empty;
                     foreach (TranslationData.Language key in translationdata.Languages)
                     {
+                        key.translations.RemoveAll(x => x.grougId == entry.grougId && x.stringId == entry.stringId);
                         key.translations.Add(entry);
                     }
                 }
@@ -150,11 +153,13 @@ public class TutorialData : TrScriptableObject
                     entry.grougId = TrPrefix();
                     entry.stringId = stringId;
                     entry.translation = original;
+                    translationdata.OriginalText.translations.RemoveAll(x => x.grougId == entry.grougId && x.stringId == entry.stringId);
                     translationdata.OriginalText.translations.Add(entry);
 
                     entry.translation = string.Empty;
                     foreach (TranslationData.Language key in translationdata.Languages)
                     {
+                        key.translations.RemoveAll(x => x.grougId == entry.grougId && x.stringId == entry.stringId);
                         key.translations.Add(entry);
                     }
                 }

@@ -119,6 +119,12 @@ public class SystemTests
             foreach (var id in ids.Append("QuestData99"))
                 Assert.All(languages.Languages, l => Assert.Contains(l.translations, e => e.stringId == id && e.translation == ""));
             Assert.Equal(15, Resources.Load<QuestData>("ui/quest").quests.Length);
+
+            // An edited step keeps its id, which now gives the new text once in every list.
+            tutorial.tutorial[14].UpperText = "Jump high";
+            tutorial.TrUpdate();
+            Assert.Equal("Jump high", Translation.GetInstance().getString("TutorialDataT14"));
+            Assert.All(languages.Languages.Prepend(languages.OriginalText), l => Assert.Single(l.translations, e => e.stringId == "TutorialDataT14"));
         }
         finally
         {
@@ -269,6 +275,12 @@ public class SystemTests
         Achieve.GetInstance().incrementCounter("coins", 100);
         save.ResetQuest();
         Assert.Equal(new[] { "0/500", "350/500" }, new[] { 0, 6 }.Select(Progress));
+
+        // A save read from its file holds counters and achievements in the mirror lists alone.
+        save.pre_save();
+        string json = JsonUtility.ToJson(save);
+        NewSave().setSave((object)JsonUtility.FromJson<SGamePackageSaveNew>(json));
+        Assert.Equal(("350/500", 2), (Progress(6), SGamePackageSaveNew.GetInstance().getAchievementValue(TAKE_PHOTO)));
         NewSave();
     }
 
