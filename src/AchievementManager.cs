@@ -77,6 +77,7 @@ public class AchievementManager : MonoBehaviour {
 		showImagePosition = transform.position;
 		// Set hidden image
 		transform.localPosition = new Vector3(0,-(sizeCanvas.y / 2 + this.GetComponent<RectTransform>().rect.height),0);
+		hideImagePosition = transform.position;
 		// Starts one show/hide cycle two seconds after load, even when no achievement has been
 		// sent.
 		Invoke("showAchievement",2.0f);
@@ -98,9 +99,6 @@ public class AchievementManager : MonoBehaviour {
 	
 	// Implementation of show achievement
 	void showAchievement() {
-		// Stores wherever the panel is at this moment as the place to hide it again, so this must
-		// run before the tween moves it.
-		hideImagePosition = transform.position;
 		STweenManager.GetInstance().iTweenMoveTo (gameObject, showImagePosition, 0.5f, 0, STweenManager.EaseType.ET_SPRING);
 		// Each call queues another hide, so two achievements close together queue two hides.
 		Invoke ("hideAchievement", hideAchievementSeconds);

@@ -65,7 +65,9 @@ public class SystemTests
         manager.sendAchievement(TURN_360_X10);
         ScoreTests.Host.Wait(1f);
         Assert.Equal((10, "10 x 360", "200", 0f), (SGamePackageSaveNew.GetInstance().getAchievementValue(TURN_360_X10), manager.title.text, manager.valueAchieve.text, banner.position.y));
-        ScoreTests.Host.Wait(3f);
+        // A second achievement while the banner is shown: it still hides after.
+        manager.sendAchievement(DISTANCE_500);
+        ScoreTests.Host.Wait(4f);
         Assert.Equal(hidden, banner.position.y);
         Assert.Empty(Loop.Errors);
     }
