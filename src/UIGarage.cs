@@ -93,11 +93,12 @@ public class UIGarage : MonoBehaviour
 		skillBox.GetComponent<CanvasGroup>().alpha = 0f;
 		
         launched = true;
+        OnEnable();
 	}
 
     /// <summary>
-    /// launched is set by Start, so the intro slide plays only on the first enable after Start.
-    /// Later enables just clear any leftover block.
+    /// launched is set by Start, which then runs this itself, since the first enable comes before
+    /// Start: the intro slide plays once, after Start. Later enables just clear any leftover block.
     /// </summary>
     void OnEnable()
     {
@@ -244,14 +245,14 @@ public class UIGarage : MonoBehaviour
 		
 		UICarSelected car = cars[actualIndex].GetComponent<UICarSelected>();
 		
-		// Integer division sends 0 unless the pieces are complete, so for example 3/5 fills no
-		// bar. From this point the Use or Play choice compares against actualPlayIndex, which is
+		// The bar shows the fraction of the pieces collected, so for example 3/5 fills 0.6 of it.
+		// From this point the Use or Play choice compares against actualPlayIndex, which is
 		// also +1 based.
 		if(car.amountToUnlock > 0)
 		{
 			percentageValue.text = car.actualAmount + "/" + car.amountToUnlock;
 			progressBar.SetActive(true);
-			showProgressBar(car.actualAmount / car.amountToUnlock);
+			showProgressBar((float)car.actualAmount / car.amountToUnlock);
 			
 			if(car.actualAmount >= car.amountToUnlock)
 			{

@@ -1,3 +1,5 @@
+using UnityEngine;
+using UnityEngine.UI;
 using Xunit;
 using static HostRun;
 
@@ -80,6 +82,20 @@ public class WorkshopTests
         Assert.Contains("Garage/ProgressBar/Value: 12/40", output);
         Assert.Contains("press: no active button or toggle UI/Canvas/Garage/Use", output);
         Assert.Contains("scene: SN_CHEST", output);
+    }
+
+    [Fact]
+    public void GarageOpenedByTheStartShowsTheCarAndTheBarFillsByThePiecesCollected()
+    {
+        // With nuts for an upgrade the menu opens the garage at once, before its first frame.
+        ChestTests.Seed(s => { s.player_nuts = 1000; s.piecesOfCar[5] = 12; });
+        var host = new GameHost();
+        host.Start();
+        host.Wait(1f);
+        Assert.Equal(("Shopping Cart", 1f), (GameObject.Find("UI/Canvas/Garage/SkillBox/name/Text").GetComponent<Text>().text, GameObject.Find("UI/Canvas/Garage/SkillBox").GetComponent<CanvasGroup>().alpha));
+        foreach (string c in "press UI/Canvas/Garage/Right; wait 1.2; press UI/Canvas/Garage/Right; wait 1.5".Split("; ")) host.Run(c);
+        // Lea Cart, 12 of 40 pieces: the 200 wide bar slides left by the 70 % still missing.
+        Assert.Equal(-140f, GameObject.Find("UI/Canvas/Garage/ProgressBar/Bar").transform.localPosition.x, 3);
     }
 
     [Fact]
