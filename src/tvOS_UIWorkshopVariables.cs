@@ -272,19 +272,20 @@ public class tvOS_UIWorkshopVariables : MonoBehaviour
         {
             case 0:
             {
+                int level = Mathf.Min(turboLevel + 1, 4);
                 string title = _workshopData.TurboTitle;
-                string description = _workshopData.TurboLevels[turboLevel + 1].PanelDescription;
+                string description = _workshopData.TurboLevels[level].PanelDescription;
 
                 Translation.GetInstance().getString(Worshop_Panel.Title, title);
                 
-                Worshop_Panel.PowerImage.sprite = _workshopData.TurboLevels[turboLevel + 1].PanelPowerImage;
+                Worshop_Panel.PowerImage.sprite = _workshopData.TurboLevels[level].PanelPowerImage;
                 Worshop_Panel.CharacterImage.gameObject.SetActive (false);
-                Worshop_Panel.TimerImage.sprite = _workshopData.TurboLevels[turboLevel + 1].PanelTimerImage;
+                Worshop_Panel.TimerImage.sprite = _workshopData.TurboLevels[level].PanelTimerImage;
                 
                 Translation.GetInstance().getString(Worshop_Panel.Description, description);
                 
-                Worshop_Panel.StartImage.sprite = _workshopData.TurboLevels[turboLevel + 1].PanelStart;
-                Worshop_Panel.BuyNuts.text = _workshopData.TurboLevels[turboLevel + 1].PanelBuyNuts.ToString();
+                Worshop_Panel.StartImage.sprite = _workshopData.TurboLevels[level].PanelStart;
+                Worshop_Panel.BuyNuts.text = _workshopData.TurboLevels[level].PanelBuyNuts.ToString();
 
                 // The buy button is hidden at the top level and shown for every lower level.
                 Worshop_Panel.BuyButton.gameObject.SetActive(turboLevel < 4);
@@ -294,7 +295,7 @@ public class tvOS_UIWorkshopVariables : MonoBehaviour
 	            // Greys the price and disables buying when the price exceeds the balance. The
 	            // reset just above makes sure a previous cell's disabled state does not carry
 	            // over.
-	            if (_workshopData.TurboLevels[turboLevel + 1].PanelBuyNuts > player_nuts) 
+	            if (_workshopData.TurboLevels[level].PanelBuyNuts > player_nuts) 
 				{
                     Worshop_Panel.BuyNuts.color = new Color (.2f, .2f, .2f);
                     Worshop_Panel.BuyButton.interactable = false;
@@ -303,25 +304,26 @@ public class tvOS_UIWorkshopVariables : MonoBehaviour
 
             case 1:
             {
+                int level = Mathf.Min(slowLevel + 1, 2);
                 string title = _workshopData.BulletTimeTitle;
-                string description = _workshopData.BulletTimeLevels[slowLevel + 1].PanelDescription;
+                string description = _workshopData.BulletTimeLevels[level].PanelDescription;
 
                 Translation.GetInstance().getString(Worshop_Panel.Title, title);
 
-                Worshop_Panel.PowerImage.sprite = _workshopData.BulletTimeLevels[slowLevel + 1].PanelPowerImage;
+                Worshop_Panel.PowerImage.sprite = _workshopData.BulletTimeLevels[level].PanelPowerImage;
                 Worshop_Panel.CharacterImage.gameObject.SetActive(false);
-                Worshop_Panel.TimerImage.sprite = _workshopData.BulletTimeLevels[slowLevel + 1].PanelTimerImage;
+                Worshop_Panel.TimerImage.sprite = _workshopData.BulletTimeLevels[level].PanelTimerImage;
                 
                 Translation.GetInstance().getString(Worshop_Panel.Description, description);
 
-                Worshop_Panel.StartImage.sprite = _workshopData.BulletTimeLevels[slowLevel + 1].PanelStart;
-                Worshop_Panel.BuyNuts.text = _workshopData.BulletTimeLevels[slowLevel + 1].PanelBuyNuts.ToString();
+                Worshop_Panel.StartImage.sprite = _workshopData.BulletTimeLevels[level].PanelStart;
+                Worshop_Panel.BuyNuts.text = _workshopData.BulletTimeLevels[level].PanelBuyNuts.ToString();
 
                 Worshop_Panel.BuyButton.gameObject.SetActive(slowLevel < 2);
 
                 Worshop_Panel.BuyNuts.color = Color.black;
                 Worshop_Panel.BuyButton.interactable = true;
-	            if (_workshopData.BulletTimeLevels[slowLevel + 1].PanelBuyNuts > player_nuts) 
+	            if (_workshopData.BulletTimeLevels[level].PanelBuyNuts > player_nuts) 
 				{
                     Worshop_Panel.BuyNuts.color = new Color (.2f, .2f, .2f);
                     Worshop_Panel.BuyButton.interactable = false;
@@ -330,25 +332,26 @@ public class tvOS_UIWorkshopVariables : MonoBehaviour
 
             case 2:
             {
+                int level = Mathf.Min(startTurboLevel + 1, 4);
                 string title = _workshopData.StartTurboTitle;
-                string description = _workshopData.StartTurboLevels[startTurboLevel + 1].PanelDescription;
+                string description = _workshopData.StartTurboLevels[level].PanelDescription;
 
                 Translation.GetInstance().getString(Worshop_Panel.Title, title);
 
-                Worshop_Panel.PowerImage.sprite = _workshopData.StartTurboLevels[startTurboLevel + 1].PanelPowerImage;
+                Worshop_Panel.PowerImage.sprite = _workshopData.StartTurboLevels[level].PanelPowerImage;
                 Worshop_Panel.CharacterImage.gameObject.SetActive(false);
-                Worshop_Panel.TimerImage.sprite = _workshopData.StartTurboLevels[startTurboLevel + 1].PanelTimerImage;
+                Worshop_Panel.TimerImage.sprite = _workshopData.StartTurboLevels[level].PanelTimerImage;
 
                 Translation.GetInstance().getString(Worshop_Panel.Description, description);
                 
-                Worshop_Panel.StartImage.sprite = _workshopData.StartTurboLevels[startTurboLevel + 1].PanelStart;
-                Worshop_Panel.BuyNuts.text = _workshopData.StartTurboLevels[startTurboLevel + 1].PanelBuyNuts.ToString();
+                Worshop_Panel.StartImage.sprite = _workshopData.StartTurboLevels[level].PanelStart;
+                Worshop_Panel.BuyNuts.text = _workshopData.StartTurboLevels[level].PanelBuyNuts.ToString();
 
                 Worshop_Panel.BuyButton.gameObject.SetActive(startTurboLevel < 4);
 
                 Worshop_Panel.BuyNuts.color = Color.black;
                 Worshop_Panel.BuyButton.interactable = true;
-	            if (_workshopData.StartTurboLevels[startTurboLevel + 1].PanelBuyNuts > player_nuts) 
+	            if (_workshopData.StartTurboLevels[level].PanelBuyNuts > player_nuts) 
 				{
                     Worshop_Panel.BuyNuts.color = new Color (.2f, .2f, .2f);
                     Worshop_Panel.BuyButton.interactable = false;
@@ -357,25 +360,26 @@ public class tvOS_UIWorkshopVariables : MonoBehaviour
 
             case 3:
             {
+                int level = Mathf.Min(magnetLevel + 1, 4);
                 string title = _workshopData.MagnetTitle;
-                string description = _workshopData.MagnetLevels[magnetLevel + 1].PanelDescription;
+                string description = _workshopData.MagnetLevels[level].PanelDescription;
 
                 Translation.GetInstance().getString(Worshop_Panel.Title, title);
 
-                Worshop_Panel.PowerImage.sprite = _workshopData.MagnetLevels[magnetLevel + 1].PanelPowerImage;
+                Worshop_Panel.PowerImage.sprite = _workshopData.MagnetLevels[level].PanelPowerImage;
                 Worshop_Panel.CharacterImage.gameObject.SetActive(false);
-                Worshop_Panel.TimerImage.sprite = _workshopData.MagnetLevels[magnetLevel + 1].PanelTimerImage;
+                Worshop_Panel.TimerImage.sprite = _workshopData.MagnetLevels[level].PanelTimerImage;
 
                 Translation.GetInstance().getString(Worshop_Panel.Description, description);
 
-                Worshop_Panel.StartImage.sprite = _workshopData.MagnetLevels[magnetLevel + 1].PanelStart;
-                Worshop_Panel.BuyNuts.text = _workshopData.MagnetLevels[magnetLevel + 1].PanelBuyNuts.ToString();
+                Worshop_Panel.StartImage.sprite = _workshopData.MagnetLevels[level].PanelStart;
+                Worshop_Panel.BuyNuts.text = _workshopData.MagnetLevels[level].PanelBuyNuts.ToString();
 
                 Worshop_Panel.BuyButton.gameObject.SetActive(magnetLevel < 4);
                 
                 Worshop_Panel.BuyNuts.color = Color.black;
                 Worshop_Panel.BuyButton.interactable = true;
-	            if (_workshopData.MagnetLevels[magnetLevel + 1].PanelBuyNuts > player_nuts) 
+	            if (_workshopData.MagnetLevels[level].PanelBuyNuts > player_nuts) 
 				{
                     Worshop_Panel.BuyNuts.color = new Color (.2f, .2f, .2f);
                     Worshop_Panel.BuyButton.interactable = false;
@@ -412,6 +416,7 @@ public class tvOS_UIWorkshopVariables : MonoBehaviour
             {
                 string description = _workshopData.PatoData.PanelDescription;
 
+                Worshop_Panel.Title.text = _workshopData.PatoData.Title;
                 Worshop_Panel.PowerImage.gameObject.SetActive(false);
                 Worshop_Panel.TimerImage.gameObject.SetActive(false);
                 Worshop_Panel.CharacterImage.sprite = _workshopData.PatoData.PanelPowerImage;

@@ -1,3 +1,4 @@
+using System.Linq;
 using UnityEngine;
 using UnityEngine.UI;
 using Xunit;
@@ -118,6 +119,17 @@ public class WorkshopTests
         Assert.Contains("currentSelectedGameObject = Magnet", output);
         Assert.Equal(600, Save(dir).player_nuts);
         Assert.Equal(0, Save(dir).magnetLevel);
+    }
+
+    [Fact]
+    public void TvWorkshopAtTheCapShowsTheOwnedLevelsAndPatoItsOwnTitle()
+    {
+        string dir = WithSave(s => { s.player_nuts = 9000; s.turboLevel = 4; s.bulletTimeLevel = 2; s.startTurboLevel = 4; s.magnetLevel = 4; });
+        string cells = string.Concat(new[] { "Turbo", "BulletTime", "StartTurbo", "Magnet", "Pato" }.Select(c => "; press UI/Canvas/Workshop/Grid/" + c + "; texts; press UI/Canvas/Workshop/PanelBack"));
+        string output = Run("call UIAnimatorCtr.loadWorkshopScene; wait 0.2" + cells, dir, "--tvos");
+        Assert.Contains("Workshop/Panel/Description: The magnet pulls nuts for longer.", output);
+        // Pato's title is its data's, as Elly's, not the magnet's left from the cell before.
+        Assert.Contains("Workshop/Panel/Title: WorkshopPato", output);
     }
 
     [Fact]
