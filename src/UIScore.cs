@@ -382,10 +382,10 @@ public class UIScore : MonoBehaviour
         WorkshopData WD   = Resources.Load("ui/workshop", typeof(WorkshopData)) as WorkshopData;
         // Levels cap at 4 for turbo, start turbo and magnet, and at 2 for bullet time. The price
         // checked is that of the next level.
-        bool enableTurbo      = WD.TurboLevels[turboLevel + 1].PanelBuyNuts <= playerNuts && turboLevel < 4;
-        bool enableBullet     = WD.BulletTimeLevels[bulletLevel + 1].PanelBuyNuts <= playerNuts && bulletLevel < 2;
-        bool enableStartTurbo = WD.StartTurboLevels[startTurboLevel + 1].PanelBuyNuts <= playerNuts && startTurboLevel < 4;
-        bool enableMagnet     = WD.MagnetLevels[magnetLevel + 1].PanelBuyNuts <= playerNuts && magnetLevel < 4;
+        bool enableTurbo      = turboLevel < 4 && WD.TurboLevels[turboLevel + 1].PanelBuyNuts <= playerNuts;
+        bool enableBullet     = bulletLevel < 2 && WD.BulletTimeLevels[bulletLevel + 1].PanelBuyNuts <= playerNuts;
+        bool enableStartTurbo = startTurboLevel < 4 && WD.StartTurboLevels[startTurboLevel + 1].PanelBuyNuts <= playerNuts;
+        bool enableMagnet     = magnetLevel < 4 && WD.MagnetLevels[magnetLevel + 1].PanelBuyNuts <= playerNuts;
         // A character counts only while it is not already selected.
         bool enableElly       = WD.EllyData.PanelBuyNuts <= playerNuts && !ellySelect;
         bool enablePato       = WD.PatoData.PanelBuyNuts <= playerNuts && !patoSelect;

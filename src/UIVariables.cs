@@ -271,10 +271,10 @@ public class UIVariables : MonoBehaviour
         bool  patoSelect  = SGamePackageSaveNew.GetInstance().runningPato;
 
         WorkshopData WD   = Resources.Load("ui/workshop", typeof(WorkshopData)) as WorkshopData;
-        bool enableTurbo      = WD.TurboLevels[turboLevel + 1].PanelBuyNuts <= playerNuts && turboLevel < 4;
-        bool enableBullet     = WD.BulletTimeLevels[bulletLevel + 1].PanelBuyNuts <= playerNuts && bulletLevel < 2;
-        bool enableStartTurbo = WD.StartTurboLevels[startTurboLevel + 1].PanelBuyNuts <= playerNuts && startTurboLevel < 4;
-        bool enableMagnet     = WD.MagnetLevels[magnetLevel + 1].PanelBuyNuts <= playerNuts && magnetLevel < 4;
+        bool enableTurbo      = turboLevel < 4 && WD.TurboLevels[turboLevel + 1].PanelBuyNuts <= playerNuts;
+        bool enableBullet     = bulletLevel < 2 && WD.BulletTimeLevels[bulletLevel + 1].PanelBuyNuts <= playerNuts;
+        bool enableStartTurbo = startTurboLevel < 4 && WD.StartTurboLevels[startTurboLevel + 1].PanelBuyNuts <= playerNuts;
+        bool enableMagnet     = magnetLevel < 4 && WD.MagnetLevels[magnetLevel + 1].PanelBuyNuts <= playerNuts;
         bool enableElly       = WD.EllyData.PanelBuyNuts <= playerNuts && !ellySelect;
         bool enablePato       = WD.PatoData.PanelBuyNuts <= playerNuts && !patoSelect;
 

@@ -287,18 +287,17 @@ public class UIWorkshopVariables : MonoBehaviour
 		{
 		case 0:
 		{
+			// The next level's entry, or at the cap (no next level) the owned one, as the grid shows.
+			int level = Mathf.Min(turboLevel + 1, 4);
 			string title3 = _workshopData.TurboTitle;
-			// Indexed by level + 1 with no upper check, so at the cap this reads index cap + 1;
-			// the level tables must hold that entry or this case throws before the buy button is
-			// hidden.
-			string text3 = _workshopData.TurboLevels[turboLevel + 1].PanelDescription;
+			string text3 = _workshopData.TurboLevels[level].PanelDescription;
 			Translation.GetInstance().getString(Worshop_Panel.Title, title3);
-			Worshop_Panel.PowerImage.sprite = _workshopData.TurboLevels[turboLevel + 1].PanelPowerImage;
+			Worshop_Panel.PowerImage.sprite = _workshopData.TurboLevels[level].PanelPowerImage;
 			Worshop_Panel.CharacterImage.gameObject.SetActive(value: false);
-			Worshop_Panel.TimerImage.sprite = _workshopData.TurboLevels[turboLevel + 1].PanelTimerImage;
+			Worshop_Panel.TimerImage.sprite = _workshopData.TurboLevels[level].PanelTimerImage;
 			Translation.GetInstance().getString(Worshop_Panel.Description, text3);
-			Worshop_Panel.StartImage.sprite = _workshopData.TurboLevels[turboLevel + 1].PanelStart;
-			Worshop_Panel.BuyNuts.text = _workshopData.TurboLevels[turboLevel + 1].PanelBuyNuts.ToString();
+			Worshop_Panel.StartImage.sprite = _workshopData.TurboLevels[level].PanelStart;
+			Worshop_Panel.BuyNuts.text = _workshopData.TurboLevels[level].PanelBuyNuts.ToString();
 			// The button is hidden only at the cap; below it, it stays visible and is greyed out
 			// when unaffordable.
 			Worshop_Panel.BuyButton.gameObject.SetActive(turboLevel < 4);
@@ -306,7 +305,7 @@ public class UIWorkshopVariables : MonoBehaviour
 			// reused across cells.
 			Worshop_Panel.BuyNuts.color = Color.black;
 			Worshop_Panel.BuyButton.interactable = true;
-			if (_workshopData.TurboLevels[turboLevel + 1].PanelBuyNuts > player_nuts)
+			if (_workshopData.TurboLevels[level].PanelBuyNuts > player_nuts)
 			{
 				Worshop_Panel.BuyNuts.color = new Color(0.2f, 0.2f, 0.2f);
 				Worshop_Panel.BuyButton.interactable = false;
@@ -315,19 +314,20 @@ public class UIWorkshopVariables : MonoBehaviour
 		}
 		case 1:
 		{
+			int level = Mathf.Min(bulletTimeLevel + 1, 2);
 			string title6 = _workshopData.BulletTimeTitle;
-			string text6 = _workshopData.BulletTimeLevels[bulletTimeLevel + 1].PanelDescription;
+			string text6 = _workshopData.BulletTimeLevels[level].PanelDescription;
 			Translation.GetInstance().getString(Worshop_Panel.Title, title6);
-			Worshop_Panel.PowerImage.sprite = _workshopData.BulletTimeLevels[bulletTimeLevel + 1].PanelPowerImage;
+			Worshop_Panel.PowerImage.sprite = _workshopData.BulletTimeLevels[level].PanelPowerImage;
 			Worshop_Panel.CharacterImage.gameObject.SetActive(value: false);
-			Worshop_Panel.TimerImage.sprite = _workshopData.BulletTimeLevels[bulletTimeLevel + 1].PanelTimerImage;
+			Worshop_Panel.TimerImage.sprite = _workshopData.BulletTimeLevels[level].PanelTimerImage;
 			Translation.GetInstance().getString(Worshop_Panel.Description, text6);
-			Worshop_Panel.StartImage.sprite = _workshopData.BulletTimeLevels[bulletTimeLevel + 1].PanelStart;
-			Worshop_Panel.BuyNuts.text = _workshopData.BulletTimeLevels[bulletTimeLevel + 1].PanelBuyNuts.ToString();
+			Worshop_Panel.StartImage.sprite = _workshopData.BulletTimeLevels[level].PanelStart;
+			Worshop_Panel.BuyNuts.text = _workshopData.BulletTimeLevels[level].PanelBuyNuts.ToString();
 			Worshop_Panel.BuyButton.gameObject.SetActive(bulletTimeLevel < 2);
 			Worshop_Panel.BuyNuts.color = Color.black;
 			Worshop_Panel.BuyButton.interactable = true;
-			if (_workshopData.BulletTimeLevels[bulletTimeLevel + 1].PanelBuyNuts > player_nuts)
+			if (_workshopData.BulletTimeLevels[level].PanelBuyNuts > player_nuts)
 			{
 				Worshop_Panel.BuyNuts.color = new Color(0.2f, 0.2f, 0.2f);
 				Worshop_Panel.BuyButton.interactable = false;
@@ -336,19 +336,20 @@ public class UIWorkshopVariables : MonoBehaviour
 		}
 		case 2:
 		{
+			int level = Mathf.Min(startTurboLevel + 1, 4);
 			string title4 = _workshopData.StartTurboTitle;
-			string text4 = _workshopData.StartTurboLevels[startTurboLevel + 1].PanelDescription;
+			string text4 = _workshopData.StartTurboLevels[level].PanelDescription;
 			Translation.GetInstance().getString(Worshop_Panel.Title, title4);
-			Worshop_Panel.PowerImage.sprite = _workshopData.StartTurboLevels[startTurboLevel + 1].PanelPowerImage;
+			Worshop_Panel.PowerImage.sprite = _workshopData.StartTurboLevels[level].PanelPowerImage;
 			Worshop_Panel.CharacterImage.gameObject.SetActive(value: false);
-			Worshop_Panel.TimerImage.sprite = _workshopData.StartTurboLevels[startTurboLevel + 1].PanelTimerImage;
+			Worshop_Panel.TimerImage.sprite = _workshopData.StartTurboLevels[level].PanelTimerImage;
 			Translation.GetInstance().getString(Worshop_Panel.Description, text4);
-			Worshop_Panel.StartImage.sprite = _workshopData.StartTurboLevels[startTurboLevel + 1].PanelStart;
-			Worshop_Panel.BuyNuts.text = _workshopData.StartTurboLevels[startTurboLevel + 1].PanelBuyNuts.ToString();
+			Worshop_Panel.StartImage.sprite = _workshopData.StartTurboLevels[level].PanelStart;
+			Worshop_Panel.BuyNuts.text = _workshopData.StartTurboLevels[level].PanelBuyNuts.ToString();
 			Worshop_Panel.BuyButton.gameObject.SetActive(startTurboLevel < 4);
 			Worshop_Panel.BuyNuts.color = Color.black;
 			Worshop_Panel.BuyButton.interactable = true;
-			if (_workshopData.StartTurboLevels[startTurboLevel + 1].PanelBuyNuts > player_nuts)
+			if (_workshopData.StartTurboLevels[level].PanelBuyNuts > player_nuts)
 			{
 				Worshop_Panel.BuyNuts.color = new Color(0.2f, 0.2f, 0.2f);
 				Worshop_Panel.BuyButton.interactable = false;
@@ -357,19 +358,20 @@ public class UIWorkshopVariables : MonoBehaviour
 		}
 		case 3:
 		{
+			int level = Mathf.Min(magnetLevel + 1, 4);
 			string title = _workshopData.MagnetTitle;
-			string text = _workshopData.MagnetLevels[magnetLevel + 1].PanelDescription;
+			string text = _workshopData.MagnetLevels[level].PanelDescription;
 			Translation.GetInstance().getString(Worshop_Panel.Title, title);
-			Worshop_Panel.PowerImage.sprite = _workshopData.MagnetLevels[magnetLevel + 1].PanelPowerImage;
+			Worshop_Panel.PowerImage.sprite = _workshopData.MagnetLevels[level].PanelPowerImage;
 			Worshop_Panel.CharacterImage.gameObject.SetActive(value: false);
-			Worshop_Panel.TimerImage.sprite = _workshopData.MagnetLevels[magnetLevel + 1].PanelTimerImage;
+			Worshop_Panel.TimerImage.sprite = _workshopData.MagnetLevels[level].PanelTimerImage;
 			Translation.GetInstance().getString(Worshop_Panel.Description, text);
-			Worshop_Panel.StartImage.sprite = _workshopData.MagnetLevels[magnetLevel + 1].PanelStart;
-			Worshop_Panel.BuyNuts.text = _workshopData.MagnetLevels[magnetLevel + 1].PanelBuyNuts.ToString();
+			Worshop_Panel.StartImage.sprite = _workshopData.MagnetLevels[level].PanelStart;
+			Worshop_Panel.BuyNuts.text = _workshopData.MagnetLevels[level].PanelBuyNuts.ToString();
 			Worshop_Panel.BuyButton.gameObject.SetActive(magnetLevel < 4);
 			Worshop_Panel.BuyNuts.color = Color.black;
 			Worshop_Panel.BuyButton.interactable = true;
-			if (_workshopData.MagnetLevels[magnetLevel + 1].PanelBuyNuts > player_nuts)
+			if (_workshopData.MagnetLevels[level].PanelBuyNuts > player_nuts)
 			{
 				Worshop_Panel.BuyNuts.color = new Color(0.2f, 0.2f, 0.2f);
 				Worshop_Panel.BuyButton.interactable = false;

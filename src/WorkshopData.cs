@@ -3,7 +3,8 @@ using UnityEngine;
 
 /// <summary>
 /// Workshop prices and texts, loaded from ui/workshop. Each level table is read at level + 1, the
-/// next level to buy, from -1 (nothing bought) up to the cap, so it holds cap + 2 entries.
+/// next level to buy, from -1 (nothing bought), and at the cap at the owned level, so it holds
+/// cap + 1 entries.
 /// </summary>
 [CreateAssetMenu(fileName = "workshop", menuName = "RunFun/WorkshopData", order = 2)]
 public class WorkshopData : ScriptableObject

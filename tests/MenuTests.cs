@@ -29,7 +29,8 @@ public class MenuTests
     [Fact]
     public void StartShowsUpgradeAndChestNotifications()
     {
-        string data = HostRun.WithSave(s => { s.player_nuts = 300; s.openingChestIndex = 0; s.openingChestStartDateTime = DateTime.Now.AddHours(-73).ToString("s"); });
+        // Turbo at its top level; start turbo, at 250, is affordable.
+        string data = HostRun.WithSave(s => { s.player_nuts = 300; s.turboLevel = 4; s.openingChestIndex = 0; s.openingChestStartDateTime = DateTime.Now.AddHours(-73).ToString("s"); });
         string texts = HostRun.Run("texts", data);
         Assert.Contains("UI/Canvas/NotificationPanel/Text: Upgrade available!", texts);
         Assert.Contains("UI/Canvas/ChestNotification/Text: Chest ready!", texts);

@@ -1,5 +1,5 @@
 // The score scene, opened in-process as a run's end opens it: a new save whose first quest (500 m)
-// is done, and a run of 1200 m, 80 nuts and a total of 250.
+// is done and whose turbo is at its top level, and a run of 1200 m, 80 nuts and a total of 250.
 using System.Linq;
 using UnityEngine;
 using UnityEngine.SceneManagement;
@@ -25,7 +25,7 @@ public class ScoreTests
     static UIScore Open()
     {
         Application.persistentDataPath = HostRun.NewData();
-        SGamePackageSaveNew.GetInstance().setSave(new SGamePackageSaveNew { player_nuts = 500 });
+        SGamePackageSaveNew.GetInstance().setSave(new SGamePackageSaveNew { player_nuts = 500, turboLevel = 4 });
         Achieve.GetInstance().incrementCounter("distance", 600);
         var run = permanentVariables.GetInstance();
         run.distance = 1200; run.nuts = 80; run.total = 250;

@@ -39,11 +39,12 @@ public class WorkshopTests
     [Fact]
     public void AtTheCapTheBuyButtonIsHidden()
     {
-        string dir = WithSave(s => { s.player_nuts = 9000; s.turboLevel = 4; s.bulletTimeLevel = 2; });
-        string output = Run(ToWorkshop + "; " + Cell + "Turbo; " + Buy + "; key Escape; " + Cell + "BulletTime; texts", dir);
+        string dir = WithSave(s => { s.player_nuts = 9000; s.turboLevel = 4; s.bulletTimeLevel = 2; s.startTurboLevel = 4; s.magnetLevel = 4; });
+        string output = Run(ToWorkshop + "; " + Cell + "Turbo; " + Buy + "; key Escape; " + Cell + "StartTurbo; key Escape; " + Cell + "Magnet; key Escape; " + Cell + "BulletTime; texts", dir);
         Assert.Contains("press: no active button", output);
         Assert.Contains("Panel/Title: Bullet time", output);
-        Assert.Contains("Panel/Description: Maximum level reached.", output);
+        // The owned level's entry: the tables hold no entry past the cap.
+        Assert.Contains("Panel/Description: Slow motion lasts longer.", output);
         Assert.DoesNotContain("BuyButton/Nuts", output);
     }
 
