@@ -167,8 +167,7 @@ public class UIGameAnimatorCtr : MonoBehaviour {
 	// Update is called once per frame
 	void Update()
 	{	
-		// GetKey fires every frame while the key is held, so pauseHUD runs again and again.
-		if (Input.GetKey(KeyCode.Escape))
+		if (Input.GetKeyDown(KeyCode.Escape))
 		{
 			pauseHUD();	
 		}
@@ -190,9 +189,9 @@ public class UIGameAnimatorCtr : MonoBehaviour {
 
 	private void OnApplicationPause (bool pauseStatus)
 	{
-        // The ad itself pauses the app, so the pause screen is skipped after the player has
-        // pressed the video button.
-        if ( !isButtonVideoRewardTouch) {
+        // Only going to the background pauses. The ad itself pauses the app, so the pause screen
+        // is skipped after the player has pressed the video button.
+        if ( pauseStatus && !isButtonVideoRewardTouch) {
             Debug.Log("HOME BUTTON");
             pauseHUD();
         }

@@ -55,11 +55,14 @@ public class RunTests
     [Fact]
     public void PauseStopsTheRunUntilResumed()
     {
-        string output = HostRun.Run(ToPlay + "wait 5; key Escape; texts; call UIGameVariables.get_Meters; wait 2; call UIGameVariables.get_Meters; " +
+        // Back from the background (pauseStatus false) the run goes on; Escape pauses it.
+        string output = HostRun.Run(ToPlay + "wait 5; call UIGameAnimatorCtr.OnApplicationPause false; call UIGameVariables.get_Meters; wait 1; " +
+                                    "key Escape; texts; call UIGameVariables.get_Meters; wait 2; call UIGameVariables.get_Meters; " +
                                     "call UIGameAnimatorCtr.playHUD; wait 1; call UIGameVariables.get_Meters", NoTutorials());
         int[] meters = Values(output, "UIGameVariables.get_Meters =");
-        Assert.Equal(meters[0], meters[1]);
-        Assert.True(meters[2] > meters[1] + 50);
+        Assert.True(meters[1] > meters[0] + 50);
+        Assert.Equal(meters[1], meters[2]);
+        Assert.True(meters[3] > meters[2] + 50);
         Assert.Contains("UI/HUD_Pause/Quest0/Description: Run 500 meters", output);
     }
 }
