@@ -195,7 +195,7 @@ public class UIChestCtrl : MonoBehaviour
         }else{
             if(ts.Hours >  0){
                 chest.Timer.text = ts.Hours.ToString() + "h " + ts.Minutes.ToString("D2") + "m";
-            }else if(ts.Seconds > 1){
+            }else if(ts.Minutes > 0){
                 chest.Timer.text =  ts.Minutes.ToString("D2") + "m";
             }else{
                 chest.Timer.text = "01m";
