@@ -416,7 +416,7 @@ public class tvOS_UIWorkshopVariables : MonoBehaviour
             {
                 string description = _workshopData.PatoData.PanelDescription;
 
-                Worshop_Panel.Title.text = _workshopData.PatoData.Title;
+                Translation.GetInstance().getString(Worshop_Panel.Title, _workshopData.PatoData.Title);
                 Worshop_Panel.PowerImage.gameObject.SetActive(false);
                 Worshop_Panel.TimerImage.gameObject.SetActive(false);
                 Worshop_Panel.CharacterImage.sprite = _workshopData.PatoData.PanelPowerImage;

@@ -129,8 +129,8 @@ public class WorkshopTests
         string cells = string.Concat(new[] { "Turbo", "BulletTime", "StartTurbo", "Magnet", "Pato" }.Select(c => "; press UI/Canvas/Workshop/Grid/" + c + "; texts; press UI/Canvas/Workshop/PanelBack"));
         string output = Run("call UIAnimatorCtr.loadWorkshopScene; wait 0.2" + cells, dir, "--tvos");
         Assert.Contains("Workshop/Panel/Description: The magnet pulls nuts for longer.", output);
-        // Pato's title is its data's, as Elly's, not the magnet's left from the cell before.
-        Assert.Contains("Workshop/Panel/Title: WorkshopPato", output);
+        // Pato's own title, not the magnet's left from the cell before.
+        Assert.Contains("Workshop/Panel/Title: Pato", output);
     }
 
     [Fact]
