@@ -39,6 +39,9 @@ public class BulletTime : MonoBehaviour
 	{
 		timeScale = 1.0f;
 		Time.fixedDeltaTime = oldFixedDeltaTime;
+		Time.timeScale = timeScale;
+		SSoundManager.GetInstance().setPitchFX (timeScale);
+		SSoundManager.GetInstance().setPitchMusic (timeScale);
 
 		MovementCar carMove = car.GetComponent<MovementCar>();
 		carMove.startInvencibilityPowerSpeed (DataGame.powerUpType.PT_TURBO_INVENCIBILITY_TURNCAR);

@@ -1341,13 +1341,13 @@ public class MovementCar : MonoBehaviour
 			{
 				dataGame.RemovePowerUpOfType(DataGame.powerUpType.PT_FIRST_CHARACTER);
 				aliensAnimation.setMaxVelocity(-5);
-				comboManager.setNumberCharacters(2);
+				comboManager.setNumberCharacters(1);
 			}
 			else if (numCharactersInCar == 2)
 			{
 				dataGame.RemovePowerUpOfType(DataGame.powerUpType.PT_SECOND_CHARACTER);
 				aliensAnimation.setMaxVelocity(-10);
-				comboManager.setNumberCharacters(3);
+				comboManager.setNumberCharacters(2);
 			}
 			else if (numCharactersInCar == 0)
 			{

@@ -155,7 +155,9 @@ public class MovementCharacterRunning : MonoBehaviour {
 			isFloor = false;
 			animator.SetBool ("Jump", true);
 			RaycastHit hitNew;
-			Physics.Raycast (new Vector3 (transform.position.x+20, transform.position.y, transform.position.z), d, out hitNew, 500);
+			// With nothing below the point ahead, the hop lands at the character's own height.
+			if (!Physics.Raycast (new Vector3 (transform.position.x+20, transform.position.y, transform.position.z), d, out hitNew, 500))
+				hitNew.point = transform.position;
 			Vector3 move = new Vector3 (transform.position.x + 20, hitNew.point.y, transform.position.z);
 			StartCoroutine(Hop(move, 0.45f));
 

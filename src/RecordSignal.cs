@@ -24,7 +24,7 @@ public class RecordSignal : MonoBehaviour {
 			Vector3 direction = Vector3.Cross ( -hit.normal, transform.forward); 
 			direction = direction.y < 0 ? -direction : direction;
 
-			transform.rotation = Quaternion.LookRotation (hit.point + direction, hit.normal);
+			transform.rotation = Quaternion.LookRotation (direction, hit.normal);
 		}
 	}
 }

@@ -1,5 +1,6 @@
 using System.Linq;
 using UnityEngine;
+using UnityEngine.UI;
 using Xunit;
 using static RunTests;
 
@@ -45,6 +46,18 @@ public class RaceTests
         Assert.Equal("0.5", Call(output, "DataGame.bulletTime"));
         // Later the turbo has ended without an error, and the magnet taken with it on its own timer.
         Assert.Equal(new[] { "False", "False" }, output.Split('\n').Where(l => l.StartsWith("DataGame.isPowerUpActive")).Skip(4).Select(l => l.Trim().Split(' ')[2]));
+    }
+
+    // Slow motion lasts the first half of bullet time; the run then goes on at full speed.
+    [Fact]
+    public void BulletTimeSlowsTheRunOnlyForItsFirstHalf()
+    {
+        string dir = HostRun.WithSave(s => { s.tutorialState = All; s.bulletTimeLevel = 0; });
+        string output = HostRun.Run(ToPlay + "wait 13.5; call UIGameVariables.get_Meters; wait 1; call UIGameVariables.get_Meters; " +
+            "wait 1.5; call UIGameVariables.get_Meters; wait 1; call UIGameVariables.get_Meters", dir);
+        int[] meters = Values(output, "UIGameVariables.get_Meters =");
+        Assert.InRange(meters[1] - meters[0], 30, 45);
+        Assert.True(meters[3] - meters[2] > 65, string.Join(" ", meters));
     }
 
     [Fact]
@@ -154,6 +167,65 @@ public class RaceTests
         var models = Object.FindObjectOfType<DemoScene>().gameOverAnimation.transform.Cast<Transform>().Where(t => t.gameObject.activeInHierarchy);
         Assert.Equal(new[] { "GameOverCar" + permanentVariables.GetInstance().chooseCar }, models.Select(t => t.name));
         Assert.Empty(Loop.Errors);
+    }
+
+    // In-process: Pato rides from the rope on; an obstacle laid ahead of the car throws him off, and the next flip pays
+    // the driver alone.
+    [Fact]
+    public void LosingTheOnlyPassengerPaysTheNextComboForTheDriverAlone()
+    {
+        Application.persistentDataPath = HostRun.WithSave(s => { s.tutorialState = All; s.runningPato = true; });
+        SSaveLoad.load();
+        permanentVariables.GetInstance().resetVariables();
+        ScoreTests.Load("SN_PLAYSCREEN");
+        var car = GameObject.Find("CarContainer/Car").transform;
+        ScoreTests.Host.Wait(25);
+        Assert.Equal(playerRunning.PR_PATO, car.GetComponent<AnimatorCharacteres>().characteresInCar());
+        GameObject.Find("obstacle").transform.position = car.position + new Vector3(15, 1, 0);
+        ScoreTests.Host.Wait(1);
+        ScoreTests.Host.Run("hold Space");
+        ScoreTests.Host.Wait(1);
+        ScoreTests.Host.Run("release Space");
+        ScoreTests.Host.Wait(1.5f);
+        Assert.Equal(("Flip 180", "10"), (GameObject.Find("UI/Combo0/Tag").GetComponent<Text>().text, GameObject.Find("UI/Combo0/Score").GetComponent<Text>().text));
+    }
+
+    // In-process, on a ledge of terrain: a runner that meets an obstacle where no ground lies ahead hops at its own height.
+    [Fact]
+    public void ARunnerHoppingOffTheGroundKeepsItsHeight()
+    {
+        ScoreTests.Load("Test");
+        var ledge = new GameObject("Ledge") { layer = LayerMask.NameToLayer("terrain") };
+        ledge.transform.position = new Vector3(0, 49.5f, 0);
+        ledge.AddComponent<BoxCollider>().size = new Vector3(10, 1, 10);
+        var runner = new GameObject("Runner");
+        runner.transform.position = new Vector3(-2, 51, 0);
+        runner.AddComponent<BoxCollider>().isTrigger = true;
+        new GameObject("Model").AddComponent<Animator>().transform.parent = runner.transform;
+        runner.AddComponent<MovementCharacterRunning>();
+        var obstacle = new GameObject("Obstacle", typeof(Rigidbody)) { tag = "obstacle" };
+        obstacle.GetComponent<Rigidbody>().isKinematic = true;
+        obstacle.transform.position = new Vector3(1, 51, 0);
+        obstacle.AddComponent<BoxCollider>().isTrigger = true;
+        ScoreTests.Host.Wait(1);
+        Assert.InRange(runner.transform.position.y, 50f, 52.5f);
+        Assert.Empty(Loop.Errors);
+    }
+
+    // In-process: the record flag set at the saved record lies along the ground below it, wherever that ground is.
+    [Fact]
+    public void RecordFlagLiesAlongTheGroundBelowTheRecord()
+    {
+        ScoreTests.Load("Test");
+        SGamePackageSaveNew.GetInstance().record_distance = 300;
+        var ground = new GameObject("Ground") { layer = LayerMask.NameToLayer("terrain") };
+        ground.transform.position = new Vector3(300, -60, 0);
+        ground.AddComponent<BoxCollider>().size = new Vector3(100, 20, 10);
+        var flag = new GameObject("RecordSignal").AddComponent<RecordSignal>().transform;
+        ScoreTests.Host.Wait(0.1f);
+        Assert.Equal(-50f, flag.position.y);
+        Assert.Equal(0f, flag.forward.y, 3);
+        SGamePackageSaveNew.GetInstance().record_distance = 0;
     }
 
     [Fact]
