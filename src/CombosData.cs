@@ -176,23 +176,26 @@ public class CombosData : TrScriptableObject
                 }
             }
 
-            // Matching counts occurrences, not order, so the same moves in any order match;
-            // duplicates in either array are counted once per pair.
+            // Matching ignores order, so the same moves in any order match; each move of the
+            // combo takes one input move not taken yet.
             if (numCombos == list.Count && numPowerUp == typePowerup.Count)
             {
+                bool[] taken = new bool[list.Count];
                 for (int x = 0; x < numCombos ; x++)
                 {
                 
                     for (int s = 0 ; s < list.Count ; s++)
                     {
-                        if (comboList[z].comboArray[x] == list[s])
+                        if (!taken[s] && comboList[z].comboArray[x] == list[s])
                         {
+                            taken[s] = true;
                             count++;
+                            break;
                         }
                     }
 
-                    // Checked after each outer step, so a match can return before all entries of
-                    // comboArray are visited.
+                    // Each step adds one at most, so the count is reached only once every entry of
+                    // comboArray has found its move.
                     if (count == list.Count)
                     {
                         getScoreNumberCharacters(comboList[z], numCharacters);

@@ -21,7 +21,7 @@ public class SInvokeManager : MonoBehaviour {
 		}
 	}
 	private List<mapInvoke> m_ListInvoke;
-	private bool m_UpdateInvoke;
+	private bool m_UpdateInvoke = true;
 
 	private static SInvokeManager instance = null;
 	
@@ -39,7 +39,6 @@ public class SInvokeManager : MonoBehaviour {
 	}
 
 	public void invokeMethod(GameObject parent, string method, float delay, object[] parameters = null) {
-		m_UpdateInvoke = true;
 		m_ListInvoke.Add (new mapInvoke(parent, method, delay, parameters));
 	}
 	public void cancelInvoke(string method, DataGame.powerUpType type) {

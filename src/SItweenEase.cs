@@ -22,7 +22,7 @@ public class SItweenEase : MonoBehaviour
 		ET_BOUNCE	= 23,
 		ET_BACK		= 26,
 		ET_ELASTIC	= 29,
-		ET_PUNCH	= 30,
+		ET_PUNCH	= 32,
 	};
 
 	/// <summary>

@@ -280,9 +280,11 @@ public class STweenManager : MonoBehaviour
 	
 	private void onComplete(Parameters param) 
 	{
-		// Removing the entry lets the same object register a parent again on its next tween.
-		GameObject parent = m_ObjParent[param.id];
-		m_ObjParent.Remove(param.id);
+		// Removing the entry lets the same object register a parent again on its next tween. Another
+		// tween of the same object that completes later finds no entry and sends nothing.
+		GameObject parent;
+		if (!m_ObjParent.Remove(param.id, out parent))
+			return;
 		// The message goes to the parent by name with the parameters array as its argument, or
 		// null if none were given.
 		parent.SendMessage(param.method, param.parameters);

@@ -161,13 +161,17 @@ public class SystemTests
         var flare = GameObject.Find("Flare").transform;
         Assert.True(Vector3.Angle(flare.forward, camera - flare.position) < 1f);
 
+        var punch = new GameObject("Punch").AddComponent<SItweenEase>();
+        punch.m_EaseType = SItweenEase.EaseType.ET_PUNCH;
+        punch.m_TimeToFinish = 1f;
         SAdsManager.loadForTest = true;
         SAdsManager.GetInstance().LoadVideoReward();
         SAdsManager.loadForTest = false;
         ScoreTests.Host.Wait(5.5f);
         Assert.False(SAdsManager.GetInstance().IsVideoRewardLoaded());
         Assert.Equal(1, UnityEngine.Object.FindObjectOfType<pruebaSonido>().levelDifficulty());
-        Assert.Equal(new[] { 25f, 25f, 25f }, Loop.AllObjects().Where(g => g.name == "Sphere").Select(g => MathF.Round(g.transform.position.x)));
+        // The punch swings its sphere out and back to where it started.
+        Assert.Equal(new[] { 25f, 25f, 25f, -25f }, Loop.AllObjects().Where(g => g.name == "Sphere").Select(g => MathF.Round(g.transform.position.x)));
 
         // Paused, the particles still advance by real time; enabled again, they start over.
         var particles = GameObject.Find("Particles");
@@ -185,6 +189,16 @@ public class SystemTests
         ScoreTests.Host.Wait(14f);
         Assert.Equal("Collect 50 nuts in a run", GameObject.Find("Canvas/InGameQuest/Description").GetComponent<Text>().text);
         Assert.Empty(Loop.Errors);
+    }
+
+    // A combo is named only when every one of its moves was made: a jump twice is not a jump and a half turn.
+    [Fact]
+    public void ComboLookupNeedsEachMoveOfTheCombo()
+    {
+        var combos = Fresh<CombosData>("combos");
+        var none = new List<DataGame.powerUpType>();
+        Assert.Equal("", combos.getNameComboFinal(new List<ComboEnum> { ComboEnum.CE_JUMP, ComboEnum.CE_JUMP }, 8, 1, none));
+        Assert.Equal("CombosData_8_2", combos.getNameComboFinal(new List<ComboEnum> { ComboEnum.CE_TURN_180, ComboEnum.CE_JUMP }, 8, 1, none));
     }
 
     [Fact]
@@ -293,16 +307,18 @@ public class SystemTests
     }
 
     [Fact]
-    public void InvokeManagerCallsWhenTheDelayRunsOutWhileNotPausedAndCancelsByPowerUp()
+    public void InvokeManagerCallsWhenTheDelayRunsOutWhileNotPausedEvenIfQueuedWhilePausedAndCancelsByPowerUp()
     {
         Time.timeScale = 1;
         var manager = SInvokeManager.GetInstance();
         manager.cancelInvoke();
         var receiver = new GameObject("Receiver").AddComponent<Receiver>();
-        foreach (var (type, name) in new[] { (PT_MAGNETISM, "magnet"), (PT_TURBO_START, "turbo"), (PT_BULLET_TIME, "bullet") })
+        foreach (var (type, name) in new[] { (PT_MAGNETISM, "magnet"), (PT_TURBO_START, "turbo") })
             manager.invokeMethod(receiver.gameObject, "Fire", 0.5f, new object[] { type, name });
         manager.cancelInvoke("Fire", PT_TURBO_START);
         manager.pauseInvoke();
+        // Queued while paused, it waits like the others.
+        manager.invokeMethod(receiver.gameObject, "Fire", 0.5f, new object[] { PT_BULLET_TIME, "bullet" });
         for (int i = 0; i < 10; i++) Loop.Frame(0.1f);
         manager.resumeInvoke();
         Loop.Frame(0.3f);
