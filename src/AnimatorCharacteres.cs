@@ -250,7 +250,7 @@ public class AnimatorCharacteres : MonoBehaviour {
 			if(position == "Front" && Pajarito_1 != null)
 			{
 				pajaritos.transform.localPosition = new Vector3(0.0f, 0.0f, 0.0f);
-				pajaritos.transform.localRotation = new Quaternion(0.0f, 0.0f, 0.0f, 0.0f);
+				pajaritos.transform.localRotation = Quaternion.identity;
 				Pajarito_1.SetBool("positionFront", true);
 				Pajarito_2.SetBool("positionFront", true);
 			}

@@ -398,6 +398,8 @@ public class ComboManager : MonoBehaviour {
 		isFirstTextShowing = true;
 		// hide texts out of the field
 		hideTexts (false);
+		// Clear list
+		comboPlayingList.Clear ();
 	}
 
 	// Show the combo and degress text

@@ -138,6 +138,7 @@ public class MovementCamera : MonoBehaviour
 						Vector3 targetDir = target.position - transform.position;
 						float str = 0.8f * Time.deltaTime;
 						Vector3 newDir = Vector3.RotateTowards (transform.forward, targetDir, str, 0.0f);
+						transform.rotation = Quaternion.LookRotation (newDir);
 				}
 		}
 

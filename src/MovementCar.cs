@@ -1003,7 +1003,7 @@ public class MovementCar : MonoBehaviour
 				}
 			}
 			//Colisión con Pool
-			else if (Input.GetKeyDown(KeyCode.Space) || Input.GetButtonDown("Jump") || (Input.touchCount > 0 && Input.GetTouch(0).phase == TouchPhase.Began && decelerateObstacle))
+			else if ((Input.GetKeyDown(KeyCode.Space) || Input.GetButtonDown("Jump") || (Input.touchCount > 0 && Input.GetTouch(0).phase == TouchPhase.Began)) && decelerateObstacle)
 			{
 				velocityPool += dataGame.minSpeed/timeAcelrationPool;
 			}

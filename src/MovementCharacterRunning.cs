@@ -125,7 +125,7 @@ public class MovementCharacterRunning : MonoBehaviour {
 		Vector3 fwd = transform.TransformDirection(Vector3.up);
 		Vector3 d = transform.TransformDirection (Vector3.down);
 		Debug.DrawRay (transform.position+ (fwd*0.5f), d * 500, Color.magenta); // the ray is also visible in the scene view
-		if (Physics.Raycast (transform.position+ (fwd*0.5f), d, out hit, 500)) {
+		if (Physics.Raycast (transform.position+ (fwd*0.5f), d, out hit, 500, layerMask)) {
 
 			rotateCharacter();
 
@@ -156,7 +156,7 @@ public class MovementCharacterRunning : MonoBehaviour {
 			animator.SetBool ("Jump", true);
 			RaycastHit hitNew;
 			// With nothing below the point ahead, the hop lands at the character's own height.
-			if (!Physics.Raycast (new Vector3 (transform.position.x+20, transform.position.y, transform.position.z), d, out hitNew, 500))
+			if (!Physics.Raycast (new Vector3 (transform.position.x+20, transform.position.y, transform.position.z), d, out hitNew, 500, layerMask))
 				hitNew.point = transform.position;
 			Vector3 move = new Vector3 (transform.position.x + 20, hitNew.point.y, transform.position.z);
 			StartCoroutine(Hop(move, 0.45f));

@@ -31,9 +31,8 @@ public class pruebaSonido : MonoBehaviour {
 		{
 			for (int i = 0; i < MetersLevelFixed.Length - 1; i++)
 			{
-				// The comparisons are strict, so a distance exactly on a threshold matches no band
-				// and returns level 1.
-				if (distance > MetersLevelFixed[i].meters && distance < MetersLevelFixed[i + 1].meters)
+				// A distance exactly on a threshold belongs to the band that ends there.
+				if (distance > MetersLevelFixed[i].meters && distance <= MetersLevelFixed[i + 1].meters)
 				{
 					levelDifficultyMeters = MetersLevelFixed[i + 1].level;
 					break;

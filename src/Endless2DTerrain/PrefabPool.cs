@@ -66,6 +66,7 @@ namespace Endless2DTerrain
                 existingPrefab.IsSpawned = true;
                 existingPrefab.FreeToPutCoins = true;
                 existingPrefab.IsParabola = IsParabola;
+                existingPrefab.ForceNotOverlapping = forceNotOverlapping;
 
                 // Remove deactivated it, so it must be re-enabled. New instances start active.
                 existingPrefab.Prefab.SetActive(true);
