@@ -56,6 +56,7 @@ public class STweenManager : MonoBehaviour
 		public string method;
 		public int id;
 		public object[] parameters;
+		public GameObject parent;
 	}
 	
 	private static STweenManager instance = null;
@@ -147,6 +148,7 @@ public class STweenManager : MonoBehaviour
 			Parameters tweenParam = new Parameters();
 			tweenParam.method = method;
 			tweenParam.id = gmo.GetInstanceID();
+			m_ObjParent.TryGetValue(tweenParam.id, out tweenParam.parent);
 			if (parameters != null) 
 			{
 				tweenParam.parameters = parameters;
@@ -186,6 +188,7 @@ public class STweenManager : MonoBehaviour
 			Parameters tweenParam = new Parameters();
 			tweenParam.method = method;
 			tweenParam.id = gmo.GetInstanceID();
+			m_ObjParent.TryGetValue(tweenParam.id, out tweenParam.parent);
 			if (parameters != null) 
 			{
 				tweenParam.parameters = parameters;
@@ -227,6 +230,7 @@ public class STweenManager : MonoBehaviour
 			Parameters tweenParam = new Parameters();
 			tweenParam.method = method;
 			tweenParam.id = gmo.GetInstanceID();
+			m_ObjParent.TryGetValue(tweenParam.id, out tweenParam.parent);
 			if (parameters != null) 
 			{
 				tweenParam.parameters = parameters;
@@ -280,13 +284,11 @@ public class STweenManager : MonoBehaviour
 	
 	private void onComplete(Parameters param) 
 	{
-		// Removing the entry lets the same object register a parent again on its next tween. Another
-		// tween of the same object that completes later finds no entry and sends nothing.
-		GameObject parent;
-		if (!m_ObjParent.Remove(param.id, out parent))
-			return;
+		// Removing the entry lets the same object register a parent again on its next tween. Each
+		// tween keeps the parent it started with, so another tween of the same object still sends.
+		m_ObjParent.Remove(param.id);
 		// The message goes to the parent by name with the parameters array as its argument, or
 		// null if none were given.
-		parent.SendMessage(param.method, param.parameters);
+		param.parent.SendMessage(param.method, param.parameters);
 	}
 }

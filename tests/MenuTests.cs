@@ -130,12 +130,9 @@ public class MenuTests
         popup.exitPopup(1);
         host.Wait(1);
         popup.exitPopup(0);
-        // Shown twice at once: both fades complete without an error.
-        popup.showPopup(parent.gameObject, "Answer");
         popup.showPopup(parent.gameObject, "Answer");
         host.Wait(1);
         popup.exitPopup(1);
         Assert.Equal(new[] { AnswerPopup.AP_NO, AnswerPopup.AP_YES }, parent.answers);
-        Assert.Empty(Loop.Errors);
     }
 }

@@ -329,6 +329,19 @@ public class SystemTests
     }
 
     [Fact]
+    public void TweensOfOneObjectEachSendTheirCompletionToTheParent()
+    {
+        ScoreTests.Load("Test");
+        var receiver = new GameObject("Receiver").AddComponent<Receiver>();
+        var moved = new GameObject("Moved");
+        STweenManager.GetInstance().iTweenMoveTo(moved, Vector3.one, 0.2f, 0, STweenManager.EaseType.ET_LINEAR, false, receiver.gameObject, "Fire", new object[] { 0, "moved" });
+        STweenManager.GetInstance().iTweenScaleTo(moved, Vector3.one * 2, 0.4f, 0, receiver.gameObject, "Fire", new object[] { 0, "scaled" });
+        ScoreTests.Host.Wait(1);
+        Assert.Equal(new[] { "moved", "scaled" }, receiver.calls);
+        Assert.Empty(Loop.Errors);
+    }
+
+    [Fact]
     public void PrefabPoolReusesAnIdleObjectOfTheSameType()
     {
         var pool = new PrefabPool();
