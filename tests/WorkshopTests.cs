@@ -91,9 +91,9 @@ public class WorkshopTests
     {
         // With nuts for an upgrade the menu opens the garage at once, before its first frame.
         ChestTests.Seed(s => { s.player_nuts = 1000; s.piecesOfCar[5] = 12; });
-        var host = new GameHost();
-        host.Start();
-        host.Wait(1f);
+        ScoreTests.Load("Start");
+        var host = ScoreTests.Host;
+        host.Wait(1.1f);
         Assert.Equal(("Shopping Cart", 1f), (GameObject.Find("UI/Canvas/Garage/SkillBox/name/Text").GetComponent<Text>().text, GameObject.Find("UI/Canvas/Garage/SkillBox").GetComponent<CanvasGroup>().alpha));
         foreach (string c in "press UI/Canvas/Garage/Right; wait 1.2; press UI/Canvas/Garage/Right; wait 1.5".Split("; ")) host.Run(c);
         // Lea Cart, 12 of 40 pieces: the 200 wide bar slides left by the 70 % still missing.
