@@ -100,9 +100,9 @@ public class MovementCamera : MonoBehaviour
 														float y = cameraMain.transform.localPosition.y + velocityZoomOut / 1.5f;
 														float x = cameraMain.transform.localPosition.x - velocityZoomOut / 1.5f;
 														cameraMain.transform.localPosition = new Vector3 (x, y, z);
-														Vector3 lo = new Vector3 (cameraMain.transform.localEulerAngles.x + 20, cameraMain.transform.localEulerAngles.y, cameraMain.transform.localEulerAngles.z);
+														Vector3 tiltedAngles = new Vector3 (cameraMain.transform.localEulerAngles.x + 20, cameraMain.transform.localEulerAngles.y, cameraMain.transform.localEulerAngles.z);
 												
-														cameraMain.transform.localEulerAngles = Vector3.Lerp (cameraMain.transform.localEulerAngles, lo, Time.deltaTime * 0.3f);
+														cameraMain.transform.localEulerAngles = Vector3.Lerp (cameraMain.transform.localEulerAngles, tiltedAngles, Time.deltaTime * 0.3f);
 														cameraMain.fieldOfView = Mathf.Lerp (cameraMain.fieldOfView, 75, Time.deltaTime * 0.3f);
 												}
 										} else {
@@ -136,8 +136,8 @@ public class MovementCamera : MonoBehaviour
 		
 				if (isCameraChange) {
 						Vector3 targetDir = target.position - transform.position;
-						float str = 0.8f * Time.deltaTime;
-						Vector3 newDir = Vector3.RotateTowards (transform.forward, targetDir, str, 0.0f);
+						float step = 0.8f * Time.deltaTime;
+						Vector3 newDir = Vector3.RotateTowards (transform.forward, targetDir, step, 0.0f);
 						transform.rotation = Quaternion.LookRotation (newDir);
 				}
 		}

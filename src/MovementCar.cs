@@ -312,7 +312,7 @@ public class MovementCar : MonoBehaviour
 		// one more. For example, 310° gives 1, and 130 > 130 is false, so it scores 180 degrees.
 		float counterValue = Mathf.Floor(currentRotationCarY / 180);
 
-		if (((float)currentRotationCarY) % 180 > 130)
+		if (currentRotationCarY % 180 > 130)
 			counterValue++;
 
 		Achieve.GetInstance().setCounterValue("degrees", 180 * counterValue);
@@ -413,7 +413,7 @@ public class MovementCar : MonoBehaviour
 
 		//Achieve
 		Achieve.GetInstance().incrementCounter("turns",Mathf.Floor(currentRotationCarY/360));
-		if ((float)currentRotationCarY % 360 > 320)
+		if (currentRotationCarY % 360 > 320)
 			Achieve.GetInstance().incrementCounter("turns",1);
 		currentRotationCarY = 0;
 	}
@@ -524,7 +524,7 @@ public class MovementCar : MonoBehaviour
 			// Converts distance travelled to wheel spin in degrees (57.29578 per radian). For
 			// example, at speed 10, dt 0.02 and radius 0.5 this gives 0.4 rad ≈ 22.9°, then scaled
 			// by the factor and the facing sign.
-			float rotationAmount = (rigidBody.velocity.magnitude * Time.deltaTime) / WheelFrontLeft.radius * 57.29578f * (calcValueRotateWheels * directionRotationWheels);
+			float rotationAmount = (rigidBody.velocity.magnitude * Time.deltaTime) / WheelFrontLeft.radius * Mathf.Rad2Deg * (calcValueRotateWheels * directionRotationWheels);
 			TransformFrontLeft.Rotate(new Vector3(rotationAmount, 0f, 0f));
 			TransformFrontRight.Rotate(new Vector3(rotationAmount, 0f, 0f));
 			TransformBackLeft.Rotate(new Vector3(rotationAmount, 0f, 0f));
@@ -1178,8 +1178,8 @@ public class MovementCar : MonoBehaviour
 			// Entering mud ends any active invincibility turbo.
 			if (dataGame.isPowerUpActive(DataGame.powerUpType.PT_TURBO_INVENCIBILITY))
 			{
-				GameObject gameObject = GameObject.Find("ManagerPowerUps");
-				ManagerPowerUps managerPowerUps = gameObject.GetComponent<ManagerPowerUps>();
+				GameObject powerUpsObject = GameObject.Find("ManagerPowerUps");
+				ManagerPowerUps managerPowerUps = powerUpsObject.GetComponent<ManagerPowerUps>();
 				managerPowerUps.stopPowerUpTurbo();
 			}
 

@@ -122,10 +122,10 @@ public class MovementCharacterRunning : MonoBehaviour {
 		if (player == playerRunning.PR_KEY)
 			velocityCharacter = DataGame.GetInstance().minSpeed - 10.0f;
 
-		Vector3 fwd = transform.TransformDirection(Vector3.up);
+		Vector3 up = transform.TransformDirection(Vector3.up);
 		Vector3 d = transform.TransformDirection (Vector3.down);
-		Debug.DrawRay (transform.position+ (fwd*0.5f), d * 500, Color.magenta); // the ray is also visible in the scene view
-		if (Physics.Raycast (transform.position+ (fwd*0.5f), d, out hit, 500, layerMask)) {
+		Debug.DrawRay (transform.position+ (up*0.5f), d * 500, Color.magenta); // the ray is also visible in the scene view
+		if (Physics.Raycast (transform.position+ (up*0.5f), d, out hit, 500, layerMask)) {
 
 			rotateCharacter();
 
