@@ -484,10 +484,10 @@ public class Achievement
         List<string> keys = new List<string>(counters.Keys);
         foreach (string cnt in keys)
         {
-            Counter val = counters[cnt];
-            Debug.Log("ResetCounters " + val.getValue());
-            val.reset();
-            counters[cnt] = val;
+            Counter counter = counters[cnt];
+            Debug.Log("ResetCounters " + counter.getValue());
+            counter.reset();
+            counters[cnt] = counter;
             Debug.Log("--> " + counters[cnt].getValue());
         }
     }

@@ -34,8 +34,8 @@ public class ChestData : TrScriptableObject
     public override void TrUpdate()
     {
         // Without the "languages" asset, no title or table is changed.
-        TranslationData Language = Resources.Load<TranslationData>("languages");
-        if (Language == null)
+        TranslationData translationData = Resources.Load<TranslationData>("languages");
+        if (translationData == null)
         {
             Debug.Log("TrScriptableObject: Try update without TranslationData");
             return;
@@ -53,7 +53,7 @@ public class ChestData : TrScriptableObject
                 entry.grougId = TrPrefix();
                 entry.stringId = tmp.title;
                 entry.translation = string.Empty;
-                foreach (TranslationData.Language thisLanguage in Language.Languages)
+                foreach (TranslationData.Language thisLanguage in translationData.Languages)
                 {
                     if (!thisLanguage.translations.Exists(x => x.grougId == entry.grougId && x.stringId == entry.stringId))
                     {
@@ -67,10 +67,10 @@ public class ChestData : TrScriptableObject
                 string original = tmp.title;
                 // If the same original text already has a key, that key is reused instead of
                 // creating another.
-                int finx = Language.OriginalText.translations.FindIndex(x => x.grougId == TrPrefix() && x.translation == original);
-                if (finx > -1)
+                int index = translationData.OriginalText.translations.FindIndex(x => x.grougId == TrPrefix() && x.translation == original);
+                if (index > -1)
                 {
-                    tmp.title = Language.OriginalText.translations[finx].stringId;
+                    tmp.title = translationData.OriginalText.translations[index].stringId;
                 }
                 else
                 {
@@ -81,10 +81,10 @@ public class ChestData : TrScriptableObject
                     entry.grougId = TrPrefix();
                     entry.stringId = tmp.title;
                     entry.translation = original;
-                    Language.OriginalText.translations.RemoveAll(x => x.grougId == entry.grougId && x.stringId == entry.stringId);
-                    Language.OriginalText.translations.Add(entry);
+                    translationData.OriginalText.translations.RemoveAll(x => x.grougId == entry.grougId && x.stringId == entry.stringId);
+                    translationData.OriginalText.translations.Add(entry);
                     entry.translation = string.Empty;
-                    foreach (TranslationData.Language thisLanguage in Language.Languages)
+                    foreach (TranslationData.Language thisLanguage in translationData.Languages)
                     {
                         thisLanguage.translations.RemoveAll(x => x.grougId == entry.grougId && x.stringId == entry.stringId);
                         thisLanguage.translations.Add(entry);
@@ -107,7 +107,7 @@ public class ChestData : TrScriptableObject
                 entry.grougId = TrPrefix();
                 entry.stringId = tmp.title;
                 entry.translation = string.Empty;
-                foreach (TranslationData.Language thisLanguage in Language.Languages)
+                foreach (TranslationData.Language thisLanguage in translationData.Languages)
                 {
                     if (!thisLanguage.translations.Exists(x => x.grougId == entry.grougId && x.stringId == entry.stringId))
                     {
@@ -119,10 +119,10 @@ public class ChestData : TrScriptableObject
             {
                 // Not setup yet.
                 string original = tmp.title;
-                int finx = Language.OriginalText.translations.FindIndex(x => x.grougId == TrPrefix() && x.translation == original);
-                if (finx > -1)
+                int index = translationData.OriginalText.translations.FindIndex(x => x.grougId == TrPrefix() && x.translation == original);
+                if (index > -1)
                 {
-                    tmp.title = Language.OriginalText.translations[finx].stringId;
+                    tmp.title = translationData.OriginalText.translations[index].stringId;
                 }
                 else
                 {
@@ -132,10 +132,10 @@ public class ChestData : TrScriptableObject
                     entry.grougId = TrPrefix();
                     entry.stringId = tmp.title;
                     entry.translation = original;
-                    Language.OriginalText.translations.RemoveAll(x => x.grougId == entry.grougId && x.stringId == entry.stringId);
-                    Language.OriginalText.translations.Add(entry);
+                    translationData.OriginalText.translations.RemoveAll(x => x.grougId == entry.grougId && x.stringId == entry.stringId);
+                    translationData.OriginalText.translations.Add(entry);
                     entry.translation = string.Empty;
-                    foreach (TranslationData.Language thisLanguage in Language.Languages)
+                    foreach (TranslationData.Language thisLanguage in translationData.Languages)
                     {
                         thisLanguage.translations.RemoveAll(x => x.grougId == entry.grougId && x.stringId == entry.stringId);
                         thisLanguage.translations.Add(entry);

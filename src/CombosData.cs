@@ -137,15 +137,15 @@ public class CombosData : TrScriptableObject
     /// <summary>
     /// Only 1, 2 or 3 riders change the score; any other count leaves the previous score in place.
     /// </summary>
-    private void getScoreNumberCharacters(Combo combo, int num)
+    private void getScoreNumberCharacters(Combo combo, int numCharacters)
     {
-        if( num == 1)
+        if( numCharacters == 1)
             score = combo.oneCharacter;
 
-        else if (num == 2)
+        else if (numCharacters == 2)
             score = combo.twoCharacter;
 
-        else if (num == 3)
+        else if (numCharacters == 3)
             score = combo.thirdCharacter;
     }
 

@@ -230,8 +230,7 @@ public class DataGame : MonoBehaviour
     {
         get
         {
-            bool introTemp = baseData.intro;
-            return introTemp;
+            return baseData.intro;
         }
         set
         {

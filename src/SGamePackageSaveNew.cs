@@ -443,7 +443,7 @@ public class SGamePackageSaveNew : ISerializable
             }
             Achieve instance = Achieve.GetInstance();
             foreach (KeyValuePair<string,float> pair in r.savedValues) {
-              instance.setAchievementCounterValue (xKey, pair.Key, (float)pair.Value);
+              instance.setAchievementCounterValue (xKey, pair.Key, pair.Value);
             }
         }
         if (achievementAcquired == null) {

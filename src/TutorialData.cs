@@ -68,13 +68,13 @@ public class TutorialData : TrScriptableObject
                 entry.grougId = TrPrefix();
                 entry.stringId = stringId;
                 entry.translation = string.Empty;
-                foreach (TranslationData.Language key in translationdata.Languages)
+                foreach (TranslationData.Language language in translationdata.Languages)
                 {
-                    if (!key.translations.Exists(x => x.grougId == entry.grougId && x.stringId == entry.stringId))
+                    if (!language.translations.Exists(x => x.grougId == entry.grougId && x.stringId == entry.stringId))
                     {        // es en realidad IndexOf comparando el groupid y el stringid.
                         // Language is a struct, but its list is shared by reference, so adding
                         // through the loop copy changes the asset.
-                        key.translations.Add(entry);
+                        language.translations.Add(entry);
                     }
                 }
             }
@@ -103,10 +103,10 @@ public class TutorialData : TrScriptableObject
                     // entry is a struct already copied into OriginalText, so clearing it here
                     // leaves that copy with the original text.
                     entry.translation = string.Empty;
-                    foreach (TranslationData.Language key in translationdata.Languages)
+                    foreach (TranslationData.Language language in translationdata.Languages)
                     {
-                        key.translations.RemoveAll(x => x.grougId == entry.grougId && x.stringId == entry.stringId);
-                        key.translations.Add(entry);
+                        language.translations.RemoveAll(x => x.grougId == entry.grougId && x.stringId == entry.stringId);
+                        language.translations.Add(entry);
                     }
                 }
                 erStep.UpperText = stringId;
@@ -128,11 +128,11 @@ public class TutorialData : TrScriptableObject
                 entry.grougId = TrPrefix();
                 entry.stringId = stringId;
                 entry.translation = string.Empty;
-                foreach (TranslationData.Language key in translationdata.Languages)
+                foreach (TranslationData.Language language in translationdata.Languages)
                 {
-                    if (!key.translations.Exists(x => x.grougId == entry.grougId && x.stringId == entry.stringId))
+                    if (!language.translations.Exists(x => x.grougId == entry.grougId && x.stringId == entry.stringId))
                     {        // es en realidad IndexOf comparando el groupid y el stringid.
-                        key.translations.Add(entry);
+                        language.translations.Add(entry);
                     }
                 }
             }
@@ -157,10 +157,10 @@ public class TutorialData : TrScriptableObject
                     translationdata.OriginalText.translations.Add(entry);
 
                     entry.translation = string.Empty;
-                    foreach (TranslationData.Language key in translationdata.Languages)
+                    foreach (TranslationData.Language language in translationdata.Languages)
                     {
-                        key.translations.RemoveAll(x => x.grougId == entry.grougId && x.stringId == entry.stringId);
-                        key.translations.Add(entry);
+                        language.translations.RemoveAll(x => x.grougId == entry.grougId && x.stringId == entry.stringId);
+                        language.translations.Add(entry);
                     }
                 }
                 erStep.BottomText = stringId;
