@@ -117,9 +117,9 @@ public class UIGameAnimatorCtr : MonoBehaviour {
 
 
     void SetupGameValues(){
-        permanentVariables _temp = permanentVariables.GetInstance();        
-        ContinueScreen.Distancia.text = _temp.distance.ToString();
-        ContinueScreen.Tuercas.text = _temp.nuts.ToString();
+        permanentVariables runValues = permanentVariables.GetInstance();        
+        ContinueScreen.Distancia.text = runValues.distance.ToString();
+        ContinueScreen.Tuercas.text = runValues.nuts.ToString();
 		ContinueScreen.Total.text = SGamePackageSaveNew.GetInstance().player_nuts.ToString();
     }
 
@@ -153,14 +153,13 @@ public class UIGameAnimatorCtr : MonoBehaviour {
 
             string description = _questData.quests[Index].description;
             Translation.GetInstance().getString(ContinueQuest[idx].Description, description);
-            QuestData.QuestInfo QD = _questData.quests[QuestPrg.index];
+            QuestData.QuestInfo questInfo = _questData.quests[QuestPrg.index];
 
-            int rew = _questData.rewards[QD.questLevel].coinsReward;
-            ContinueQuest[idx].Reward.text = rew.ToString();
-            string type = "Quest" + Index.ToString();
+            ContinueQuest[idx].Reward.text = _questData.rewards[questInfo.questLevel].coinsReward.ToString();
+            string achievementName = "Quest" + Index.ToString();
 
-            ContinueQuest[idx].ProgressText.text = Achieve.GetInstance().GetAchievementCountersProgress(type);
-            ContinueQuest[idx].Progress.value = Achieve.GetInstance().GetAchievementCountersPerCent(type);
+            ContinueQuest[idx].ProgressText.text = Achieve.GetInstance().GetAchievementCountersProgress(achievementName);
+            ContinueQuest[idx].Progress.value = Achieve.GetInstance().GetAchievementCountersPerCent(achievementName);
         }
     }
 

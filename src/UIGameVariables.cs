@@ -108,22 +108,22 @@ public class UIGameVariables : MonoBehaviour{
         // seconds stagger the three polls so their popups do not open on the same frame.
         SGamePackageSaveNew.QuestProgress p = SGamePackageSaveNew.GetInstance().questProgress[0];
         int index_q = p.index;
-        string quest_index = "Quest" + index_q.ToString();
-        bool quest_resolved = Achieve.GetInstance().checkAchievement(quest_index);
+        string achievementName = "Quest" + index_q.ToString();
+        bool quest_resolved = Achieve.GetInstance().checkAchievement(achievementName);
         if(!quest_resolved)
             InvokeRepeating("CheckInGameQuest0", 2.0f, 2f);
 
         p = SGamePackageSaveNew.GetInstance().questProgress[1];
         index_q = p.index;
-        quest_index = "Quest" + index_q.ToString();
-        quest_resolved = Achieve.GetInstance().checkAchievement(quest_index);
+        achievementName = "Quest" + index_q.ToString();
+        quest_resolved = Achieve.GetInstance().checkAchievement(achievementName);
         if (!quest_resolved)
             InvokeRepeating("CheckInGameQuest1", 2.5f, 2f);
 
         p = SGamePackageSaveNew.GetInstance().questProgress[2];
         index_q = p.index;
-        quest_index = "Quest" + index_q.ToString();
-        quest_resolved = Achieve.GetInstance().checkAchievement(quest_index);
+        achievementName = "Quest" + index_q.ToString();
+        quest_resolved = Achieve.GetInstance().checkAchievement(achievementName);
         if (!quest_resolved)
             InvokeRepeating("CheckInGameQuest2", 3.0f, 2f);
 
@@ -140,8 +140,8 @@ public class UIGameVariables : MonoBehaviour{
 
         SGamePackageSaveNew.QuestProgress p = SGamePackageSaveNew.GetInstance().questProgress[i];
         int index_q = p.index;
-        string text = _questData.quests[index_q].description;
-        Translation.GetInstance().getString(InGameQuest.Description, text);
+        string description = _questData.quests[index_q].description;
+        Translation.GetInstance().getString(InGameQuest.Description, description);
         InGameQuest.Popup.GetComponent<UIQuestInGame>().openInGameQuest();
     }
 
@@ -152,8 +152,8 @@ public class UIGameVariables : MonoBehaviour{
     {
         SGamePackageSaveNew.QuestProgress p = SGamePackageSaveNew.GetInstance().questProgress[0];
         int index_q = p.index;
-        string quest_index = "Quest" + index_q.ToString();
-        bool quest_resolved = Achieve.GetInstance().checkAchievement(quest_index);
+        string achievementName = "Quest" + index_q.ToString();
+        bool quest_resolved = Achieve.GetInstance().checkAchievement(achievementName);
         if (quest_resolved)
         {
             SetupInGameQuest(0);
@@ -165,8 +165,8 @@ public class UIGameVariables : MonoBehaviour{
     {
         SGamePackageSaveNew.QuestProgress p = SGamePackageSaveNew.GetInstance().questProgress[1];
         int index_q = p.index;
-        string quest_index = "Quest" + index_q.ToString();
-        bool quest_resolved = Achieve.GetInstance().checkAchievement(quest_index);
+        string achievementName = "Quest" + index_q.ToString();
+        bool quest_resolved = Achieve.GetInstance().checkAchievement(achievementName);
         if (quest_resolved)
         {
             SetupInGameQuest(1);
@@ -178,8 +178,8 @@ public class UIGameVariables : MonoBehaviour{
     {
         SGamePackageSaveNew.QuestProgress p = SGamePackageSaveNew.GetInstance().questProgress[2];
         int index_q = p.index;
-        string quest_index = "Quest" + index_q.ToString();
-        bool quest_resolved = Achieve.GetInstance().checkAchievement(quest_index);
+        string achievementName = "Quest" + index_q.ToString();
+        bool quest_resolved = Achieve.GetInstance().checkAchievement(achievementName);
         if (quest_resolved)
         {
             SetupInGameQuest(2);
@@ -249,8 +249,8 @@ public class UIGameVariables : MonoBehaviour{
                     break;
             }
 
-            string text = _questData.quests[index_q].description;
-            Translation.GetInstance().getString(ResumeQuest[i].Description, text);
+            string description = _questData.quests[index_q].description;
+            Translation.GetInstance().getString(ResumeQuest[i].Description, description);
 
             QuestData.QuestInfo qInfo = _questData.quests[p.index];
             ResumeQuest[i].Reward.text = _questData.rewards[qInfo.questLevel].coinsReward.ToString();

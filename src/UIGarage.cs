@@ -72,7 +72,7 @@ public class UIGarage : MonoBehaviour
 		}
 		cars.Sort(delegate(GameObject car1, GameObject car2)
 		{
-			return (int)Mathf.Sign((float)(car1.GetComponent<UICarSelected>().order - car2.GetComponent<UICarSelected>().order));
+			return (int)Mathf.Sign(car1.GetComponent<UICarSelected>().order - car2.GetComponent<UICarSelected>().order);
 		});
 		
 		actualGameObject = cars[actualIndex].gameObject;
@@ -81,7 +81,7 @@ public class UIGarage : MonoBehaviour
 		for(int i = 0; i < cars.Count; i++){
 			// Even spacing: with 12 cars each step is 30 degrees. The rotation uses integer
 			// division, so it stays exact only when 360 divides by the car count.
-			float theta = i * Mathf.PI * 2 / (float)cars.Count;
+			float theta = i * Mathf.PI * 2 / cars.Count;
 			
 			Vector3 pos = new Vector3(Mathf.Cos(theta), 0, Mathf.Sin(theta)) * radius;
 			cars[i].gameObject.transform.localPosition = pos;

@@ -10,7 +10,7 @@ public class UILoading : MonoBehaviour
     public Text LoadingText, tipText;
     [HideInInspector]
     public static string[] tips = { "User29", "User30", "User31", "User32", "User33", "User34", "User35", "User36", "User37", "User38" };
-    float p;
+    float loadProgress;
     void Start()
     {
 
@@ -19,8 +19,7 @@ public class UILoading : MonoBehaviour
 
         // The upper bound is exclusive, so 0 to 9 covers all ten tips. It must track tips.Length.
         int index = UnityEngine.Random.Range(0, 10);
-        string text = tips[index];
-        Translation.GetInstance().getString(tipText, text);
+        Translation.GetInstance().getString(tipText, tips[index]);
 
         SScenesManager.GetInstance().PushSceneAsync(SceneNames.SN_PLAYSCREEN);
         
@@ -46,14 +45,14 @@ public class UILoading : MonoBehaviour
     // Update is called once per frame
     void Update()
     {
-        p = SScenesManager.GetInstance().getAsyncProgress();
+        loadProgress = SScenesManager.GetInstance().getAsyncProgress();
     }
 
     public void changeScene()
     {
         // The scene is activated only once the async load reports 0.9, the point at which Unity's
         // loading waits for activation. Earlier taps do nothing.
-        if (p >= 0.9f)
+        if (loadProgress >= 0.9f)
         {
             SScenesManager.GetInstance().activeScene();
             SSoundManager.GetInstance().stopMusic();

@@ -294,8 +294,7 @@ public class UIScore : MonoBehaviour
             SGamePackageSaveNew.QuestProgress questProgress = SGamePackageSaveNew.GetInstance().questProgress[i];
             int index = questProgress.index;
             string sAch = "Quest" + index.ToString();
-            bool isAchiSendTmp = Achieve.GetInstance().checkAchievement(sAch);
-            if (isAchiSendTmp)
+            if (Achieve.GetInstance().checkAchievement(sAch))
             {
                 QuestData.QuestInfo qi = _questData.quests[questProgress.index];
                 QuestData.RewardInfo ri = _questData.rewards[qi.questLevel];

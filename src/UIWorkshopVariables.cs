@@ -289,13 +289,13 @@ public class UIWorkshopVariables : MonoBehaviour
 		{
 			// The next level's entry, or at the cap (no next level) the owned one, as the grid shows.
 			int level = Mathf.Min(turboLevel + 1, 4);
-			string title3 = _workshopData.TurboTitle;
-			string text3 = _workshopData.TurboLevels[level].PanelDescription;
-			Translation.GetInstance().getString(Worshop_Panel.Title, title3);
+			string title = _workshopData.TurboTitle;
+			string description = _workshopData.TurboLevels[level].PanelDescription;
+			Translation.GetInstance().getString(Worshop_Panel.Title, title);
 			Worshop_Panel.PowerImage.sprite = _workshopData.TurboLevels[level].PanelPowerImage;
 			Worshop_Panel.CharacterImage.gameObject.SetActive(value: false);
 			Worshop_Panel.TimerImage.sprite = _workshopData.TurboLevels[level].PanelTimerImage;
-			Translation.GetInstance().getString(Worshop_Panel.Description, text3);
+			Translation.GetInstance().getString(Worshop_Panel.Description, description);
 			Worshop_Panel.StartImage.sprite = _workshopData.TurboLevels[level].PanelStart;
 			Worshop_Panel.BuyNuts.text = _workshopData.TurboLevels[level].PanelBuyNuts.ToString();
 			// The button is hidden only at the cap; below it, it stays visible and is greyed out
@@ -315,13 +315,13 @@ public class UIWorkshopVariables : MonoBehaviour
 		case 1:
 		{
 			int level = Mathf.Min(bulletTimeLevel + 1, 2);
-			string title6 = _workshopData.BulletTimeTitle;
-			string text6 = _workshopData.BulletTimeLevels[level].PanelDescription;
-			Translation.GetInstance().getString(Worshop_Panel.Title, title6);
+			string title = _workshopData.BulletTimeTitle;
+			string description = _workshopData.BulletTimeLevels[level].PanelDescription;
+			Translation.GetInstance().getString(Worshop_Panel.Title, title);
 			Worshop_Panel.PowerImage.sprite = _workshopData.BulletTimeLevels[level].PanelPowerImage;
 			Worshop_Panel.CharacterImage.gameObject.SetActive(value: false);
 			Worshop_Panel.TimerImage.sprite = _workshopData.BulletTimeLevels[level].PanelTimerImage;
-			Translation.GetInstance().getString(Worshop_Panel.Description, text6);
+			Translation.GetInstance().getString(Worshop_Panel.Description, description);
 			Worshop_Panel.StartImage.sprite = _workshopData.BulletTimeLevels[level].PanelStart;
 			Worshop_Panel.BuyNuts.text = _workshopData.BulletTimeLevels[level].PanelBuyNuts.ToString();
 			Worshop_Panel.BuyButton.gameObject.SetActive(bulletTimeLevel < 2);
@@ -337,13 +337,13 @@ public class UIWorkshopVariables : MonoBehaviour
 		case 2:
 		{
 			int level = Mathf.Min(startTurboLevel + 1, 4);
-			string title4 = _workshopData.StartTurboTitle;
-			string text4 = _workshopData.StartTurboLevels[level].PanelDescription;
-			Translation.GetInstance().getString(Worshop_Panel.Title, title4);
+			string title = _workshopData.StartTurboTitle;
+			string description = _workshopData.StartTurboLevels[level].PanelDescription;
+			Translation.GetInstance().getString(Worshop_Panel.Title, title);
 			Worshop_Panel.PowerImage.sprite = _workshopData.StartTurboLevels[level].PanelPowerImage;
 			Worshop_Panel.CharacterImage.gameObject.SetActive(value: false);
 			Worshop_Panel.TimerImage.sprite = _workshopData.StartTurboLevels[level].PanelTimerImage;
-			Translation.GetInstance().getString(Worshop_Panel.Description, text4);
+			Translation.GetInstance().getString(Worshop_Panel.Description, description);
 			Worshop_Panel.StartImage.sprite = _workshopData.StartTurboLevels[level].PanelStart;
 			Worshop_Panel.BuyNuts.text = _workshopData.StartTurboLevels[level].PanelBuyNuts.ToString();
 			Worshop_Panel.BuyButton.gameObject.SetActive(startTurboLevel < 4);
@@ -360,12 +360,12 @@ public class UIWorkshopVariables : MonoBehaviour
 		{
 			int level = Mathf.Min(magnetLevel + 1, 4);
 			string title = _workshopData.MagnetTitle;
-			string text = _workshopData.MagnetLevels[level].PanelDescription;
+			string description = _workshopData.MagnetLevels[level].PanelDescription;
 			Translation.GetInstance().getString(Worshop_Panel.Title, title);
 			Worshop_Panel.PowerImage.sprite = _workshopData.MagnetLevels[level].PanelPowerImage;
 			Worshop_Panel.CharacterImage.gameObject.SetActive(value: false);
 			Worshop_Panel.TimerImage.sprite = _workshopData.MagnetLevels[level].PanelTimerImage;
-			Translation.GetInstance().getString(Worshop_Panel.Description, text);
+			Translation.GetInstance().getString(Worshop_Panel.Description, description);
 			Worshop_Panel.StartImage.sprite = _workshopData.MagnetLevels[level].PanelStart;
 			Worshop_Panel.BuyNuts.text = _workshopData.MagnetLevels[level].PanelBuyNuts.ToString();
 			Worshop_Panel.BuyButton.gameObject.SetActive(magnetLevel < 4);
@@ -380,12 +380,12 @@ public class UIWorkshopVariables : MonoBehaviour
 		}
 		case 4:
 		{
-			string text5 = _workshopData.EllyData.PanelDescription;
+			string description = _workshopData.EllyData.PanelDescription;
 			Translation.GetInstance().getString(Worshop_Panel.Title, _workshopData.EllyData.Title);
 			Worshop_Panel.PowerImage.gameObject.SetActive(value: false);
 			Worshop_Panel.TimerImage.gameObject.SetActive(value: false);
 			Worshop_Panel.CharacterImage.sprite = _workshopData.EllyData.PanelPowerImage;
-			Translation.GetInstance().getString(Worshop_Panel.Description, text5);
+			Translation.GetInstance().getString(Worshop_Panel.Description, description);
 			Worshop_Panel.StartImage.gameObject.SetActive(value: false);
 			Worshop_Panel.BuyNuts.text = _workshopData.EllyData.PanelBuyNuts.ToString();
 			Worshop_Panel.BuyButton.gameObject.SetActive(!runningElly);
@@ -400,12 +400,12 @@ public class UIWorkshopVariables : MonoBehaviour
 		}
 		case 5:
 		{
-			string text2 = _workshopData.PatoData.PanelDescription;
+			string description = _workshopData.PatoData.PanelDescription;
 			Translation.GetInstance().getString(Worshop_Panel.Title, _workshopData.PatoData.Title);
 			Worshop_Panel.PowerImage.gameObject.SetActive(value: false);
 			Worshop_Panel.TimerImage.gameObject.SetActive(value: false);
 			Worshop_Panel.CharacterImage.sprite = _workshopData.PatoData.PanelPowerImage;
-			Translation.GetInstance().getString(Worshop_Panel.Description, text2);
+			Translation.GetInstance().getString(Worshop_Panel.Description, description);
 			Worshop_Panel.StartImage.gameObject.SetActive(value: false);
 			Worshop_Panel.BuyNuts.text = _workshopData.PatoData.PanelBuyNuts.ToString();
 			Worshop_Panel.BuyButton.gameObject.SetActive(!runningPato);
