@@ -166,10 +166,10 @@ public class AnimatorCharacteres : MonoBehaviour {
 		// speed.
 		if(currentBaseState.IsName("Iddle") || currentBaseState.IsName("IddleBack"))
 		{
-			float k = car.getVelocityCharacteres();
-			Pato.setSpeed(k);
-			Elly.setSpeed(k);
-			pocoyo.setSpeed(k);
+			float speed = car.getVelocityCharacteres();
+			Pato.setSpeed(speed);
+			Elly.setSpeed(speed);
+			pocoyo.setSpeed(speed);
 		}
 		else
 		{

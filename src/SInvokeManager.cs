@@ -8,15 +8,15 @@ public class SInvokeManager : MonoBehaviour {
 		public GameObject parent;
 		public object[] parameters;
 
-		public mapInvoke(GameObject parent, string m, float d, object[] parameters = null){
-			method = m;
-			delay = d;
+		public mapInvoke(GameObject parent, string method, float delay, object[] parameters = null){
+			this.method = method;
+			this.delay = delay;
 			this.parent = parent;
 			this.parameters = parameters;
 		}
 
-		public mapInvoke setD(float d){
-			delay = d;
+		public mapInvoke setDelay(float delay){
+			this.delay = delay;
 			return this;
 		}
 	}
@@ -46,7 +46,6 @@ public class SInvokeManager : MonoBehaviour {
 		// have a power-up type as its first parameter.
 		for (int i = m_ListInvoke.Count - 1; i > -1; --i){
 			if(m_ListInvoke[i].method.CompareTo(method)==0){
-				int index = 0;
 				if(type == ((DataGame.powerUpType)m_ListInvoke[i].parameters[0]))
 					m_ListInvoke.RemoveAt(i);
 			}
@@ -68,9 +67,9 @@ public class SInvokeManager : MonoBehaviour {
 	}
 
 	private void callMethod(mapInvoke map) {
-		GameObject m =  map.parent;
-		if (m!=null)
-			m.SendMessage (map.method, map.parameters);
+		GameObject parent =  map.parent;
+		if (parent!=null)
+			parent.SendMessage (map.method, map.parameters);
 	}
 
 	void Update () {
@@ -88,7 +87,7 @@ public class SInvokeManager : MonoBehaviour {
 				else{
 					// The struct is copied out of the list, so the updated copy has to be written
 					// back.
-					m_ListInvoke[i] = m_ListInvoke[i].setD(delay);
+					m_ListInvoke[i] = m_ListInvoke[i].setDelay(delay);
 				}
 			}
 		}

@@ -33,9 +33,9 @@ public class comboTextBehaviour : MonoBehaviour {
 	public void positionInitial(){
 		// Setting full colours also brings back the alpha that updateFade lowered to zero, so the
 		// texts show again when reused.
-		mainText.color = (Color)new Color32(55,146,203,255);
+		mainText.color = new Color32(55,146,203,255);
 		mainText.GetComponent<Outline>().effectColor = Color.white;
-		scoreText.color = (Color)new Color32(55,146,203,255);
+		scoreText.color = new Color32(55,146,203,255);
 		scoreText.GetComponentInChildren<Image>().color = Color.white;
 		scoreText.gameObject.SetActive(false);
 		transform.localPosition = posInitial;
@@ -81,10 +81,10 @@ public class comboTextBehaviour : MonoBehaviour {
 	// Poner los colores correspondientes para buenas o malas
 	public void setColor(bool isGood){
 		if(isGood){
-			mainText.color = (Color)new Color32(65,116,42,255);
-			scoreText.color = (Color)new Color32(255,192,0,255);
+			mainText.color = new Color32(65,116,42,255);
+			scoreText.color = new Color32(255,192,0,255);
 		}else{
-			mainText.color = (Color)new Color32(210,2,26,255);
+			mainText.color = new Color32(210,2,26,255);
 		}
 	}
 
