@@ -8,7 +8,7 @@ public class AlienController : MonoBehaviour {
 
 	public Animator animatorAlien;
 	public float changePosition = 2.0f;
-	private int value;
+	private int currentAnimation;
     private bool scared;
     private bool evilLaugh;
 
@@ -22,7 +22,7 @@ public class AlienController : MonoBehaviour {
 	{
         // Each case spans two ticks. The first tick turns its flag on; the second turns it off and
         // hands over to the other case.
-        switch (value)
+        switch (currentAnimation)
         {
             case 0:
                 if (!scared)
@@ -34,7 +34,7 @@ public class AlienController : MonoBehaviour {
                 {
                     animatorAlien.SetBool("scared", false);
                     scared = false;
-                    value = 1;
+                    currentAnimation = 1;
                 }
 
                 break;
@@ -48,7 +48,7 @@ public class AlienController : MonoBehaviour {
                 {
                     animatorAlien.SetBool("evilLaugh", false);
                     evilLaugh = false;
-                    value = 0;
+                    currentAnimation = 0;
                 }
                 break;
         }

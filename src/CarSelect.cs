@@ -12,7 +12,6 @@ public class CarSelect : MonoBehaviour
 		// chooseCar indexes carSelectList directly and must lie within the list.
 		int indexCar = permanentVariables.GetInstance().chooseCar;
 		Debug.Log (">>>>Carselect>>>>>" + permanentVariables.GetInstance ().chooseCar);
-		GameObject carM = carSelectList [indexCar];
-		carM.SetActive (true);
+		carSelectList [indexCar].SetActive (true);
 	}
 }

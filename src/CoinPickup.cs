@@ -9,8 +9,7 @@ public class CoinPickup : MonoBehaviour
     void Start()
     {
         // Requires a scene object named "UI" carrying a DemoScene.
-        GameObject aux = GameObject.Find("UI");
-        ps = aux.GetComponent<DemoScene>().nutParticles;
+        ps = GameObject.Find("UI").GetComponent<DemoScene>().nutParticles;
     }
 
     public void setMagnetismAndNuts(recollectNuts nutsObj, Magnetism magnet)

@@ -66,11 +66,11 @@ public class DemoScene : MonoBehaviour
         
         int record = SGamePackageSaveNew.GetInstance().record_distance;
 
-        int recordTemp = (int)permanentVariables.GetInstance().distance;
+        int runDistance = permanentVariables.GetInstance().distance;
 
-        if (recordTemp > record)
+        if (runDistance > record)
         {
-            SGamePackageSaveNew.GetInstance().record_distance = recordTemp;
+            SGamePackageSaveNew.GetInstance().record_distance = runDistance;
             SSaveLoad.save();
             // Bit mask for the "terrain" layer, so the raycast only hits ground.
             int floorMask = 1 << LayerMask.NameToLayer("terrain");
@@ -85,10 +85,10 @@ public class DemoScene : MonoBehaviour
                 Vector3 actualEuler = car.transform.rotation.eulerAngles;
                 Quaternion newQuat = NewRecordSignal.transform.rotation;
 
-                int temp = (int)Mathf.Abs(car.transform.localEulerAngles.y);
+                int yaw = (int)Mathf.Abs(car.transform.localEulerAngles.y);
                 // Facing forward, within 90 degrees of 0, mirrors the pitch; facing backward keeps
                 // it, so the sign lies along the slope either way.
-                if ((temp >= 0 && temp <= 90) || (temp >= 270 && temp <= 360))
+                if ((yaw >= 0 && yaw <= 90) || (yaw >= 270 && yaw <= 360))
                 {
                     newQuat.eulerAngles = new Vector3(0.0f, 0.0f, -actualEuler.x);
                 }
@@ -139,16 +139,15 @@ public class DemoScene : MonoBehaviour
 
     public void changeAnimationGameOver()
     {
-        GameObject calcCarSelect = carSelectList[permanentVariables.GetInstance().chooseCar];
-        calcCarSelect.SetActive(true);
+        carSelectList[permanentVariables.GetInstance().chooseCar].SetActive(true);
         gameOverAnimation.SetActive(true);
 
         Vector3 actualEuler = car.transform.rotation.eulerAngles;
         Quaternion newQuat = gameOverAnimation.transform.rotation;
 
-        int temp = (int)Mathf.Abs(car.transform.localEulerAngles.y);
+        int yaw = (int)Mathf.Abs(car.transform.localEulerAngles.y);
 
-        if ((temp >= 0 && temp <= 90) || (temp >= 270 && temp <= 360))
+        if ((yaw >= 0 && yaw <= 90) || (yaw >= 270 && yaw <= 360))
             newQuat.eulerAngles = new Vector3(0.0f, 0.0f, -actualEuler.x);
         else
             newQuat.eulerAngles = new Vector3(0.0f, 0.0f, actualEuler.x);
@@ -204,9 +203,8 @@ public class DemoScene : MonoBehaviour
         if(UiVariablesObj)
         {
             UIGameAnimatorCtr uiGameAnim = UiVariablesObj.GetComponent<UIGameAnimatorCtr>();
-            UIGameVariables uiOutComesVar = uiManager;
 
-            uiOutComesVar.SetupRewardPopup();
+            uiManager.SetupRewardPopup();
             uiGameAnim.openNutReward();
         }
 

@@ -57,10 +57,10 @@ public class ManagerPowerUps : MonoBehaviour
 			else if (powerUp.isSpawned && spawned[powerUp.type].transform.position.x <= car.transform.position.x)
 			{
 				// Passed: taken when the car went by near its height, missed when it flew over.
-				GameObject obj = spawned[powerUp.type];
-				if (Mathf.Abs(obj.transform.position.y - car.transform.position.y) < pickUpHeight)
+				GameObject powerUpObject = spawned[powerUp.type];
+				if (Mathf.Abs(powerUpObject.transform.position.y - car.transform.position.y) < pickUpHeight)
 					startPowerUp(powerUp.type);
-				Destroy(obj);
+				Destroy(powerUpObject);
 				powerUp.isSpawned = false;
 				powerUp.spawnPowerUpTimer();
 			}
@@ -80,7 +80,7 @@ public class ManagerPowerUps : MonoBehaviour
 		if (Physics.Raycast(new Vector3(position.x, 1000, position.z), Vector3.down, out hit, Mathf.Infinity, 1 << LayerMask.NameToLayer("terrain")))
 			position.y = hit.point.y + heightOverFloor;
 
-		spawned[powerUp.type] = (GameObject)Instantiate(powerUp.prefab, position, Quaternion.identity);
+		spawned[powerUp.type] = Instantiate(powerUp.prefab, position, Quaternion.identity);
 		powerUp.isSpawned = true;
 	}
 

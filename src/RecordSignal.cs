@@ -5,7 +5,7 @@ public class RecordSignal : MonoBehaviour {
 	LayerMask layerMask;
 	void Start () {
 		//posiciono la bandera de record;
-		float newDistance = (float)SGamePackageSaveNew.GetInstance().record_distance;
+		float newDistance = SGamePackageSaveNew.GetInstance().record_distance;
 		
 		Vector3 newPosition = new Vector3(SGamePackageSaveNew.GetInstance().record_distance,1000,transform.position.z);
 		transform.position = newPosition;

@@ -1,4 +1,4 @@
-// The menu jobs (1-7), each run from the host's start through the menu scene as the host builds it.
+// The menu jobs, each run from the host's start through the menu scene as the host builds it.
 using System;
 using System.Linq;
 using System.Text.RegularExpressions;

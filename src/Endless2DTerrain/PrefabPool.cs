@@ -34,7 +34,7 @@ namespace Endless2DTerrain
             if( existingPrefab == null )
             {
                 existingPrefab = new PrefabQueue();
-                var instantiatedPrefab = (GameObject)Object.Instantiate(prefabToClone, position, new Quaternion());
+                var instantiatedPrefab = Object.Instantiate(prefabToClone, position, new Quaternion());
                 // Drops Unity's "(Clone)" suffix so the "pref_Nut" checks below match.
                 instantiatedPrefab.name = prefabToClone.name;
                 if (angle != 0.0f && matchGroundAngle)
