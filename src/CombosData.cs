@@ -107,9 +107,8 @@ public class CombosData : TrScriptableObject
                     entry.translation = original;
                     translationData.OriginalText.translations.RemoveAll(x => x.grougId == entry.grougId && x.stringId == entry.stringId);
                     translationData.OriginalText.translations.Add(entry);
-                    // The same entry object was just added to OriginalText, so clearing
-                    // translation here also clears the stored source text; languages receive that
-                    // same shared instance.
+                    // entry is a struct already copied into OriginalText, so clearing it here
+                    // leaves that copy with the original text.
                     entry.translation = string.Empty;
 
                     foreach (TranslationData.Language language in translationData.Languages)
